@@ -1,0 +1,13 @@
+using Microsoft.Xna.Framework;
+using ElsaLio.Core;
+using ElsaLio.Modifier;
+using TheAmazingGoblinsWorkshop.GameConfig;
+using TheAmazingGoblinsWorkshop.Common;
+using TheAmazingGoblinsWorkshop.InGame.Custom;
+
+namespace TheAmazingGoblinsWorkshop.InGame {
+	/// <summary>
+	/// Raised when a single component is collected.
+	/// </summary>
+	public delegate void CollectHandler();
+}

@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+
+using ElsaLio.Collision;
+using ElsaLio.Core;
+using ElsaLio.Graphics;
+using ElsaLio.Modifier;
+
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace TheAmazingGoblinsWorkshop.InGame {
+    /// <summary>
+    /// Shows the number of available components as a wheel icon, an "x" sign and a number that
+    /// slides in whenever it changes.
+    /// </summary>
+    public class ComponentCounter : B2Object {
+
+        #region Counter
+        private int _counter = 0;
+        #endregion
+
+        #region Graphics attibutes
+        private B2Object _x;
+        private B2Label _count;
+        private B2PositionModifier _positionModifier;
+        #endregion
+
+        #region Loading methods
+        public override void Load() {
+            LoadTexture("Repository/wheel");
+            SetSize(45, 30);
+            SetLayer(0.98f);
+
+            _x = new B2Object();
+            _x.SetSize(35, 30);
+            // The "x" sits 40 units left of the wheel, using the counter's position at load time;
+            // it does not follow later moves.
+            _x.SetPosition(GetPosition() - 40 * Vector2.UnitX);
+            _x.SetLayer(0.98f);
+            _x.LoadTexture("Repository/x");
+
+            _count = new B2Label();
+            _count.SetLayer(0.97f);
+            _count.SetPosition(GetPosition() + 3 * Vector2.UnitY);
+            _count.LoadFont("Repository/componentcounterfont");
+            _count.SetColor(90, 30, 5);
+            _count.Text = "0";
+            _positionModifier = new B2PositionModifier(EaseType.CubicEaseOut);
+            _positionModifier.SetOwner(_count);
+            base.Load();
+        }
+        #endregion
+
+        #region Sets and gets
+        /// <summary>
+        /// Gets the current counter
+        /// </summary>
+        public int Counter {
+            get { return _counter; }
+        }
+
+        /// <summary>
+        /// Sets the counter value, i.e, the number of available 
+        /// components
+        /// </summary>
+        /// <param name="counter">New counter value</param>
+        public void SetCounter(int counter) {
+            // Values above 99 are ignored and the previous value stays; negative values are not
+            // rejected here.
+            if (counter > 99) return; //Hard limit
+
+            _counter = counter;
+            _count.Text = _counter.ToString();
+            // The number starts 15 units left of the counter and eases back to it over 0.3 s as
+            // feedback for each change.
+            _positionModifier.Start(GetPosition() - 15 * Vector2.UnitX, GetPosition(), TimeSpan.FromSeconds(0.3f));
+        }
+        #endregion
+
+        #region Addition and removal methods
+        public override void ExecuteAfterAdditionRoutine() {
+            B2Engine.Instance.GameWorld.Add(_x);
+            B2Engine.Instance.GameWorld.Add(_count);
+            base.ExecuteAfterAdditionRoutine();
+        }
+
+        public override void ExecuteAfterRemovalRoutine() {
+            B2Engine.Instance.GameWorld.Remove(_x);
+            B2Engine.Instance.GameWorld.Remove(_count);
+            base.ExecuteAfterRemovalRoutine();
+        }
+        #endregion
+
+    }
+}

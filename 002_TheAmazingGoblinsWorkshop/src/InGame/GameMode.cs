@@ -1,0 +1,34 @@
+using Microsoft.Xna.Framework;
+using TAGWData.Request;
+using ElsaLio.Core;
+using Microsoft.Xna.Framework.Audio;
+using ElsaLio.Input;
+using ElsaLio.Modifier;
+using TheAmazingGoblinsWorkshop.GameConfig;
+using TheAmazingGoblinsWorkshop.InGame.Custom;
+using TAGWData.Messages;
+using TAGWData.Board;
+using TAGWData.Enumerations;
+using TheAmazingGoblinsWorkshop.Audio;
+using TheAmazingGoblinsWorkshop.Title;
+using TheAmazingGoblinsWorkshop.Rank;
+using TheAmazingGoblinsWorkshop.Menu;
+using TheAmazingGoblinsWorkshop.Common;
+using ElsaLio.Device;
+using Microsoft.Xna.Framework.Media;
+
+namespace TheAmazingGoblinsWorkshop.InGame {
+	/// <summary>
+	/// The modes a game session can run in: quick play, campaign or tutorial.
+	/// </summary>
+	public enum GameMode {
+		Quickplay,
+		Campaign,
+		Tutorial
+	}
+
+	/// <summary>
+	/// Raised when start is selected. It carries no arguments.
+	/// </summary>
+	public delegate void SelectStartHandler();
+}

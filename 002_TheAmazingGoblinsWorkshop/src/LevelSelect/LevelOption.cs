@@ -1,0 +1,14 @@
+using Microsoft.Xna.Framework;
+using ElsaLio.Core;
+using ElsaLio.Graphics;
+using ElsaLio.Graphics.Text;
+using ElsaLio.Input;
+using ElsaLio.Input.Touch;
+using TheAmazingGoblinsWorkshop.GameConfig;
+
+namespace TheAmazingGoblinsWorkshop.LevelSelect {
+	/// <summary>
+	/// Raised when a level option is selected.
+	/// </summary>
+	public delegate void OptionSelectedHandler();
+}

@@ -1,0 +1,528 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using ElsaLio.Assets;
+using ElsaLio.Core;
+using ElsaLio.Input;
+using ElsaLio.Graphics;
+using ElsaLio.UI;
+using ElsaLio.Modifier;
+
+using TheAmazingGoblinsWorkshop.GameConfig;
+using TheAmazingGoblinsWorkshop.InGame;
+using TheAmazingGoblinsWorkshop.Title;
+using TheAmazingGoblinsWorkshop.Loading;
+
+using TAGWData.Bosses;
+using TAGWData.Profile;
+
+using Microsoft.Xna.Framework;
+
+namespace TheAmazingGoblinsWorkshop.LevelSelect {
+    /// <summary>
+    /// Level-selection screen: pages through bosses with Left/Right and through that boss's levels
+    /// with Up/Down. It only listens to the keyboard after the tutorial prompt is dismissed or
+    /// skipped.
+    /// </summary>
+    public class LevelScreen : B2Screen, IB2KeyboardObserver {
+
+        /// <summary>
+        /// Matches the Lenght given to each boss's level scroll in CreateScrolls; the per-row
+        /// arrays are indexed by shown position, so the two must agree.
+        /// </summary>
+        private const int LevelsPerPage = 4;
+        private const float AnimationSpeed = 0.2f;
+
+        private B2Scroll<BossData> _bosses;
+        private B2Object _bossInfo;
+        private B2ScaleModifier _leftScaleModifier;
+        private B2ScaleModifier _rightScaleModifier;
+        private B2Object _lock;
+        private Dictionary<BossID, B2Scroll<String>> _bossLevels;
+        private B2Object[] _levelNames;
+        private B2Object[] _stampSpaces;
+        private B2Object[] _stamps;
+        private B2Label[] _scores;
+        private B2PositionModifier _featherModifier;
+
+        private TutorialWarning _tutorialWarning;
+
+        /// <summary>
+        /// Row of the visible page (0..LevelsPerPage-1) the feather points at, not the index into
+        /// the boss's full level list.
+        /// </summary>
+        private int _highlighted = 0;
+
+        protected B2Scroll<String> ActiveLevelScroll {
+            get { return _bossLevels[_bosses.GetHighlightedElement().id]; }
+        }
+
+        public override void Load() {
+
+            LevelSounds.Instance.Load();
+
+            //Background
+            B2Object title = new B2Object();
+            title.LoadTexture("LevelScreen/background");
+            title.SetSize(1280, 720);
+            title.SetPosition(640, 360);
+            title.SetLayer(0.99f);
+            AddObject(title);
+
+            //Arrows
+            B2Object leftArrow = new B2Object();
+            leftArrow.LoadTexture("Common/leftArrow");
+            leftArrow.SetSize(50, 70);
+            leftArrow.SetPosition(80, 100);
+            leftArrow.SetLayer(0.98f);
+
+            AddObject(leftArrow);
+
+            B2Object rightArrow = new B2Object();
+            rightArrow.LoadTexture("Common/rightArrow");
+            rightArrow.SetSize(50, 70);
+            rightArrow.SetPosition(1200, 100);
+            rightArrow.SetLayer(0.98f);
+            AddObject(rightArrow);
+
+            //Feather
+            B2Object feather = new B2Object();
+            feather.LoadTexture("LevelScreen/feather");
+            feather.SetSize(200, 200);
+            feather.SetLayer(0.89f);
+            feather.SpriteEffects = Microsoft.Xna.Framework.Graphics.SpriteEffects.FlipHorizontally;
+            AddObject(feather);
+
+            _featherModifier = new B2PositionModifier(EaseType.LINEAR);
+            _featherModifier.SetOwner(feather);
+
+            _lock = new B2Object();
+            _lock.LoadTexture("Common/lock");
+            _lock.SetSize(80, 80);
+            _lock.SetPosition(640, 550);
+            _lock.SetLayer(0.98f);
+            _lock.Hide();
+
+            AddObject(_lock);
+
+            //Common Title
+            B2Object selectLevelsTitle = new B2Object();
+            selectLevelsTitle.LoadTexture("LevelScreen/"+GlobalConfig.Instance.CurrentLanguage.abbreviation+"/buttons");
+            selectLevelsTitle.SetSize(600, 120);
+            selectLevelsTitle.SetPosition(640, 70);
+            selectLevelsTitle.SetLayer(0.8f);
+            AddObject(selectLevelsTitle);
+
+            _leftScaleModifier = new B2ScaleModifier(EaseType.LINEAR);
+            _leftScaleModifier.SetOwner(leftArrow);
+
+            _rightScaleModifier = new B2ScaleModifier(EaseType.LINEAR);
+            _rightScaleModifier.SetOwner(rightArrow);
+
+            _tutorialWarning = new TutorialWarning();
+            AddObject(_tutorialWarning);
+
+            // Order matters: CreateLevels reads the highlighted boss set up by CreateScrolls, and
+            // ChangeContent needs the row objects CreateLevels builds.
+            CreateScrolls();
+            CreateLevels();
+            ChangeContent();
+
+            base.Load();
+        }
+
+        public override void Unload() {
+            LevelSounds.Instance.Unload();
+            base.Unload();
+        }
+
+        private void CreateScrolls() {
+            _bosses = new B2Scroll<BossData>();
+            // One boss is shown at a time, so the highlighted element is the current boss.
+            _bosses.Lenght = 1;
+
+            _bossInfo = new B2Object();
+            _bossInfo.SetSize(930, 350);
+            _bossInfo.SetPosition(640, 280);
+            _bossInfo.SetLayer(0.98f);
+            AddObject(_bossInfo);
+
+            _bossLevels = new Dictionary<BossID, B2Scroll<string>>();
+
+            ExistingBosses existingBosses = B2Engine.Instance.Content.Load<ExistingBosses>("Boss/existingbosses");
+
+            int counter = 0;
+            foreach(BossData bossData in existingBosses.bosses) {
+                _bosses.AddElement(bossData);
+                // Reopens on the boss of the level last played. If none matches, the scroll keeps
+                // its default highlight.
+                if (GlobalConfig.Instance.CurrentLevel != null)
+                    if (bossData.id == GlobalConfig.Instance.CurrentLevel.boss)
+                        _bosses.SetHighlighted(counter);
+
+                B2Scroll<String> buffer = new B2Scroll<string>();
+                buffer.Lenght = 4;
+                foreach(String name in bossData.levels) {
+                    buffer.AddElement(name);
+                }
+
+                _bossLevels.Add(bossData.id, buffer);
+                counter++;
+            }
+
+            // Here the level index is used directly as a row, which assumes the first page is the
+            // one shown.
+            _highlighted = GetLastValidLevel();
+        }
+
+        private void CreateLevels() {
+            _levelNames = new B2Object[LevelsPerPage];
+            _stampSpaces = new B2Object[LevelsPerPage];
+            _stamps = new B2Object[LevelsPerPage];
+            _scores = new B2Label[LevelsPerPage];
+
+            // Seeds from the millisecond part of game time (0-999), so stamp offsets differ
+            // between visits.
+            Random random = new Random(B2Engine.Instance.GameTime.TotalGameTime.Milliseconds);
+
+            Vector2 firstLevelPosition = new Vector2(465, 470);
+            int ySeparation = 70;
+            for(int i = 0; i < LevelsPerPage; i++) {
+
+                //Level Names
+                _levelNames[i] = new B2Object();
+                _levelNames[i].SetPosition(firstLevelPosition.X, firstLevelPosition.Y + i*ySeparation);
+                _levelNames[i].SetSize(350, 30);
+                _levelNames[i].SetLayer(0.97f);
+                _levelNames[i].SetColor(255, 255, 255, 177);
+                // Sets the feather's start point on the first row so its first animation starts
+                // from there.
+                if (i == 0)
+                    _featherModifier.Owner.SetPosition(firstLevelPosition);
+
+                AddObject(_levelNames[i]);
+
+                //Stamps
+                _stampSpaces[i] = new B2Object();
+                _stampSpaces[i].LoadTexture("LevelScreen/stampspace");
+                _stampSpaces[i].SetPosition(firstLevelPosition.X + 500, firstLevelPosition.Y + i * ySeparation);
+                _stampSpaces[i].SetSize(70, 60);
+                _stampSpaces[i].SetLayer(0.97f);
+                _stampSpaces[i].Hide();
+
+                AddObject(_stampSpaces[i]);
+
+                _scores[i] = new B2Label();
+                _scores[i].LoadFont("LevelScreen/scorefont");
+                _scores[i].SetPosition(firstLevelPosition.X + 250, firstLevelPosition.Y + i * ySeparation);
+                _scores[i].SetLayer(0.97f);
+                _scores[i].Hide();
+                _scores[i].SetColor(90, 30, 5);
+                AddObject(_scores[i]);
+
+                //Actual Stamps
+                int xDelta = random.Next(-10, 10);
+                int yDelta = random.Next(-10, 10);
+                // Row 0 gives Next(0, 0) = 0, so the top stamp is never tilted. The range widens
+                // by row, e.g. row 3 gets -3..2.
+                int rotDelta = random.Next(-i, i);
+                _stamps[i] = new B2Object();
+                _stamps[i].LoadTexture("LevelScreen/stamp");
+                _stamps[i].SetPosition(firstLevelPosition.X + 500 + xDelta, firstLevelPosition.Y + i * ySeparation + yDelta);
+                _stamps[i].SetSize(60, 60);
+                _stamps[i].SetRotation(rotDelta);
+                _stamps[i].SetLayer(0.96f);
+                _stamps[i].Hide();
+
+                AddObject(_stamps[i]);
+            }
+
+            AdjustLevelNames();
+        }
+
+        /// <summary>
+        /// Resets every row to the hidden, translucent (alpha 177) state. Used before repainting a
+        /// page and when a boss has no levels.
+        /// </summary>
+        private void ClearLevels() {
+            foreach (B2Object g in _levelNames) {
+                g.Hide();
+                g.Texture = null;
+                g.SetColor(255, 255, 255, 177);
+            }
+            foreach (B2Object g in _stampSpaces)
+                g.Hide();
+            foreach (B2Object g in _stamps)
+                g.Hide();
+            foreach (B2Label g in _scores)
+                g.Text = String.Empty;
+        }
+
+        /// <summary>
+        /// Repaints the visible page. Rows get stamps and scores by their page position, compared
+        /// against level numbers from the profile.
+        /// </summary>
+        private void AdjustLevelNames() {
+            ClearLevels();
+            
+            List<String> names = _bossLevels[_bosses.GetHighlightedElement().id].GetShownElements();
+            int counter = 0;
+            String lang = GlobalConfig.Instance.CurrentLanguage.abbreviation;
+            int lastValid = GetLastValidLevel();
+            int lastCompleted = GetLastCompletedLevel();
+            foreach (String name in names) {
+                String boss = _bosses.GetHighlightedElement().assetName;
+                _levelNames[counter].LoadTexture("Levels/" + boss + "/" + lang + "/" + name);
+                _levelNames[counter].Show();
+                _stampSpaces[counter].Show();
+                // lastCompleted is -1 when nothing is recorded, so no stamps show.
+                if (counter <= lastCompleted) {
+                    _stamps[counter].Show();
+                    _scores[counter].Show();
+                    _scores[counter].Text = GetScoreFromLevel(counter).ToString();
+                }
+                // Playable levels get full opacity. Locked ones stay at alpha 177 from
+                // ClearLevels.
+                if(counter <= lastValid)
+                    _levelNames[counter].SetColor(255, 255, 255, 255);
+                counter++;
+            }
+
+            // Moves the feather 180px left of the highlighted row's name.
+            _featherModifier.Start(_levelNames[_highlighted].GetPosition() - 180 * Vector2.UnitX, TimeSpan.FromSeconds(AnimationSpeed));
+        }
+
+        #region Movements
+
+        public void ProcessKeyboardUpdates(B2Keyboard keyboard) {
+
+            List<B2Keys> releasedKeys = keyboard.GetReleasedKeys();
+
+            if (releasedKeys.Contains(B2Keys.Left)) {
+                LevelSounds.Instance.SoundBank.PlayCue("pageturn");
+                ChangeInfoDownwards();
+            }
+
+            if (releasedKeys.Contains(B2Keys.Right)) {
+                LevelSounds.Instance.SoundBank.PlayCue("pageturn");
+                ChangeInfoUpwards();
+            }
+
+            // Bosses without levels have nothing to move through or select. ChangeContent shows
+            // the lock for them.
+            if (releasedKeys.Contains(B2Keys.Down) && _bosses.GetHighlightedElement().levels.Count != 0) {
+                LevelSounds.Instance.SoundBank.PlayCue("levelchange");
+                ChangeLevelUpwards();
+            }
+
+            if (releasedKeys.Contains(B2Keys.Up) && _bosses.GetHighlightedElement().levels.Count != 0) {
+                LevelSounds.Instance.SoundBank.PlayCue("levelchange");
+                ChangeLevelDownwards();
+            }
+
+            if (releasedKeys.Contains(B2Keys.Escape))
+                B2Engine.Instance.ScreenLoader.LoadScreen(TitleScreen.CreateTitleScreenWithScene(TitleScreen.SceneKind.MainMenu), new LoadingScreen());
+
+            if (releasedKeys.Contains(B2Keys.Enter) && _bosses.GetHighlightedElement().levels.Count != 0) {
+                SelectLevel();
+            }
+
+            if (releasedKeys.Contains(B2Keys.T)) {
+                PlayTutorial();
+            }
+        }
+
+        private void ChangeInfoDownwards() {
+            _leftScaleModifier.Start(1.4f, TimeSpan.FromSeconds(AnimationSpeed));
+            // The handler removes itself in BackNormalScale, so each press attaches exactly one
+            // handler.
+            _leftScaleModifier.OnFinished += BackNormalScale;
+            _bosses.MoveDownwards();
+            ChangeContent();
+        }
+
+        private void ChangeInfoUpwards() {
+            _rightScaleModifier.Start(1.4f, TimeSpan.FromSeconds(AnimationSpeed));
+            _rightScaleModifier.OnFinished += BackNormalScale;
+            _bosses.MoveUpwards();
+            ChangeContent();
+
+        }
+
+        /// <summary>
+        /// Second half of the arrow pulse: after growing to 1.4x, scale back to 1x.
+        /// </summary>
+        private void BackNormalScale(B2Modifier modifier) {
+            modifier.OnFinished -= BackNormalScale;
+            B2ScaleModifier scale = modifier as B2ScaleModifier;
+            scale.Start(1f, TimeSpan.FromSeconds(AnimationSpeed));
+        }
+
+        private void ChangeContent() {
+            String lang = GlobalConfig.Instance.CurrentLanguage.abbreviation;
+            _bossInfo.LoadTexture("Boss/info/" + lang + "/" + _bosses.GetHighlightedElement().assetName);
+            if (_bosses.GetHighlightedElement().levels.Count == 0) {
+                _featherModifier.Owner.Hide();
+                ClearLevels();
+                _lock.Show();
+            }
+            else {
+                // Highlights the first locked level, or the last level, on each boss change. The
+                // scroll's own page position then overrides the row.
+                _highlighted = GetLastValidLevel();
+                AdjustLevelNames();
+                _bossLevels[_bosses.GetHighlightedElement().id].SetHighlighted(GetLastValidLevel());
+                _highlighted = _bossLevels[_bosses.GetHighlightedElement().id].GetHighlightedIndexPosition();
+                // Stops any running glide first so the new target takes effect from the current
+                // position.
+                if (_featherModifier.IsEnabled())
+                    _featherModifier.Stop();
+
+                _featherModifier.Owner.Show();
+                _featherModifier.Start(_levelNames[_highlighted].GetPosition() - 180 * Vector2.UnitX, TimeSpan.FromSeconds(AnimationSpeed));
+                _lock.Hide();
+            }
+        }
+
+        /// <summary>
+        /// Index of the furthest unlocked level for the highlighted boss: one past the highest
+        /// completed number, capped at the last level. With no progress for the boss this returns
+        /// 0, so the first level is always open. Example: levels 0..2 done out of 5 gives 3; 0..4
+        /// done gives 4.
+        /// </summary>
+        private int GetLastValidLevel() {
+            ProfileData profile = GlobalConfig.Instance.LoggedProfile;
+            BossID currentBossScrollID = _bosses.GetHighlightedElement().id;
+            BossData currentBossID = GlobalConfig.Instance.GetBossData(currentBossScrollID);
+            // Groups the profile's progress by boss, though only the current boss's group is read.
+            Dictionary<BossID, List<TAGWData.Levels.LevelProgress>> progress = new Dictionary<BossID, List<TAGWData.Levels.LevelProgress>>();
+
+            foreach (TAGWData.Levels.LevelProgress levelProgress in profile.campaignLevels) {
+                if (!progress.ContainsKey(levelProgress.boss))
+                    progress.Add(levelProgress.boss, new List<TAGWData.Levels.LevelProgress>());
+                progress[levelProgress.boss].Add(levelProgress);
+            }
+
+            int last = 0;
+
+            if (!progress.ContainsKey(currentBossScrollID))
+                return last;
+            else {
+                foreach (TAGWData.Levels.LevelProgress levelProgress in progress[currentBossScrollID]) {
+                    if (levelProgress.number > last)
+                        last = levelProgress.number;
+                }
+
+                if (last < currentBossID.levels.Count - 1)
+                    last++;
+
+                return last;
+            }
+        }
+
+        /// <summary>
+        /// Highest completed level number for the current boss, or -1 if none.
+        /// </summary>
+        private int GetLastCompletedLevel() {
+            int last = -1;
+            ProfileData profile = GlobalConfig.Instance.LoggedProfile;
+            foreach (TAGWData.Levels.LevelProgress levelProgress in profile.campaignLevels) {
+                if (levelProgress.boss == _bosses.GetHighlightedElement().id) {
+                    if (levelProgress.number > last)
+                        last = levelProgress.number;
+                }
+            }
+
+            return last;
+        }
+
+        /// <summary>
+        /// First recorded score for the given level of the current boss, or 0 when none is stored.
+        /// </summary>
+        public int GetScoreFromLevel(int levelNumber) {
+            ProfileData profile = GlobalConfig.Instance.LoggedProfile;
+            foreach (TAGWData.Levels.LevelProgress levelProgress in profile.campaignLevels) {
+                if (levelProgress.boss == _bosses.GetHighlightedElement().id) {
+                    if (levelProgress.number == levelNumber)
+                        return levelProgress.score;
+                }
+            }
+
+            return 0;
+        }
+
+        private void ChangeLevelUpwards() {
+            
+            BossID bossID = _bosses.GetHighlightedElement().id;
+
+            _bossLevels[bossID].MoveUpwards();
+            // Clamped to the shown row count, so at the page end the highlight stays on the last
+            // row.
+            _highlighted++;
+            int count = _bossLevels[bossID].GetShownElements().Count;
+            if (_highlighted >= count)
+                _highlighted = count - 1;
+            AdjustLevelNames();
+        }
+
+        private void ChangeLevelDownwards() {
+
+            BossID bossID = _bosses.GetHighlightedElement().id;
+
+            _bossLevels[bossID].MoveDownwards();
+            _highlighted--;
+            if (_highlighted < 0)
+                _highlighted = 0;
+            AdjustLevelNames();
+        }
+
+        private void SelectLevel() {
+            BossID bossID = _bosses.GetHighlightedElement().id;
+
+            int index = _bossLevels[bossID].GetHighlightedIndex();
+            
+            String level = _bossLevels[bossID].GetHighlightedElement();
+
+            // Locked levels only play an error cue. Comparing the scroll index with the unlock
+            // index enforces the order.
+            if (index <= GetLastValidLevel()) {
+                TAGWData.Levels.LevelData levelData = B2Engine.Instance.Content.Load<TAGWData.Levels.LevelData>("Levels/" + _bosses.GetHighlightedElement().assetName + "/" + level);
+                GlobalConfig.Instance.CurrentLevel = levelData;
+                GlobalConfig.Instance.GameMode = InGame.GameMode.Campaign;
+                B2Engine.Instance.ScreenLoader.LoadScreen(new InGameScreen(), new LoadingScreen());
+            }
+            else
+                LevelSounds.Instance.SoundBank.PlayCue("error");
+        }
+
+        private void PlayTutorial() {
+            GlobalConfig.Instance.GameMode = InGame.GameMode.Tutorial;
+            B2Engine.Instance.ScreenLoader.LoadScreen(new InGameScreen(), new LoadingScreen());
+        }
+        #endregion
+
+        private void ActiveLevelScreen() {
+            _tutorialWarning.Deactive();
+            B2Engine.Instance.InputManager.AddKeyboardObserver(this);     
+        }
+
+        /// <summary>
+        /// First visit only: marks the tutorial as played and saves it before the prompt opens, so
+        /// the prompt never appears again even if the player closes it. Input is attached only when
+        /// the prompt is closed.
+        /// </summary>
+        protected override void ExecuteAfterOpeningRoutine(B2Transition transition) {
+            if (GlobalConfig.Instance.LoggedProfile.tutorialPlayed)
+                ActiveLevelScreen();
+            else {
+                GlobalConfig.Instance.LoggedProfile.tutorialPlayed = true;
+                GlobalConfig.Instance.Save();
+                _tutorialWarning.OnSelectClose += ActiveLevelScreen;
+                _tutorialWarning.OnSelectPlay += PlayTutorial;
+                _tutorialWarning.Active();
+            }
+            base.ExecuteAfterOpeningRoutine(transition);
+        }
+    }
+}

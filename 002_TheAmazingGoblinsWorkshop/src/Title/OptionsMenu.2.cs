@@ -1,0 +1,24 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using ElsaLio.Core;
+using ElsaLio.Graphics.Text;
+using ElsaLio.Input;
+using ElsaLio.Input.Touch;
+using TheAmazingGoblinsWorkshop.GameConfig;
+using TheAmazingGoblinsWorkshop.Common;
+using TheAmazingGoblinsWorkshop.Extension;
+using ElsaLio.Util;
+
+namespace TheAmazingGoblinsWorkshop.Title {
+	/// <summary>
+	/// Raised after the game language changes.
+	/// </summary>
+	public delegate void LanguageChangedHandler();
+
+	/// <summary>
+	/// Callback for an options-menu choice. It has the same name as the level-select handler but
+	/// lives in a separate namespace.
+	/// </summary>
+	public delegate void OptionSelectedHandler();
+}
