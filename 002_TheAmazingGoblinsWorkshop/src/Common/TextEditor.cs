@@ -62,7 +62,7 @@ namespace TheAmazingGoblinsWorkshop.Common
             _shownText.SetLayer(GetLayer() - 0.00001f);
             _shownText.Text = "_";
             _shownText.SetColor(Microsoft.Xna.Framework.Color.Black);
-            _shownText.SetPosition(GetPointCoordinates(DrawingOrigin.LeftTop) + new Microsoft.Xna.Framework.Vector2(70, 90));
+            _shownText.SetPosition(GetPointCoordinates(DrawingOrigin.TopLeft) + new Microsoft.Xna.Framework.Vector2(70, 90));
             _shownText.Alignment = TextAlignment.Left;
             _shownText.LoadFont("TextEditor/texteditorfont");
             _shownText.Hide();

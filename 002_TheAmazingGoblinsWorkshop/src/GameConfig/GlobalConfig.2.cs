@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using ElsaLio.Core;
 using ElsaLio.Input;
-using ElsaLio.Device;
 
 namespace TheAmazingGoblinsWorkshop.GameConfig {
 	/// <summary>

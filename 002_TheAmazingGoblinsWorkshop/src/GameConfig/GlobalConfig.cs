@@ -55,7 +55,7 @@ namespace TheAmazingGoblinsWorkshop.GameConfig {
         #endregion
 
         #region Variables attributes
-        private ProfileID _loggedProfile = ProfileID.Profile0;
+        private ProfileID _loggedProfile = ProfileID.One;
         #endregion
 
         #region Load and save methods
@@ -96,7 +96,7 @@ namespace TheAmazingGoblinsWorkshop.GameConfig {
                         return;
                     }
                 }
-                _loggedProfile = ProfileID.Profile0;
+                _loggedProfile = ProfileID.One;
                 _configData.profiles[0] = CreateFirstProfile();
             }
         }
@@ -169,7 +169,7 @@ namespace TheAmazingGoblinsWorkshop.GameConfig {
             GlobalConfigData config = new GlobalConfigData();
             // Exactly three slots; ProfileID values are used directly as indexes into this array.
             config.profiles = new ProfileData[3];
-            config.lastLoggedProfile = ProfileID.Profile0;
+            config.lastLoggedProfile = ProfileID.One;
             _configData = config;
         }
 

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework;
 using ElsaLio.Core;
 using ElsaLio.Graphics;
 using TheAmazingGoblinsWorkshop.GameConfig;
-using ElsaLio.Sound;
 
 namespace TheAmazingGoblinsWorkshop.InGame
 {

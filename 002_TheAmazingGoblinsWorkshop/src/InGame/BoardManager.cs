@@ -1,9 +1,6 @@
 using Microsoft.Xna.Framework;
 using TheAmazingGoblinsWorkshop.GameConfig;
 using TAGWData.Request;
-using TheAmazingGoblinsWorkshop.InGame.Custom;
-using TheAmazingGoblinsWorkshop.Audio;
-using TheAmazingGoblinsWorkshop.Screens;
 
 namespace TheAmazingGoblinsWorkshop.InGame {
 	/// <summary>

@@ -10,7 +10,6 @@ using ElsaLio.Core;
 using ElsaLio.Modifier;
 using ElsaLio.Util;
 
-using TheAmazingGoblinsWorkshop.InGame.GamePlay;
 
 namespace TheAmazingGoblinsWorkshop.InGame
 {

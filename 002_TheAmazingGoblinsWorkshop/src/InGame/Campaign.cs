@@ -6,8 +6,6 @@ using ElsaLio.Core;
 using ElsaLio.Input;
 using ElsaLio.Modifier;
 
-using TheAmazingGoblinsWorkshop.Highscore;
-using ElsaLio.GameData;
 
 namespace TheAmazingGoblinsWorkshop.InGame
 {
@@ -104,9 +102,9 @@ namespace TheAmazingGoblinsWorkshop.InGame
 				// score above 40000.
 				if (_completed) {
 					if (_battery.GetBatteryConsumptionPercentage () < 30)
-						resultData.medals.Add (TAGWData.Medals.MedalID.CleverEnergyConsumption);
+						resultData.medals.Add (TAGWData.Medals.MedalID.EmployeeEconomist);
 					if (_scoreboard.GetScore () > 40000)
-						resultData.medals.Add (TAGWData.Medals.MedalID.WonderfulScore);
+						resultData.medals.Add (TAGWData.Medals.MedalID.EmployeeOfTheMonth);
 				}
 
 				_quickResult.Active (resultData);

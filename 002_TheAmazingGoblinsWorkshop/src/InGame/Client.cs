@@ -53,7 +53,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
             _blackPixel.SetColor(0, 0, 0, 177);
             _blackPixel.Hide();
 
-            _positionModifier = new B2PositionModifier(EaseType.easeOutBounce);
+            _positionModifier = new B2PositionModifier(EaseType.BounceOut);
             _positionModifier.SetOwner(this);
 
             // The briefing reads the current level and language from GlobalConfig, so Load must

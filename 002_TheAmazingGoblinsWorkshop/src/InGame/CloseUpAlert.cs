@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 using ElsaLio.Core;
 using ElsaLio.Modifier;
 using TheAmazingGoblinsWorkshop.GameConfig;
-using TAGWData.Request.Arduino;
 using TheAmazingGoblinsWorkshop.Common;
 
 namespace TheAmazingGoblinsWorkshop.InGame {

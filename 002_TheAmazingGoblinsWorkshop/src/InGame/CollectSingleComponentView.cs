@@ -3,7 +3,6 @@ using ElsaLio.Core;
 using ElsaLio.Modifier;
 using TheAmazingGoblinsWorkshop.GameConfig;
 using TheAmazingGoblinsWorkshop.Common;
-using TheAmazingGoblinsWorkshop.InGame.Custom;
 
 namespace TheAmazingGoblinsWorkshop.InGame {
 	/// <summary>

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using ElsaLio.Modifier;
 using TheAmazingGoblinsWorkshop.GameConfig;
 using TheAmazingGoblinsWorkshop.Common;
-using TAGWData.Enumerations;
-using TheAmazingGoblinsWorkshop.InGame.Custom;
 
 namespace TheAmazingGoblinsWorkshop.InGame {
 	/// <summary>

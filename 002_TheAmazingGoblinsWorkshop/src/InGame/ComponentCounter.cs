@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using ElsaLio.Collision;
 using ElsaLio.Core;
 using ElsaLio.Graphics;
 using ElsaLio.Modifier;

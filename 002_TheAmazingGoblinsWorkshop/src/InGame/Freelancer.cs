@@ -1,6 +1,5 @@
 using ElsaLio.Core;
 using Microsoft.Xna.Framework;
-using TAGWData.Config;
 using TheAmazingGoblinsWorkshop.GameConfig;
 
 namespace TheAmazingGoblinsWorkshop.InGame

@@ -5,16 +5,8 @@ using Microsoft.Xna.Framework.Audio;
 using ElsaLio.Input;
 using ElsaLio.Modifier;
 using TheAmazingGoblinsWorkshop.GameConfig;
-using TheAmazingGoblinsWorkshop.InGame.Custom;
-using TAGWData.Messages;
-using TAGWData.Board;
-using TAGWData.Enumerations;
-using TheAmazingGoblinsWorkshop.Audio;
 using TheAmazingGoblinsWorkshop.Title;
-using TheAmazingGoblinsWorkshop.Rank;
-using TheAmazingGoblinsWorkshop.Menu;
 using TheAmazingGoblinsWorkshop.Common;
-using ElsaLio.Device;
 using Microsoft.Xna.Framework.Media;
 
 namespace TheAmazingGoblinsWorkshop.InGame {

@@ -1,4 +1,3 @@
-using TheAmazingGoblinsWorkshop.Screens;
 
 namespace TheAmazingGoblinsWorkshop.InGame {
 	/// <summary>

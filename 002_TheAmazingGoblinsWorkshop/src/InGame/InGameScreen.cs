@@ -9,19 +9,19 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 			// The mode must be one of these three. Any other value leaves _gameMode null, and
 			// Create then throws.
 			switch (GameConfig.GlobalConfig.Instance.GameMode) {
-				case GameConfig.GameMode.Quickplay: {
+				case GameMode.Quickplay: {
 					_gameMode = new Quickplay();
 
 					break;
 				}
 
-				case GameConfig.GameMode.Tutorial: {
+				case GameMode.Tutorial: {
 					_gameMode = new Tutorial();
 
 					break;
 				}
 
-				case GameConfig.GameMode.Campaign: {
+				case GameMode.Campaign: {
 					_gameMode = new Campaign();
 
 					break;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using ElsaLio.Core;
 using ElsaLio.Graphics;
-using ElsaLio.Collision;
 using ElsaLio.Input;
 using ElsaLio.Modifier;
 using ElsaLio.UI;

@@ -9,7 +9,6 @@ using ElsaLio.Core;
 using ElsaLio.UI;
 using ElsaLio.Modifier;
 
-using TheAmazingGoblinsWorkshop.CoreCommom;
 using TAGWData.Request;
 
 namespace TheAmazingGoblinsWorkshop.InGame

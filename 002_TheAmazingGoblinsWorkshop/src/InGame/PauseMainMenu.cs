@@ -6,7 +6,6 @@ using ElsaLio.Modifier;
 using TheAmazingGoblinsWorkshop.GameConfig;
 using TheAmazingGoblinsWorkshop.LevelSelect;
 using TheAmazingGoblinsWorkshop.Loading;
-using TheAmazingGoblinsWorkshop.Options;
 using Microsoft.Xna.Framework;
 
 namespace TheAmazingGoblinsWorkshop.InGame
@@ -171,9 +170,9 @@ namespace TheAmazingGoblinsWorkshop.InGame
                 MoveDownwards();
             }
 
-            // Enter does not call a handler directly; it marks the highlighted option as Clicked.
+            // Enter does not call a handler directly; it marks the highlighted option as Selected.
             if (keysVerified.Contains(B2Keys.Enter))
-                HighlightedOption.SetStatus(OptionStatus.Clicked);
+                HighlightedOption.SetStatus(OptionStatus.Selected);
         }
 
         #endregion

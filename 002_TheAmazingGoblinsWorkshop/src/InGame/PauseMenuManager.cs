@@ -12,7 +12,6 @@ using TheAmazingGoblinsWorkshop.GameConfig;
 using ElsaLio.Graphics;
 using ElsaLio.Modifier;
 using TheAmazingGoblinsWorkshop.Common;
-using TheAmazingGoblinsWorkshop.Audio;
 
 namespace TheAmazingGoblinsWorkshop.InGame {
 	/// <summary>
@@ -126,7 +125,7 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 		   SetLayer(0.29f);
 		   // Scale 0 keeps the panel invisible until Show animates it.
 		   SetScale(0);
-		   _scaleModifier = new B2ScaleModifier(EaseType.EaseOutBounce);
+		   _scaleModifier = new B2ScaleModifier(EaseType.BounceOut);
 		   _scaleModifier.SetOwner(this);
 		   CreatePauseMenu();
 		   CreatePauseOption();

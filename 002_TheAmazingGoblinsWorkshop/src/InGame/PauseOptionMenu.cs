@@ -109,7 +109,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
                 HighlightedOption.Interact(OptionInteraction.Downwards);
 
             if (releasedKeys.Contains(B2Keys.Enter))
-                HighlightedOption.SetStatus(OptionStatus.Enabled);
+                HighlightedOption.SetStatus(OptionStatus.Selected);
         }
 
         /// <summary>

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using ElsaLio.Core;
-using TheAmazingGoblinsWorkshop.Comm;
-using TheAmazingGoblinsWorkshop.UI;
-using TAGWData.Persistency;
 using TAGWData.Components;
 using TheAmazingGoblinsWorkshop.LevelSelect;
 

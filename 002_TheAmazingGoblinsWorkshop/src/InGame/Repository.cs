@@ -5,8 +5,6 @@ using TAGWData.Components;
 
 namespace TheAmazingGoblinsWorkshop.InGame
 {
-    public delegate void CollectHandler();
-
     /// <summary>
     /// Stock panel listing each component the request needs, with a count per component type.
     /// </summary>

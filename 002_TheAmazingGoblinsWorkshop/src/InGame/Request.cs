@@ -167,7 +167,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
 
             _repository.ConsumeComponents(highlightedOrder.RequestData.components);
 
-            _requestList.HighlightedOption.SetStatus(OptionStatus.Ordered);
+            _requestList.HighlightedOption.SetStatus(OptionStatus.Disabled);
             _mountedOrderCount++;
             _boxing.Active(highlightedOrder.RequestData.assetName);
             InGameSounds.Instance.FXSoundBank.PlayCue("ordermount");
@@ -233,7 +233,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
             // A boss with an extra component adds it to every request, in a quantity equal to the
             // count of component entries it already had; e.g. a request of 3 entries gains 3 of
             // the boss component.
-            if (boss.additionalComponent != ComponentID.Undefined)
+            if (boss.additionalComponent != ComponentID.None)
             {
                 foreach (var id in levelInfo.requests)
                 {

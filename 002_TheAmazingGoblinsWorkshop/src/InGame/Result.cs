@@ -261,7 +261,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
                 // completions of this run. The medal is added on every completed run once there
                 // are at least five, and this mutates the caller's medal list.
                 if (GlobalConfig.Instance.LoggedProfile.campaignLevels.Count >= 5)
-                    resultData.medals.Add(TAGWData.Medals.MedalID.BeenCompleted);
+                    resultData.medals.Add(TAGWData.Medals.MedalID.TechnicianSpecialist);
             }
             // The medal wall receives the list only after the optional medal has been appended.
             _medalWall.Active(resultData.medals);

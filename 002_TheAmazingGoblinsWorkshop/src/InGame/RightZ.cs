@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 
 using TAGWData.Components;
-using TAGWData.Math.Geometry;
 
 namespace TheAmazingGoblinsWorkshop.InGame
 {

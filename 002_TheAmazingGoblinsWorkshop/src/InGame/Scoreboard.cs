@@ -2,7 +2,6 @@ using System;
 
 using ElsaLio.Core;
 using ElsaLio.Graphics;
-using ElsaLio.Loader;
 using ElsaLio.Modifier;
 
 using TheAmazingGoblinsWorkshop.Common;

@@ -1,9 +1,7 @@
 using Microsoft.Xna.Framework;
 using ElsaLio.Core;
 using ElsaLio.Graphics;
-using ElsaLio.Graphics.Text;
 using ElsaLio.Input;
-using ElsaLio.Input.Touch;
 using TheAmazingGoblinsWorkshop.GameConfig;
 
 namespace TheAmazingGoblinsWorkshop.LevelSelect {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using ElsaLio.Assets;
 using ElsaLio.Core;
 using ElsaLio.Input;
 using ElsaLio.Graphics;
@@ -94,7 +93,7 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
             feather.SpriteEffects = Microsoft.Xna.Framework.Graphics.SpriteEffects.FlipHorizontally;
             AddObject(feather);
 
-            _featherModifier = new B2PositionModifier(EaseType.LINEAR);
+            _featherModifier = new B2PositionModifier(EaseType.Linear);
             _featherModifier.SetOwner(feather);
 
             _lock = new B2Object();
@@ -114,10 +113,10 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
             selectLevelsTitle.SetLayer(0.8f);
             AddObject(selectLevelsTitle);
 
-            _leftScaleModifier = new B2ScaleModifier(EaseType.LINEAR);
+            _leftScaleModifier = new B2ScaleModifier(EaseType.Linear);
             _leftScaleModifier.SetOwner(leftArrow);
 
-            _rightScaleModifier = new B2ScaleModifier(EaseType.LINEAR);
+            _rightScaleModifier = new B2ScaleModifier(EaseType.Linear);
             _rightScaleModifier.SetOwner(rightArrow);
 
             _tutorialWarning = new TutorialWarning();

@@ -70,7 +70,7 @@ namespace TheAmazingGoblinsWorkshop.Title
             _quickPlay.SetLayer(0.97f);
             // Quickplay starts highlighted, so it starts on its highlight frame while every other
             // entry starts on its enabled frame.
-            _quickPlay.Status = OptionStatus.Highlight;
+            _quickPlay.Status = OptionStatus.Highlighted;
             _quickPlay.OnHighlight += ChangeToHighlightRectangle;
             _quickPlay.OnEnable += ChangeToEnableRectangle;
             _quickPlay.SourceRectangle = _quickPlayHighlightRectangle;
@@ -107,7 +107,7 @@ namespace TheAmazingGoblinsWorkshop.Title
             achievementsOption.SetPosition(2281f, 388);
             achievementsOption.SetSize(342f, 96f);
             achievementsOption.SetLayer(0.97f);
-            achievementsOption.Status = OptionStatus.Disable;
+            achievementsOption.Status = OptionStatus.Disabled;
             AddOption(achievementsOption);
 
             _credits = new B2Option();

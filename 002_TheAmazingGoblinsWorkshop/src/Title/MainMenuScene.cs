@@ -181,9 +181,9 @@ namespace TheAmazingGoblinsWorkshop.Title
             {
                 TitleSounds.Instance.FXSoundBank.PlayCue("optionselect");
 
-                // The option is only marked Clicked here; no menu handler is called directly from
+                // The option is only marked Selected here; no menu handler is called directly from
                 // this method.
-                _mainMenu.HighlightedOption.SetStatus(ElsaLio.UI.OptionStatus.Clicked);
+                _mainMenu.HighlightedOption.SetStatus(ElsaLio.UI.OptionStatus.Selected);
             }
         }
 

@@ -2,12 +2,9 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using ElsaLio.Core;
-using ElsaLio.Graphics.Text;
 using ElsaLio.Input;
-using ElsaLio.Input.Touch;
 using TheAmazingGoblinsWorkshop.GameConfig;
 using TheAmazingGoblinsWorkshop.Common;
-using TheAmazingGoblinsWorkshop.Extension;
 using ElsaLio.Util;
 
 namespace TheAmazingGoblinsWorkshop.Title {

@@ -168,11 +168,11 @@ namespace TheAmazingGoblinsWorkshop.Title {
                 _optionMenu.MoveDownwards();
             }
             // Right and Left forward to whichever option is highlighted, so each option decides
-            // what Increase and Decrease mean.
+            // what Upwards and Downwards mean.
             if (releasedKeys.Contains(B2Keys.Right))
-                _optionMenu.HighlightedOption.Interact(OptionInteraction.Increase);
+                _optionMenu.HighlightedOption.Interact(OptionInteraction.Upwards);
             if (releasedKeys.Contains(B2Keys.Left))
-                _optionMenu.HighlightedOption.Interact(OptionInteraction.Decrease);
+                _optionMenu.HighlightedOption.Interact(OptionInteraction.Downwards);
         }
         #endregion
 

@@ -38,12 +38,12 @@ namespace TheAmazingGoblinsWorkshop.Title
             profileOption1.LoadTexture("Profile/profilepaper");
             profileOption1.SetSize(205, 325);
             profileOption1.SetLayer(0.96f);
-            // Only the first option is explicitly set Visible here; the others keep whatever
+            // Only the first option is explicitly set Highlighted here; the others keep whatever
             // default status B2Option gives them.
             profileOption1.SetPosition(3100, 355);
             profileOption1.Name = "Profile1";
             profileOption1.OnHighlight += ChangeHighlightedProfile;
-            profileOption1.SetStatus(OptionStatus.Visible);
+            profileOption1.SetStatus(OptionStatus.Highlighted);
 
             AddOption(profileOption1);
 
@@ -76,12 +76,12 @@ namespace TheAmazingGoblinsWorkshop.Title
         {
             // Option names map to profile IDs. An unknown name falls back to the first profile, so
             // renaming an option breaks this mapping without any error.
-            ProfileID profileID = ProfileID.ProfileID1;
+            ProfileID profileID = ProfileID.One;
             switch (option.Name)
             {
-                case "Profile1": profileID = ProfileID.ProfileID1; break;
-                case "Profile2": profileID = ProfileID.ProfileID2; break;
-                case "Profile3": profileID = ProfileID.ProfileID3; break;
+                case "Profile1": profileID = ProfileID.One; break;
+                case "Profile2": profileID = ProfileID.Two; break;
+                case "Profile3": profileID = ProfileID.Three; break;
                 default: break;
             }
 

@@ -186,8 +186,8 @@ namespace TheAmazingGoblinsWorkshop.Title
             editor.OnFinish -= StartCreateProfile;
             _savingWarning.Show();
 
-            GameConfig.GlobalConfig.Instance.CreateNewProfile( editor.TypedText, ProfileID.Profile1);
-            GameConfig.GlobalConfig.Instance.LogProfile(TAGWData.Profile.ProfileID.Profile1);
+            GameConfig.GlobalConfig.Instance.CreateNewProfile( editor.TypedText, ProfileID.One);
+            GameConfig.GlobalConfig.Instance.LogProfile(TAGWData.Profile.ProfileID.One);
 
             // The handler is attached before the save thread starts, so OnSaved cannot fire before
             // anyone listens.
