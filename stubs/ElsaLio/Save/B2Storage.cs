@@ -25,7 +25,7 @@ namespace ElsaLio.Save
 
         public StorageContainer GetContainer(string name, B2ContainerParameters parameters)
         {
-            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "TheAmazingGoblinsWorkshop", name);
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "TheAmazingGoblinsWorkshop", name);
             Directory.CreateDirectory(folder);
             return new StorageContainer(folder);
         }
