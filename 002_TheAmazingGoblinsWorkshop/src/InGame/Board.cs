@@ -105,7 +105,7 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 
 		/// <summary>
 		/// Sets the factory's piece falling (the factory prepares the next one). A piece that
-		/// arrives while the board is paused or inactive waits.
+		/// arrives while the board is paused or inactive waits; one with no room loses the game.
 		/// </summary>
 		public void Start() {
 			_tetraminoe = _factory.GetGeneratedTetraminoe();
@@ -113,6 +113,13 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 
 			if (_holds > 0)
 				_tetraminoe.Pause();
+
+			foreach (Vector2 coordinate in _tetraminoe.GetCoordinates()) {
+				if (!IsPossibleMoveToSlot(coordinate)) {
+					_gameMode.Finish(false);
+					return;
+				}
+			}
 		}
 
 		public void Pause() {

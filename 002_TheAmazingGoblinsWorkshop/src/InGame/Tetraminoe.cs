@@ -164,7 +164,7 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 			}
 		}
 
-		protected Vector2[] GetCoordinates() {
+		protected internal Vector2[] GetCoordinates() {
 			return GetCoordinates(Coordinate);
 		}
 
