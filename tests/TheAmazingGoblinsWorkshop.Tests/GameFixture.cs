@@ -96,6 +96,23 @@ namespace TheAmazingGoblinsWorkshop.Tests
         }
 
         /// <summary>
+        /// Holds the key until the condition holds (or fails as RunUntil does), then releases it.
+        /// </summary>
+        public void HoldUntil(Keys key, Func<bool> condition, double maxSeconds = 30)
+        {
+            HeldKeys.Add(key);
+            try
+            {
+                RunUntil(condition, maxSeconds);
+            }
+            finally
+            {
+                HeldKeys.Remove(key);
+            }
+            Run(1.0 / 60);
+        }
+
+        /// <summary>
         /// Types text into the window as the game's text input would receive it.
         /// </summary>
         public void Type(string text)
@@ -142,6 +159,17 @@ namespace TheAmazingGoblinsWorkshop.Tests
             }
             B2Engine.Instance.ScreenLoader.LoadScreen(new FanSplash());
             RunUntil(() => CurrentScreen is Title.TitleScreen && Observers.Count > 0);
+        }
+
+        /// <summary>
+        /// StartAtTitle from any screen: when the title screen is already open, StartAtTitle's wait
+        /// ends before the fan splash is even loaded, so the stage is cleared first.
+        /// </summary>
+        public void Restart(string save = null)
+        {
+            B2Engine.Instance.ScreenLoader.LoadScreen(new B2Screen());
+            Run(1.0 / 60);
+            StartAtTitle(save);
         }
 
         public static object Field(object owner, string name)
