@@ -1,0 +1,437 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using ElsaLio.Core;
+using ElsaLio.Graphics;
+using ElsaLio.UI;
+using TAGWData.Components;
+using TAGWData.Levels;
+using TAGWData.Request;
+using TheAmazingGoblinsWorkshop.GameConfig;
+using TheAmazingGoblinsWorkshop.InGame;
+using TheAmazingGoblinsWorkshop.LevelSelect;
+using TheAmazingGoblinsWorkshop.Title;
+using Xunit;
+using Pages = ElsaLio.UI.B2Scroll<Microsoft.Xna.Framework.Graphics.Texture2D>;
+
+namespace TheAmazingGoblinsWorkshop.Tests
+{
+    /// <summary>
+    /// Jobs 8, 9, 10 and the campaign side of 13, played from the title with a prepared save, and
+    /// the rules they rest on.
+    /// </summary>
+    [Collection("Game")]
+    public class CampaignTests
+    {
+        private readonly GameFixture _game;
+
+        public CampaignTests(GameFixture game)
+        {
+            _game = game;
+        }
+
+        #region Helpers
+
+        /// <summary>
+        /// A save with the profile "Gobby" and its progress given as "Boss:number:score".
+        /// </summary>
+        private static string Save(bool tutorialPlayed, params string[] progress)
+        {
+            string levels = string.Concat(progress.Select(p => p.Split(':')).Select(p =>
+                "<LevelProgress><boss>" + p[0] + "</boss><number>" + p[1] + "</number><score>" + p[2] + "</score></LevelProgress>"));
+            return "<?xml version=\"1.0\" encoding=\"utf-8\"?><GlobalConfigData xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"><lastLoggedProfile>One</lastLoggedProfile><profiles><ProfileData><name>Gobby</name><language><name>English</name><abbreviation>en</abbreviation></language><tutorialPlayed>"
+                + (tutorialPlayed ? "true" : "false") + "</tutorialPlayed><soundData><backgroundVolume>1</backgroundVolume><fxVolume>1</fxVolume></soundData><campaignLevels>" + levels
+                + "</campaignLevels></ProfileData><ProfileData xsi:nil=\"true\" /><ProfileData xsi:nil=\"true\" /></profiles></GlobalConfigData>";
+        }
+
+        /// <summary>
+        /// The progress in the save file, as "Boss:number:score".
+        /// </summary>
+        private List<string> SavedProgress()
+        {
+            return XDocument.Load(_game.SaveFile).Descendants("LevelProgress")
+                .Select(l => l.Element("boss").Value + ":" + l.Element("number").Value + ":" + l.Element("score").Value).ToList();
+        }
+
+        private static object F(object owner, string name) { return GameFixture.Field(owner, name); }
+
+        private static void Set(object owner, string name, object value)
+        {
+            owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner, value);
+        }
+
+        private static object Call(object owner, string name)
+        {
+            return owner.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, null);
+        }
+
+        private static bool Visible(object obj) { return (bool)F(obj, "_visible"); }
+
+        private static bool Loaded(string asset)
+        {
+            return ((IDictionary<string, object>)F(B2Engine.Instance.Content, "loadedAssets")).ContainsKey(asset);
+        }
+
+        private void FocusOn<T>()
+        {
+            _game.RunUntil(() => _game.Observers.OfType<T>().Any());
+        }
+
+        private void Press(params Keys[] keys)
+        {
+            foreach (Keys key in keys)
+                _game.Press(key);
+        }
+
+        /// <summary>
+        /// A fresh start (no level played yet) to the level select: title Enter, main menu Down to
+        /// Campaign, Enter.
+        /// </summary>
+        private void ToLevelSelect(string save)
+        {
+            _game.Restart(save);
+            GlobalConfig.Instance.CurrentLevel = null;
+            _game.Press(Keys.Enter);
+            FocusOn<MainMenuScene>();
+            Press(Keys.Down, Keys.Enter);
+            _game.RunUntil(() => _game.Observers.Any(o => o is LevelScreen || o is TutorialWarning));
+        }
+
+        private LevelScreen Levels { get { return (LevelScreen)_game.CurrentScreen; } }
+        private Campaign Mode { get { return (Campaign)F(_game.CurrentScreen, "_gameMode"); } }
+        private T Part<T>(string name) { return (T)F(Mode, name); }
+        private Request Orders { get { return Part<Request>("_request"); } }
+        private Battery Battery { get { return Part<Battery>("_battery"); } }
+        private Result Plate { get { return Part<Result>("_quickResult"); } }
+        private Tetraminoe Falling { get { return (Tetraminoe)F(Part<Board>("_board"), "_tetraminoe"); } }
+        private List<RequestData> Listed { get { return ((B2Menu)F(Orders, "_requestList")).GetOptions().Select(o => ((Order)o).RequestData).ToList(); } }
+        private string Mounted { get { return Orders.GetMountCount(); } }
+        private string Face { get { return F(Part<Boss>("_boss"), "_mainStatus").ToString(); } }
+
+        private Dictionary<ComponentID, ComponentCounter> Counters
+        {
+            get { return (Dictionary<ComponentID, ComponentCounter>)F(Orders.Repository, "_counters"); }
+        }
+
+        private Pages Medals
+        {
+            get { return (Pages)F(F(Plate, "_medalWall"), "_medalsTextures"); }
+        }
+
+        /// <summary>
+        /// Enter on the highlighted level, then the briefing listens.
+        /// </summary>
+        private void Play()
+        {
+            _game.Press(Keys.Enter);
+            FocusOn<Client>();
+        }
+
+        /// <summary>
+        /// Enter on the briefing: the board starts.
+        /// </summary>
+        private void Begin()
+        {
+            _game.Press(Keys.Enter);
+            FocusOn<Campaign>();
+        }
+
+        /// <summary>
+        /// Space to the order panel, with the repository full, the battery at the given use and the
+        /// score given, then Enter on every order: the results plate takes the keys.
+        /// </summary>
+        private void Win(int score, double batterySeconds = 0)
+        {
+            _game.Press(Keys.Space);
+            FocusOn<Request>();
+            foreach (ComponentCounter counter in Counters.Values)
+                counter.SetCounter(99);
+            Set(Battery, "_elapsedTime", TimeSpan.FromSeconds(batterySeconds));
+            ((ScoreValue)F(Part<Scoreboard>("_scoreboard"), "_scoreValue")).Count(score);
+            for (int i = Listed.Count; i > 0; i--)
+                _game.Press(Keys.Enter);
+            FocusOn<ResultMenu>();
+        }
+
+        #endregion
+
+        [Fact]
+        public void Job8_LevelSelectPromptsOnceShowsProgressLocksAndPlaysOpenLevels()
+        {
+            ToLevelSelect(Save(false, "Freelancer:0:1234"));
+            FocusOn<TutorialWarning>();
+            Assert.Contains("<tutorialPlayed>true</tutorialPlayed>", File.ReadAllText(_game.SaveFile));
+            _game.Press(Keys.Escape);
+            FocusOn<LevelScreen>();
+            Assert.False(Visible(F(Levels, "_tutorialWarning")));
+
+            // Escape goes back to the main menu; the next visit has no prompt.
+            _game.Press(Keys.Escape);
+            FocusOn<MainMenuScene>();
+            Press(Keys.Down, Keys.Enter);
+            _game.RunUntil(() => _game.Observers.Any(o => o is LevelScreen || o is TutorialWarning));
+            Assert.Empty(_game.Observers.OfType<TutorialWarning>());
+
+            B2Object[] stamps = (B2Object[])F(Levels, "_stamps");
+            Assert.True(Visible(stamps[0]));
+            Assert.False(Visible(stamps[1]));
+            Assert.Equal("1234", ((B2Label[])F(Levels, "_scores"))[0].Text);
+
+            B2Object padlock = (B2Object)F(Levels, "_lock");
+            Press(Keys.Right, Keys.Right);
+            Assert.True(Visible(padlock));
+            Press(Keys.Left, Keys.Left);
+            Assert.False(Visible(padlock));
+
+            // Level 1 is open (0 done), level 2 is not: Enter on it stays here.
+            LevelScreen screen = Levels;
+            Press(Keys.Down, Keys.Enter);
+            _game.Run(1);
+            Assert.Same(screen, _game.CurrentScreen);
+            Assert.Contains(screen, _game.Observers);
+
+            Press(Keys.Up, Keys.Enter);
+            FocusOn<Client>();
+            Assert.Equal("freelancer2", GlobalConfig.Instance.CurrentLevel.assetName);
+            Assert.Equal(GameMode.Campaign, GlobalConfig.Instance.GameMode);
+        }
+
+        [Fact]
+        public void Job9_TutorialHasSevenPagesTurnedWithArrowsAndEscapeReturns()
+        {
+            ToLevelSelect(Save(false));
+            FocusOn<TutorialWarning>();
+            _game.Press(Keys.Enter);
+            FocusOn<Tutorial>();
+            Pages pages = (Pages)F(_game.Observers.OfType<Tutorial>().Single(), "_tutorialPages");
+            Assert.Equal(7, pages.Count);
+            Assert.True(Enumerable.Range(0, 7).All(i => Loaded("Tutorial/en/tutorial" + i)));
+
+            for (int i = 0; i < 8; i++)
+                _game.Press(Keys.Right);
+            Assert.Equal(6, pages.GetHighlightedIndex());
+            _game.Press(Keys.Left);
+            Assert.Equal(5, pages.GetHighlightedIndex());
+
+            _game.Press(Keys.Escape);
+            FocusOn<LevelScreen>();
+            _game.Press(Keys.T);
+            FocusOn<Tutorial>();
+        }
+
+        [Fact]
+        public void Job10_LevelBriefsThenFocusedSideRunsAndChosenOrderMounts()
+        {
+            ToLevelSelect(Save(true));
+            Play();
+            Client client = Part<Client>("_client");
+            Assert.True(Visible(F(client, "_text")));
+            _game.Press(Keys.H);
+            Assert.True(Visible(F(client, "_help")));
+            _game.Press(Keys.Enter);
+            Assert.False(Visible(F(client, "_help")));
+            Assert.Null(Falling);
+
+            _game.Press(Keys.Escape);
+            FocusOn<LevelScreen>();
+            Play();
+            Begin();
+            Assert.Equal(new[] { ComponentID.Lamp, ComponentID.Wire, ComponentID.Screw },
+                ((List<ComponentData>)F(Part<TetraminoeFactory>("_factory"), "_enabledComponents")).Select(c => c.id));
+            _game.Run(1);
+            Assert.StartsWith("1s", Battery.GetBatteryConsumption());
+
+            // Space: the order panel runs, the board and the battery wait.
+            _game.Press(Keys.Space);
+            FocusOn<Request>();
+            Vector2 at = Falling.Coordinate;
+            string used = Battery.GetBatteryConsumption();
+            _game.Run(2);
+            Assert.Equal(at, Falling.Coordinate);
+            Assert.Equal(used, Battery.GetBatteryConsumption());
+
+            _game.Press(Keys.Down);
+            Assert.Equal(RequestID.SandGlasses, ((RequestData)F(F(Orders, "_recipe"), "_currentRequest")).id);
+            Counters[ComponentID.Screw].SetCounter(3);
+            _game.Press(Keys.Enter);
+            Assert.Equal(1, Orders.Repository.GetComponentQuantity(ComponentID.Screw));
+            Assert.Equal(new[] { RequestID.MechaFirefly }, Listed.Select(r => r.id));
+            Assert.True((bool)F(F(Part<Boss>("_boss"), "_chronometer"), "_running"));
+
+            _game.RunUntil(() => !(bool)F(Mode, "_focusLocked"));
+            _game.Press(Keys.Space);
+            _game.Run(1.5);
+            Assert.Empty(_game.Observers.OfType<Request>());
+            Assert.NotEqual(used, Battery.GetBatteryConsumption());
+        }
+
+        [Fact]
+        public void Job13_WinShowsCampaignResultsAndEnterSavesBackToOpenedNextLevel()
+        {
+            ToLevelSelect(Save(true));
+            Play();
+            Begin();
+            Win(50000);
+
+            Assert.Equal("0s (0%)", ((B2Label)F(Plate, "_batteryConsumptionValue")).Text);
+            Assert.Equal("2/2", ((B2Label)F(Plate, "_mountedValue")).Text);
+            Assert.Same(F(Plate, "_requestDelivered"), F(Plate, "_requestState"));
+            Assert.True(Visible(F(Plate, "_requestDelivered")));
+            Assert.Equal("FuckYeah", Face);
+            Assert.Equal(2, Medals.Count);
+            _game.Press(Keys.Right);
+            Assert.Equal(1, Medals.GetHighlightedIndex());
+            _game.Press(Keys.Left);
+            Assert.Equal(0, Medals.GetHighlightedIndex());
+
+            _game.Press(Keys.Enter);
+            FocusOn<LevelScreen>();
+            Assert.Equal(new[] { "Freelancer:0:50000" }, SavedProgress());
+            Assert.True(Visible(((B2Object[])F(Levels, "_stamps"))[0]));
+            Assert.Equal(1, (int)Call(Levels, "GetLastValidLevel"));
+        }
+
+        [Fact]
+        public void LastValidLevelIsOnePastTheBossesHighestCompletedCappedAtItsLast()
+        {
+            ToLevelSelect(Save(true, "Welvitec:0:1"));
+            List<LevelProgress> done = GlobalConfig.Instance.LoggedProfile.campaignLevels;
+            Func<int> last = () => (int)Call(Levels, "GetLastValidLevel");
+            Assert.Equal(0, last());
+            done.Add(new LevelProgress { boss = TAGWData.Bosses.BossID.Freelancer, number = 1 });
+            Assert.Equal(2, last());
+            done.Add(new LevelProgress { boss = TAGWData.Bosses.BossID.Freelancer, number = 2 });
+            Assert.Equal(2, last());
+            _game.Press(Keys.Right);
+            Assert.Equal(1, last());
+        }
+
+        [Fact]
+        public void MountNeedsEveryComponentAndConsumesExactlyTheOrder()
+        {
+            ToLevelSelect(Save(true));
+            Play();
+            Begin();
+            _game.Press(Keys.Space);
+            FocusOn<Request>();
+            Counters[ComponentID.Lamp].SetCounter(2);
+            Counters[ComponentID.Wire].SetCounter(1);
+            _game.Press(Keys.Enter);
+            Assert.Equal("0/2", Mounted);
+            Assert.Equal(2, Listed.Count);
+            Assert.Equal(1, Orders.Repository.GetComponentQuantity(ComponentID.Wire));
+
+            Counters[ComponentID.Wire].SetCounter(5);
+            _game.Press(Keys.Enter);
+            Assert.Equal("1/2", Mounted);
+            Assert.Equal(0, Orders.Repository.GetComponentQuantity(ComponentID.Lamp));
+            Assert.Equal(3, Orders.Repository.GetComponentQuantity(ComponentID.Wire));
+            Assert.Equal(new[] { RequestID.SandGlasses }, Listed.Select(r => r.id));
+        }
+
+        [Fact]
+        public void WelvitecAddsOilOnceToEachOrderAndFallsFaster()
+        {
+            ToLevelSelect(Save(true));
+            _game.Press(Keys.Right);
+            for (int visit = 0; visit < 2; visit++)
+            {
+                Play();
+                Assert.Equal(new[] { "ScrewNut3 Oil1", "Wire2 Capacitor2 Oil2" },
+                    Listed.Select(r => string.Join(" ", r.components.Select(c => c.component.ToString() + c.quantity))));
+                Assert.Single(Orders.NecessaryComponents, c => c.id == ComponentID.Oil);
+                if (visit == 0)
+                {
+                    _game.Press(Keys.Escape);
+                    FocusOn<LevelScreen>();
+                }
+            }
+
+            Begin();
+            float start = Falling.Coordinate.Y;
+            _game.Run(4.5);
+            Assert.InRange(Falling.Coordinate.Y - start, 9, 10);
+        }
+
+        [Fact]
+        public void BatteryChangesColourWarnsAndWhenEmptyLosesWithoutProgress()
+        {
+            ToLevelSelect(Save(true, "Freelancer:0:500"));
+            Play();
+            Begin();
+            B2Object bar = (B2Object)F(Battery, "_batteryBar");
+            Set(Battery, "_elapsedTime", TimeSpan.FromSeconds(45));
+            Assert.Equal("45s (25%)", Battery.GetBatteryConsumption());
+            Assert.Equal(25, Battery.GetBatteryConsumptionPercentage());
+
+            Set(Battery, "_elapsedTime", TimeSpan.FromSeconds(100));
+            _game.Run(1.0 / 60);
+            Assert.Equal(new Color(190, 190, 0), (Color)F(bar, "_color"));
+            Assert.False(Visible(F(Battery, "_batteryWarning")));
+            Set(Battery, "_elapsedTime", TimeSpan.FromSeconds(150));
+            _game.Run(1.0 / 60);
+            Assert.Equal(new Color(205, 38, 38), (Color)F(bar, "_color"));
+            Assert.True(Visible(F(Battery, "_batteryWarning")));
+            Assert.Equal("Sweaty", Face);
+
+            Set(Battery, "_elapsedTime", TimeSpan.FromSeconds(179.99));
+            _game.Run(0.1);
+            FocusOn<ResultMenu>();
+            Assert.Equal("180s (100%)", ((B2Label)F(Plate, "_batteryConsumptionValue")).Text);
+            Assert.Equal("0/3", ((B2Label)F(Plate, "_mountedValue")).Text);
+            Assert.Same(F(Plate, "_requestNotDelivered"), F(Plate, "_requestState"));
+            Assert.Equal("Fuu", Face);
+            Assert.Equal(0, Medals.Count);
+
+            // Escape saves and plays the level again; nothing was gained.
+            _game.Press(Keys.Escape);
+            FocusOn<Client>();
+            Assert.Equal("freelancer2", GlobalConfig.Instance.CurrentLevel.assetName);
+            Assert.Equal(new[] { "Freelancer:0:500" }, SavedProgress());
+        }
+
+        [Fact]
+        public void MedalsForBatteryUnder30ScoreOver40000AndFiveLevelsCompleted()
+        {
+            ToLevelSelect(Save(true, "Welvitec:0:1", "Welvitec:1:1", "Welvitec:2:1"));
+            Play();
+            Begin();
+            Win(40001, 53.9);
+            Assert.Equal(2, Medals.Count);
+            Assert.True(Loaded("Medals/en/employeeeconomist") && Loaded("Medals/en/employeeofthemonth"));
+            Assert.False(Loaded("Medals/en/technicianspecialist"));
+
+            _game.Press(Keys.Enter);
+            FocusOn<LevelScreen>();
+            Play();
+            Begin();
+            Win(40000, 54);
+            Assert.Equal(1, Medals.Count);
+            Assert.True(Loaded("Medals/en/technicianspecialist"));
+        }
+
+        [Fact]
+        public void ProgressKeepsTheBestScoreOfALevel()
+        {
+            ToLevelSelect(Save(true, "Freelancer:0:5000"));
+            Press(Keys.Up);
+            Play();
+            Begin();
+            Win(1000);
+            _game.Press(Keys.Escape);
+            FocusOn<Client>();
+            Assert.Equal(new[] { "Freelancer:0:5000" }, SavedProgress());
+
+            Begin();
+            Win(7000);
+            _game.Press(Keys.Enter);
+            FocusOn<LevelScreen>();
+            Assert.Equal(new[] { "Freelancer:0:7000" }, SavedProgress());
+        }
+    }
+}
