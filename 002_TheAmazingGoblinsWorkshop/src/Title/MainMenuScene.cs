@@ -221,8 +221,11 @@ namespace TheAmazingGoblinsWorkshop.Title
 
         public override void ExecuteOnLoseFocusRoutine()
         {
-           // Stop the fade, and reset the name to transparent and empty. The next focus gain then
-           // starts the fade from nothing instead of briefly showing the old name.
+           // Stop the balloon's scale and the fade, and reset the name to transparent and empty. The
+           // name is not shown while the scene is away (the logged slot may be empty then), and the
+           // next focus gain starts the fade from nothing instead of briefly showing the old name.
+           _scaleModifier.Stop();
+           _scaleModifier.OnFinished -= new ModifierFinishedHandler(ShowProfileName);
            _colorModifier.Stop();
            _profileName.Hide();
            _profileName.SetColor(Color.Transparent);
