@@ -94,7 +94,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         /// </summary>
         private void ToLevelSelect(string save)
         {
-            _game.Restart(save);
+            _game.StartAtTitle(save);
             GlobalConfig.Instance.CurrentLevel = null;
             _game.Press(Keys.Enter);
             FocusOn<MainMenuScene>();

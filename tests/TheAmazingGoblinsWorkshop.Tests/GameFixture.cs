@@ -145,8 +145,8 @@ namespace TheAmazingGoblinsWorkshop.Tests
         }
 
         /// <summary>
-        /// Starts the game over as a player would, from the fan splash to the opened title screen,
-        /// with the given save file text (null: no save).
+        /// Starts the game over as a player would, from any screen through the fan splash to the
+        /// opened title screen, with the given save file text (null: no save).
         /// </summary>
         public void StartAtTitle(string save = null)
         {
@@ -158,18 +158,8 @@ namespace TheAmazingGoblinsWorkshop.Tests
                 File.WriteAllText(SaveFile, save);
             }
             B2Engine.Instance.ScreenLoader.LoadScreen(new FanSplash());
-            RunUntil(() => CurrentScreen is Title.TitleScreen && Observers.Count > 0);
-        }
-
-        /// <summary>
-        /// StartAtTitle from any screen: when the title screen is already open, StartAtTitle's wait
-        /// ends before the fan splash is even loaded, so the stage is cleared first.
-        /// </summary>
-        public void Restart(string save = null)
-        {
-            B2Engine.Instance.ScreenLoader.LoadScreen(new B2Screen());
             Run(1.0 / 60);
-            StartAtTitle(save);
+            RunUntil(() => CurrentScreen is Title.TitleScreen && Observers.Count > 0);
         }
 
         public static object Field(object owner, string name)

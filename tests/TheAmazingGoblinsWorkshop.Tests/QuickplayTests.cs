@@ -53,7 +53,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         /// </summary>
         private void StartQuickplay()
         {
-            _game.Restart(Save);
+            _game.StartAtTitle(Save);
             _game.Press(Keys.Enter);
             FocusOn<MainMenuScene>();
             _game.Press(Keys.Enter);
