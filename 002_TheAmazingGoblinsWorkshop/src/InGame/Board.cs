@@ -59,8 +59,6 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 			get { return new Vector2(_columns / 2, 0); }
 		}
 
-		public BoardStatus Status { get; private set; }
-
 		#endregion Properties
 
 		#region Methods
@@ -182,8 +180,6 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 		/// finished unzipping.
 		/// </summary>
 		private void LookUnzip() {
-			Status = BoardStatus.LookingUnzip;
-
 			for (int row = 0; row < _rows; row++) {
 				if (CountComponents(row) < _columns)
 					continue;
@@ -226,8 +222,6 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 		/// into them.
 		/// </summary>
 		private void ApplyGravity() {
-			Status = BoardStatus.ApplyingGravity;
-
 			int targetRow = _rows - 1;
 
 			for (int row = _rows - 1; row >= 0; row--) {
@@ -251,8 +245,6 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 		}
 
 		private void WaitUnpin() {
-			Status = BoardStatus.WaitingUnpin;
-
 			UpdateAlertState();
 
 			if (OnWaitingUnpin != null)
