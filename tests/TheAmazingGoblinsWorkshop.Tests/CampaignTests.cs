@@ -72,22 +72,6 @@ namespace TheAmazingGoblinsWorkshop.Tests
 
         private static bool Visible(object obj) { return (bool)F(obj, "_visible"); }
 
-        private static bool Loaded(string asset)
-        {
-            return ((IDictionary<string, object>)F(B2Engine.Instance.Content, "loadedAssets")).ContainsKey(asset);
-        }
-
-        private void FocusOn<T>()
-        {
-            _game.RunUntil(() => _game.Observers.OfType<T>().Any());
-        }
-
-        private void Press(params Keys[] keys)
-        {
-            foreach (Keys key in keys)
-                _game.Press(key);
-        }
-
         /// <summary>
         /// A fresh start (no level played yet) to the level select: title Enter, main menu Down to
         /// Campaign, Enter.
@@ -97,8 +81,8 @@ namespace TheAmazingGoblinsWorkshop.Tests
             _game.StartAtTitle(save);
             GlobalConfig.Instance.CurrentLevel = null;
             _game.Press(Keys.Enter);
-            FocusOn<MainMenuScene>();
-            Press(Keys.Down, Keys.Enter);
+            _game.FocusOn<MainMenuScene>();
+            _game.Press(Keys.Down, Keys.Enter);
             _game.RunUntil(() => _game.Observers.Any(o => o is LevelScreen || o is TutorialWarning));
         }
 
@@ -129,7 +113,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         private void Play()
         {
             _game.Press(Keys.Enter);
-            FocusOn<Client>();
+            _game.FocusOn<Client>();
         }
 
         /// <summary>
@@ -138,7 +122,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         private void Begin()
         {
             _game.Press(Keys.Enter);
-            FocusOn<Campaign>();
+            _game.FocusOn<Campaign>();
         }
 
         /// <summary>
@@ -148,14 +132,14 @@ namespace TheAmazingGoblinsWorkshop.Tests
         private void Win(int score, double batterySeconds = 0)
         {
             _game.Press(Keys.Space);
-            FocusOn<Request>();
+            _game.FocusOn<Request>();
             foreach (ComponentCounter counter in Counters.Values)
                 counter.SetCounter(99);
             Set(Battery, "_elapsedTime", TimeSpan.FromSeconds(batterySeconds));
             ((ScoreValue)F(Part<Scoreboard>("_scoreboard"), "_scoreValue")).Count(score);
             for (int i = Listed.Count; i > 0; i--)
                 _game.Press(Keys.Enter);
-            FocusOn<ResultMenu>();
+            _game.FocusOn<ResultMenu>();
         }
 
         #endregion
@@ -164,16 +148,16 @@ namespace TheAmazingGoblinsWorkshop.Tests
         public void Job8_LevelSelectPromptsOnceShowsProgressLocksAndPlaysOpenLevels()
         {
             ToLevelSelect(Save(false, "Freelancer:0:1234"));
-            FocusOn<TutorialWarning>();
+            _game.FocusOn<TutorialWarning>();
             Assert.Contains("<tutorialPlayed>true</tutorialPlayed>", File.ReadAllText(_game.SaveFile));
             _game.Press(Keys.Escape);
-            FocusOn<LevelScreen>();
+            _game.FocusOn<LevelScreen>();
             Assert.False(Visible(F(Levels, "_tutorialWarning")));
 
             // Escape goes back to the main menu; the next visit has no prompt.
             _game.Press(Keys.Escape);
-            FocusOn<MainMenuScene>();
-            Press(Keys.Down, Keys.Enter);
+            _game.FocusOn<MainMenuScene>();
+            _game.Press(Keys.Down, Keys.Enter);
             _game.RunUntil(() => _game.Observers.Any(o => o is LevelScreen || o is TutorialWarning));
             Assert.Empty(_game.Observers.OfType<TutorialWarning>());
 
@@ -183,20 +167,20 @@ namespace TheAmazingGoblinsWorkshop.Tests
             Assert.Equal("1234", ((B2Label[])F(Levels, "_scores"))[0].Text);
 
             B2Object padlock = (B2Object)F(Levels, "_lock");
-            Press(Keys.Right, Keys.Right);
+            _game.Press(Keys.Right, Keys.Right);
             Assert.True(Visible(padlock));
-            Press(Keys.Left, Keys.Left);
+            _game.Press(Keys.Left, Keys.Left);
             Assert.False(Visible(padlock));
 
             // Level 1 is open (0 done), level 2 is not: Enter on it stays here.
             LevelScreen screen = Levels;
-            Press(Keys.Down, Keys.Enter);
+            _game.Press(Keys.Down, Keys.Enter);
             _game.Run(1);
             Assert.Same(screen, _game.CurrentScreen);
             Assert.Contains(screen, _game.Observers);
 
-            Press(Keys.Up, Keys.Enter);
-            FocusOn<Client>();
+            _game.Press(Keys.Up, Keys.Enter);
+            _game.FocusOn<Client>();
             Assert.Equal("freelancer2", GlobalConfig.Instance.CurrentLevel.assetName);
             Assert.Equal(GameMode.Campaign, GlobalConfig.Instance.GameMode);
         }
@@ -205,12 +189,12 @@ namespace TheAmazingGoblinsWorkshop.Tests
         public void Job9_TutorialHasSevenPagesTurnedWithArrowsAndEscapeReturns()
         {
             ToLevelSelect(Save(false));
-            FocusOn<TutorialWarning>();
+            _game.FocusOn<TutorialWarning>();
             _game.Press(Keys.Enter);
-            FocusOn<Tutorial>();
+            _game.FocusOn<Tutorial>();
             Pages pages = (Pages)F(_game.Observers.OfType<Tutorial>().Single(), "_tutorialPages");
             Assert.Equal(7, pages.Count);
-            Assert.True(Enumerable.Range(0, 7).All(i => Loaded("Tutorial/en/tutorial" + i)));
+            Assert.True(Enumerable.Range(0, 7).All(i => _game.Loaded("Tutorial/en/tutorial" + i)));
 
             for (int i = 0; i < 8; i++)
                 _game.Press(Keys.Right);
@@ -219,9 +203,9 @@ namespace TheAmazingGoblinsWorkshop.Tests
             Assert.Equal(5, pages.GetHighlightedIndex());
 
             _game.Press(Keys.Escape);
-            FocusOn<LevelScreen>();
+            _game.FocusOn<LevelScreen>();
             _game.Press(Keys.T);
-            FocusOn<Tutorial>();
+            _game.FocusOn<Tutorial>();
         }
 
         [Fact]
@@ -238,7 +222,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
             Assert.Null(Falling);
 
             _game.Press(Keys.Escape);
-            FocusOn<LevelScreen>();
+            _game.FocusOn<LevelScreen>();
             Play();
             Begin();
             Assert.Equal(new[] { ComponentID.Lamp, ComponentID.Wire, ComponentID.Screw },
@@ -248,7 +232,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
 
             // Space: the order panel runs, the board and the battery wait.
             _game.Press(Keys.Space);
-            FocusOn<Request>();
+            _game.FocusOn<Request>();
             Vector2 at = Falling.Coordinate;
             string used = Battery.GetBatteryConsumption();
             _game.Run(2);
@@ -290,7 +274,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
             Assert.Equal(0, Medals.GetHighlightedIndex());
 
             _game.Press(Keys.Enter);
-            FocusOn<LevelScreen>();
+            _game.FocusOn<LevelScreen>();
             Assert.Equal(new[] { "Freelancer:0:50000" }, SavedProgress());
             Assert.True(Visible(((B2Object[])F(Levels, "_stamps"))[0]));
             Assert.Equal(1, (int)Call(Levels, "GetLastValidLevel"));
@@ -318,7 +302,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
             Play();
             Begin();
             _game.Press(Keys.Space);
-            FocusOn<Request>();
+            _game.FocusOn<Request>();
             Counters[ComponentID.Lamp].SetCounter(2);
             Counters[ComponentID.Wire].SetCounter(1);
             _game.Press(Keys.Enter);
@@ -348,7 +332,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
                 if (visit == 0)
                 {
                     _game.Press(Keys.Escape);
-                    FocusOn<LevelScreen>();
+                    _game.FocusOn<LevelScreen>();
                 }
             }
 
@@ -381,7 +365,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
 
             Set(Battery, "_elapsedTime", TimeSpan.FromSeconds(179.99));
             _game.Run(0.1);
-            FocusOn<ResultMenu>();
+            _game.FocusOn<ResultMenu>();
             Assert.Equal("180s (100%)", ((B2Label)F(Plate, "_batteryConsumptionValue")).Text);
             Assert.Equal("0/3", ((B2Label)F(Plate, "_mountedValue")).Text);
             Assert.Same(F(Plate, "_requestNotDelivered"), F(Plate, "_requestState"));
@@ -390,7 +374,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
 
             // Escape saves and plays the level again; nothing was gained.
             _game.Press(Keys.Escape);
-            FocusOn<Client>();
+            _game.FocusOn<Client>();
             Assert.Equal("freelancer2", GlobalConfig.Instance.CurrentLevel.assetName);
             Assert.Equal(new[] { "Freelancer:0:500" }, SavedProgress());
         }
@@ -403,34 +387,34 @@ namespace TheAmazingGoblinsWorkshop.Tests
             Begin();
             Win(40001, 53.9);
             Assert.Equal(2, Medals.Count);
-            Assert.True(Loaded("Medals/en/employeeeconomist") && Loaded("Medals/en/employeeofthemonth"));
-            Assert.False(Loaded("Medals/en/technicianspecialist"));
+            Assert.True(_game.Loaded("Medals/en/employeeeconomist") && _game.Loaded("Medals/en/employeeofthemonth"));
+            Assert.False(_game.Loaded("Medals/en/technicianspecialist"));
 
             _game.Press(Keys.Enter);
-            FocusOn<LevelScreen>();
+            _game.FocusOn<LevelScreen>();
             Play();
             Begin();
             Win(40000, 54);
             Assert.Equal(1, Medals.Count);
-            Assert.True(Loaded("Medals/en/technicianspecialist"));
+            Assert.True(_game.Loaded("Medals/en/technicianspecialist"));
         }
 
         [Fact]
         public void ProgressKeepsTheBestScoreOfALevel()
         {
             ToLevelSelect(Save(true, "Freelancer:0:5000"));
-            Press(Keys.Up);
+            _game.Press(Keys.Up);
             Play();
             Begin();
             Win(1000);
             _game.Press(Keys.Escape);
-            FocusOn<Client>();
+            _game.FocusOn<Client>();
             Assert.Equal(new[] { "Freelancer:0:5000" }, SavedProgress());
 
             Begin();
             Win(7000);
             _game.Press(Keys.Enter);
-            FocusOn<LevelScreen>();
+            _game.FocusOn<LevelScreen>();
             Assert.Equal(new[] { "Freelancer:0:7000" }, SavedProgress());
         }
     }

@@ -76,15 +76,34 @@ namespace TheAmazingGoblinsWorkshop.Tests
         }
 
         /// <summary>
-        /// Holds the key for one frame, then releases it and runs one more frame: the game acts on
+        /// Holds each key for one frame, then releases it and runs one more frame: the game acts on
         /// the release.
         /// </summary>
-        public void Press(Keys key)
+        public void Press(params Keys[] keys)
         {
-            HeldKeys.Add(key);
-            Run(1.0 / 60);
-            HeldKeys.Remove(key);
-            Run(1.0 / 60);
+            foreach (Keys key in keys)
+            {
+                HeldKeys.Add(key);
+                Run(1.0 / 60);
+                HeldKeys.Remove(key);
+                Run(1.0 / 60);
+            }
+        }
+
+        /// <summary>
+        /// Waits until something of the type listens to the keyboard (a scene or menu has focus).
+        /// </summary>
+        public void FocusOn<T>()
+        {
+            RunUntil(() => Observers.OfType<T>().Any());
+        }
+
+        /// <summary>
+        /// Whether the content manager holds the asset (it was loaded since the screen changed).
+        /// </summary>
+        public bool Loaded(string asset)
+        {
+            return ((IDictionary<string, object>)Field(B2Engine.Instance.Content, "loadedAssets")).ContainsKey(asset);
         }
 
         public void Hold(Keys key, double seconds)

@@ -43,11 +43,6 @@ namespace TheAmazingGoblinsWorkshop.Tests
         private Component[,] Grid { get { return (Component[,])F(Board, "_grid"); } }
         private List<ComponentData> Enabled { get { return (List<ComponentData>)F(Factory, "_enabledComponents"); } }
 
-        private void FocusOn<T>()
-        {
-            _game.RunUntil(() => _game.Observers.OfType<T>().Any());
-        }
-
         /// <summary>
         /// From the title, with a named profile saved: Enter, then Enter on Quickplay.
         /// </summary>
@@ -55,7 +50,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         {
             _game.StartAtTitle(Save);
             _game.Press(Keys.Enter);
-            FocusOn<MainMenuScene>();
+            _game.FocusOn<MainMenuScene>();
             _game.Press(Keys.Enter);
             _game.RunUntil(() => _game.CurrentScreen is InGameScreen && _game.Observers.OfType<Pause>().Any() && Falling != null);
         }
@@ -125,7 +120,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
 
         private void Choose(int option)
         {
-            FocusOn<PauseMainMenu>();
+            _game.FocusOn<PauseMainMenu>();
             for (int i = 0; i < option; i++)
                 _game.Press(Keys.Down);
             _game.Press(Keys.Enter);
@@ -260,17 +255,17 @@ namespace TheAmazingGoblinsWorkshop.Tests
             StartQuickplay();
             Tetraminoe piece = Falling;
             _game.Press(Keys.Escape);
-            FocusOn<PauseMainMenu>();
+            _game.FocusOn<PauseMainMenu>();
             float row = piece.Coordinate.Y;
             _game.Run(2);
             Assert.Equal(row, piece.Coordinate.Y);
 
             Choose(1);
-            FocusOn<PauseConfirmRestart>();
+            _game.FocusOn<PauseConfirmRestart>();
             _game.Press(Keys.Escape);
 
             Choose(2);
-            FocusOn<PauseOptionMenu>();
+            _game.FocusOn<PauseOptionMenu>();
             _game.Press(Keys.Right);
             _game.Press(Keys.Down);
             _game.Press(Keys.Left);
@@ -280,29 +275,29 @@ namespace TheAmazingGoblinsWorkshop.Tests
             _game.Press(Keys.Enter);
 
             Choose(3);
-            FocusOn<PauseHelpMenu>();
+            _game.FocusOn<PauseHelpMenu>();
             _game.Press(Keys.Enter);
 
             Choose(4);
-            FocusOn<PauseConfirmExit>();
+            _game.FocusOn<PauseConfirmExit>();
             _game.Press(Keys.Escape);
             Choose(0);
             _game.RunUntil(() => piece.Coordinate.Y > row, 2);
             _game.Press(Keys.Escape);
-            FocusOn<PauseMainMenu>();
+            _game.FocusOn<PauseMainMenu>();
             _game.Press(Keys.Escape);
             Assert.False(((Pause)F(Mode, "_pause")).IsPaused);
 
             B2Screen game = _game.CurrentScreen;
             _game.Press(Keys.Escape);
             Choose(1);
-            FocusOn<PauseConfirmRestart>();
+            _game.FocusOn<PauseConfirmRestart>();
             _game.Press(Keys.Enter);
             _game.RunUntil(() => _game.CurrentScreen is InGameScreen && _game.CurrentScreen != game && _game.Observers.OfType<Pause>().Any());
 
             _game.Press(Keys.Escape);
             Choose(4);
-            FocusOn<PauseConfirmExit>();
+            _game.FocusOn<PauseConfirmExit>();
             _game.Press(Keys.Enter);
             _game.RunUntil(() => _game.CurrentScreen is TitleScreen && _game.Observers.OfType<MainMenuScene>().Any());
         }

@@ -67,23 +67,12 @@ namespace TheAmazingGoblinsWorkshop.Tests
 
         private static object Field(object owner, string name) => GameFixture.Field(owner, name);
 
-        // Waits until something of the type listens to the keyboard (a scene has focus).
-        private void FocusOn<T>() => _game.RunUntil(() => _game.Observers.OfType<T>().Any());
-
-        private void Press(params Keys[] keys)
-        {
-            foreach (Keys key in keys)
-                _game.Press(key);
-        }
-
         private void ToMainMenu(string save)
         {
             _game.StartAtTitle(save);
             _game.Press(Keys.Enter);
-            FocusOn<MainMenuScene>();
+            _game.FocusOn<MainMenuScene>();
         }
-
-        private static bool Loaded(string asset) => ((IDictionary<string, object>)Field(B2Engine.Instance.Content, "loadedAssets")).ContainsKey(asset);
 
         [Fact]
         public void Job1_StartUpGoesThroughSplashesIntroAndLoadingToTitleWithAutomaticProfile()
@@ -104,7 +93,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
             };
 
             _game.RunUntil(() => note() && _game.Observers.Any(o => o is IntroScreen));
-            Assert.True(Loaded("Intro/en/intro"));
+            Assert.True(_game.Loaded("Intro/en/intro"));
             _game.Press(Keys.Space);
             _game.RunUntil(() => note() && _game.CurrentScreen is LoadingScreen, 0.1);
             _game.RunUntil(() => note() && _game.CurrentScreen is TitleScreen && _game.Observers.Count > 0);
@@ -123,7 +112,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
             _game.Press(Keys.Enter);
             _game.Type("Gobby");
             _game.Press(Keys.Enter);
-            FocusOn<MainMenuScene>();
+            _game.FocusOn<MainMenuScene>();
             B2Label greeting = (B2Label)Field(Scene<MainMenuScene>(), "_profileName");
             _game.RunUntil(() => greeting.Text == "Gobby");
             Assert.Equal(new[] { "Gobby", null, null }, ReadSave().profiles.Select(p => p?.name));
@@ -139,10 +128,10 @@ namespace TheAmazingGoblinsWorkshop.Tests
         {
             ToMainMenu(SaveXml(ProfileID.One, "Ann"));
             B2Object hand = (B2Object)Field(Menu, "_indicator");
-            Press(Keys.Down, Keys.Down, Keys.Down);
+            _game.Press(Keys.Down, Keys.Down, Keys.Down);
             Assert.Equal("Credits", Menu.HighlightedOption.Name);
             Assert.Equal(Menu.HighlightedOption.GetPosition().Y, hand.GetPosition().Y);
-            Press(Keys.Up, Keys.Up);
+            _game.Press(Keys.Up, Keys.Up);
             Assert.Equal("Campaign", Menu.HighlightedOption.Name);
 
             _game.Press(Keys.Enter);
@@ -155,19 +144,19 @@ namespace TheAmazingGoblinsWorkshop.Tests
         {
             ToMainMenu(SaveXml(ProfileID.One, "Ann", "Bob"));
             _game.Press(Keys.Space);
-            FocusOn<ProfileScene>();
-            Press(Keys.Right, Keys.Right, Keys.Enter);
+            _game.FocusOn<ProfileScene>();
+            _game.Press(Keys.Right, Keys.Right, Keys.Enter);
             _game.Type("Cid");
             _game.Press(Keys.Enter);
             Assert.Equal("Cid", Config.GetProfile(ProfileID.Three).name);
             _game.Press(Keys.Escape);
-            FocusOn<MainMenuScene>();
+            _game.FocusOn<MainMenuScene>();
             Assert.Equal("Cid", ReadSave().profiles[2].name);
 
             _game.Press(Keys.Space);
-            FocusOn<ProfileScene>();
-            Press(Keys.Left, Keys.Enter);
-            FocusOn<MainMenuScene>();
+            _game.FocusOn<ProfileScene>();
+            _game.Press(Keys.Left, Keys.Enter);
+            _game.FocusOn<MainMenuScene>();
             Assert.Equal("Bob", Config.LoggedProfile.name);
             Assert.Equal(ProfileID.Two, ReadSave().lastLoggedProfile);
         }
@@ -176,24 +165,24 @@ namespace TheAmazingGoblinsWorkshop.Tests
         public void Job5_OptionsVolumesStepWithinZeroToTwoLanguageCyclesAndAllIsSaved()
         {
             ToMainMenu(SaveXml(ProfileID.One, "Ann"));
-            Press(Keys.Down, Keys.Down, Keys.Enter);
-            FocusOn<OptionsScene>();
+            _game.Press(Keys.Down, Keys.Down, Keys.Enter);
+            _game.FocusOn<OptionsScene>();
             SoundData sound = Config.LoggedProfile.soundData;
             _game.Press(Keys.Right);
             Assert.Equal(1.4, sound.backgroundVolume, 4);
-            Press(Keys.Right, Keys.Right, Keys.Right, Keys.Right);
+            _game.Press(Keys.Right, Keys.Right, Keys.Right, Keys.Right);
             Assert.Equal(2f, sound.backgroundVolume);
             _game.Press(Keys.Down);
-            Press(Enumerable.Repeat(Keys.Left, 8).ToArray());
+            _game.Press(Enumerable.Repeat(Keys.Left, 8).ToArray());
             Assert.Equal(0f, sound.fxVolume);
 
-            Assert.False(Loaded("TitleScene/pt/pressstart"));
-            Press(Keys.Down, Keys.Right);
+            Assert.False(_game.Loaded("TitleScene/pt/pressstart"));
+            _game.Press(Keys.Down, Keys.Right);
             Assert.Equal("pt", Config.CurrentLanguage.abbreviation);
-            Assert.True(Loaded("TitleScene/pt/pressstart") && Loaded("MainMenuScene/pt/quickplayoption"));
+            Assert.True(_game.Loaded("TitleScene/pt/pressstart") && _game.Loaded("MainMenuScene/pt/quickplayoption"));
 
             _game.Press(Keys.Escape);
-            FocusOn<MainMenuScene>();
+            _game.FocusOn<MainMenuScene>();
             ProfileData saved = ReadSave().profiles[0];
             Assert.Equal((2f, 0f, "pt"), (saved.soundData.backgroundVolume, saved.soundData.fxVolume, saved.language.abbreviation));
         }
@@ -203,7 +192,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         {
             ToMainMenu(SaveXml(ProfileID.One, "Ann"));
             object credits = Field(Scene<MainMenuScene>(), "_credits");
-            Press(Keys.Down, Keys.Down, Keys.Down, Keys.Enter);
+            _game.Press(Keys.Down, Keys.Down, Keys.Down, Keys.Enter);
             Assert.True((bool)Field(credits, "_visible"));
             _game.Press(Keys.Down);
             Assert.Equal("Credits", Menu.HighlightedOption.Name);
@@ -218,12 +207,12 @@ namespace TheAmazingGoblinsWorkshop.Tests
         public void Job7_ExitEscapeGoesBackAndEnterClosesTheGame()
         {
             ToMainMenu(SaveXml(ProfileID.One, "Ann"));
-            Press(Keys.Down, Keys.Down, Keys.Down, Keys.Down, Keys.Enter);
-            FocusOn<ExitScene>();
+            _game.Press(Keys.Down, Keys.Down, Keys.Down, Keys.Down, Keys.Enter);
+            _game.FocusOn<ExitScene>();
             _game.Press(Keys.Escape);
-            FocusOn<MainMenuScene>();
+            _game.FocusOn<MainMenuScene>();
             _game.Press(Keys.Enter);
-            FocusOn<ExitScene>();
+            _game.FocusOn<ExitScene>();
             Assert.False((bool)Field(_game.Game, "_shouldExit"));
             try
             {
@@ -295,7 +284,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
             try
             {
                 _game.Type("abx");
-                Press(Keys.Back, Keys.Enter);
+                _game.Press(Keys.Back, Keys.Enter);
                 Assert.Null(finished);
                 _game.Type("c");
                 _game.Press(Keys.Enter);
@@ -317,22 +306,22 @@ namespace TheAmazingGoblinsWorkshop.Tests
         {
             ToMainMenu(SaveXml(ProfileID.Two, "Ann", "Bob"));
             _game.Press(Keys.Space);
-            FocusOn<ProfileScene>();
-            Press(Keys.Right, Keys.D, Keys.Escape);
+            _game.FocusOn<ProfileScene>();
+            _game.Press(Keys.Right, Keys.D, Keys.Escape);
             Assert.False(Config.IsProfileSlotEmpty(ProfileID.Two));
-            Press(Keys.D, Keys.D);
+            _game.Press(Keys.D, Keys.D);
             Assert.True(Config.IsProfileSlotEmpty(ProfileID.Two));
             // Still within the main menu's greeting time; no profile is logged until the scene is left.
             _game.Run(0.5);
 
             _game.Press(Keys.Escape);
-            FocusOn<MainMenuScene>();
+            _game.FocusOn<MainMenuScene>();
             Assert.Equal("Ann", Config.LoggedProfile.name);
             Assert.Null(ReadSave().profiles[1]);
 
             _game.Press(Keys.Space);
-            FocusOn<ProfileScene>();
-            Press(Keys.Left, Keys.D, Keys.D);
+            _game.FocusOn<ProfileScene>();
+            _game.Press(Keys.Left, Keys.D, Keys.D);
             Assert.Equal(0, Config.CountProfiles());
             _game.Type("Cid");
             _game.Press(Keys.Enter);
