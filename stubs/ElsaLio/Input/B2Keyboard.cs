@@ -46,13 +46,7 @@ namespace ElsaLio.Input
         /// </summary>
         public List<B2Keys> GetPressedKeys()
         {
-            List<B2Keys> keys = new List<B2Keys>();
-            foreach (B2Keys key in Enum.GetValues(typeof(B2Keys)))
-            {
-                if (_current.IsKeyDown((Keys)key))
-                    keys.Add(key);
-            }
-            return keys;
+            return KeysWhere(key => _current.IsKeyDown(key));
         }
 
         /// <summary>
@@ -60,10 +54,15 @@ namespace ElsaLio.Input
         /// </summary>
         public List<B2Keys> GetReleasedKeys()
         {
+            return KeysWhere(key => _previous.IsKeyDown(key) && _current.IsKeyUp(key));
+        }
+
+        private static List<B2Keys> KeysWhere(Func<Keys, bool> test)
+        {
             List<B2Keys> keys = new List<B2Keys>();
             foreach (B2Keys key in Enum.GetValues(typeof(B2Keys)))
             {
-                if (_previous.IsKeyDown((Keys)key) && _current.IsKeyUp((Keys)key))
+                if (test((Keys)key))
                     keys.Add(key);
             }
             return keys;
