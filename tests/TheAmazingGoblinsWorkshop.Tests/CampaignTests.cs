@@ -38,18 +38,6 @@ namespace TheAmazingGoblinsWorkshop.Tests
         #region Helpers
 
         /// <summary>
-        /// A save with the profile "Gobby" and its progress given as "Boss:number:score".
-        /// </summary>
-        private static string Save(bool tutorialPlayed, params string[] progress)
-        {
-            string levels = string.Concat(progress.Select(p => p.Split(':')).Select(p =>
-                "<LevelProgress><boss>" + p[0] + "</boss><number>" + p[1] + "</number><score>" + p[2] + "</score></LevelProgress>"));
-            return "<?xml version=\"1.0\" encoding=\"utf-8\"?><GlobalConfigData xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"><lastLoggedProfile>One</lastLoggedProfile><profiles><ProfileData><name>Gobby</name><language><name>English</name><abbreviation>en</abbreviation></language><tutorialPlayed>"
-                + (tutorialPlayed ? "true" : "false") + "</tutorialPlayed><soundData><backgroundVolume>1</backgroundVolume><fxVolume>1</fxVolume></soundData><campaignLevels>" + levels
-                + "</campaignLevels></ProfileData><ProfileData xsi:nil=\"true\" /><ProfileData xsi:nil=\"true\" /></profiles></GlobalConfigData>";
-        }
-
-        /// <summary>
         /// The progress in the save file, as "Boss:number:score".
         /// </summary>
         private List<string> SavedProgress()
@@ -73,15 +61,13 @@ namespace TheAmazingGoblinsWorkshop.Tests
         private static bool Visible(object obj) { return (bool)F(obj, "_visible"); }
 
         /// <summary>
-        /// A fresh start (no level played yet) to the level select: title Enter, main menu Down to
-        /// Campaign, Enter.
+        /// A fresh start (no level played yet) to the level select: main menu Down to Campaign,
+        /// Enter.
         /// </summary>
         private void ToLevelSelect(string save)
         {
-            _game.StartAtTitle(save);
+            _game.StartAtMainMenu(save);
             GlobalConfig.Instance.CurrentLevel = null;
-            _game.Press(Keys.Enter);
-            _game.FocusOn<MainMenuScene>();
             _game.Press(Keys.Down, Keys.Enter);
             _game.RunUntil(() => _game.Observers.Any(o => o is LevelScreen || o is TutorialWarning));
         }
@@ -147,7 +133,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         [Fact]
         public void Job8_LevelSelectPromptsOnceShowsProgressLocksAndPlaysOpenLevels()
         {
-            ToLevelSelect(Save(false, "Freelancer:0:1234"));
+            ToLevelSelect(GameFixture.Save(false, "Freelancer:0:1234"));
             _game.FocusOn<TutorialWarning>();
             Assert.Contains("<tutorialPlayed>true</tutorialPlayed>", File.ReadAllText(_game.SaveFile));
             _game.Press(Keys.Escape);
@@ -188,7 +174,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         [Fact]
         public void Job9_TutorialHasSevenPagesTurnedWithArrowsAndEscapeReturns()
         {
-            ToLevelSelect(Save(false));
+            ToLevelSelect(GameFixture.Save(false));
             _game.FocusOn<TutorialWarning>();
             _game.Press(Keys.Enter);
             _game.FocusOn<Tutorial>();
@@ -211,7 +197,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         [Fact]
         public void Job10_LevelBriefsThenFocusedSideRunsAndChosenOrderMounts()
         {
-            ToLevelSelect(Save(true));
+            ToLevelSelect(GameFixture.Save(true));
             Play();
             Client client = Part<Client>("_client");
             Assert.True(Visible(F(client, "_text")));
@@ -257,7 +243,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         [Fact]
         public void Job13_WinShowsCampaignResultsAndEnterSavesBackToOpenedNextLevel()
         {
-            ToLevelSelect(Save(true));
+            ToLevelSelect(GameFixture.Save(true));
             Play();
             Begin();
             Win(50000);
@@ -283,7 +269,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         [Fact]
         public void LastValidLevelIsOnePastTheBossesHighestCompletedCappedAtItsLast()
         {
-            ToLevelSelect(Save(true, "Welvitec:0:1"));
+            ToLevelSelect(GameFixture.Save(true, "Welvitec:0:1"));
             List<LevelProgress> done = GlobalConfig.Instance.LoggedProfile.campaignLevels;
             Func<int> last = () => (int)Call(Levels, "GetLastValidLevel");
             Assert.Equal(0, last());
@@ -298,7 +284,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         [Fact]
         public void MountNeedsEveryComponentAndConsumesExactlyTheOrder()
         {
-            ToLevelSelect(Save(true));
+            ToLevelSelect(GameFixture.Save(true));
             Play();
             Begin();
             _game.Press(Keys.Space);
@@ -321,7 +307,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         [Fact]
         public void WelvitecAddsOilOnceToEachOrderAndFallsFaster()
         {
-            ToLevelSelect(Save(true));
+            ToLevelSelect(GameFixture.Save(true));
             _game.Press(Keys.Right);
             for (int visit = 0; visit < 2; visit++)
             {
@@ -345,7 +331,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         [Fact]
         public void BatteryChangesColourWarnsAndWhenEmptyLosesWithoutProgress()
         {
-            ToLevelSelect(Save(true, "Freelancer:0:500"));
+            ToLevelSelect(GameFixture.Save(true, "Freelancer:0:500"));
             Play();
             Begin();
             B2Object bar = (B2Object)F(Battery, "_batteryBar");
@@ -382,7 +368,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         [Fact]
         public void MedalsForBatteryUnder30ScoreOver40000AndFiveLevelsCompleted()
         {
-            ToLevelSelect(Save(true, "Welvitec:0:1", "Welvitec:1:1", "Welvitec:2:1"));
+            ToLevelSelect(GameFixture.Save(true, "Welvitec:0:1", "Welvitec:1:1", "Welvitec:2:1"));
             Play();
             Begin();
             Win(40001, 53.9);
@@ -402,7 +388,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         [Fact]
         public void ProgressKeepsTheBestScoreOfALevel()
         {
-            ToLevelSelect(Save(true, "Freelancer:0:5000"));
+            ToLevelSelect(GameFixture.Save(true, "Freelancer:0:5000"));
             _game.Press(Keys.Up);
             Play();
             Begin();

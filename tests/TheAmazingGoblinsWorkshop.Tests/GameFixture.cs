@@ -181,6 +181,28 @@ namespace TheAmazingGoblinsWorkshop.Tests
             RunUntil(() => CurrentScreen is Title.TitleScreen && Observers.Count > 0);
         }
 
+        /// <summary>
+        /// Starts over at the title with the given save, then Enter: the main menu has focus.
+        /// </summary>
+        public void StartAtMainMenu(string save)
+        {
+            StartAtTitle(save);
+            Press(Keys.Enter);
+            FocusOn<Title.MainMenuScene>();
+        }
+
+        /// <summary>
+        /// A save with the profile "Gobby" and its progress given as "Boss:number:score".
+        /// </summary>
+        public static string Save(bool tutorialPlayed, params string[] progress)
+        {
+            string levels = string.Concat(progress.Select(p => p.Split(':')).Select(p =>
+                "<LevelProgress><boss>" + p[0] + "</boss><number>" + p[1] + "</number><score>" + p[2] + "</score></LevelProgress>"));
+            return "<?xml version=\"1.0\" encoding=\"utf-8\"?><GlobalConfigData xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"><lastLoggedProfile>One</lastLoggedProfile><profiles><ProfileData><name>Gobby</name><language><name>English</name><abbreviation>en</abbreviation></language><tutorialPlayed>"
+                + (tutorialPlayed ? "true" : "false") + "</tutorialPlayed><soundData><backgroundVolume>1</backgroundVolume><fxVolume>1</fxVolume></soundData><campaignLevels>" + levels
+                + "</campaignLevels></ProfileData><ProfileData xsi:nil=\"true\" /><ProfileData xsi:nil=\"true\" /></profiles></GlobalConfigData>";
+        }
+
         public static object Field(object owner, string name)
         {
             for (Type type = owner.GetType(); type != null; type = type.BaseType)

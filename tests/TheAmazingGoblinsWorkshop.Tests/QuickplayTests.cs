@@ -22,8 +22,6 @@ namespace TheAmazingGoblinsWorkshop.Tests
     [Collection("Game")]
     public class QuickplayTests
     {
-        private const string Save = "<?xml version=\"1.0\" encoding=\"utf-8\"?><GlobalConfigData xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"><lastLoggedProfile>One</lastLoggedProfile><profiles><ProfileData><name>Gobby</name><language><name>English</name><abbreviation>en</abbreviation></language><tutorialPlayed>true</tutorialPlayed><soundData><backgroundVolume>1</backgroundVolume><fxVolume>1</fxVolume></soundData><campaignLevels /></ProfileData><ProfileData xsi:nil=\"true\" /><ProfileData xsi:nil=\"true\" /></profiles></GlobalConfigData>";
-
         private readonly GameFixture _game;
 
         public QuickplayTests(GameFixture game)
@@ -48,9 +46,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         /// </summary>
         private void StartQuickplay()
         {
-            _game.StartAtTitle(Save);
-            _game.Press(Keys.Enter);
-            _game.FocusOn<MainMenuScene>();
+            _game.StartAtMainMenu(GameFixture.Save(true));
             _game.Press(Keys.Enter);
             _game.RunUntil(() => _game.CurrentScreen is InGameScreen && _game.Observers.OfType<Pause>().Any() && Falling != null);
         }

@@ -67,13 +67,6 @@ namespace TheAmazingGoblinsWorkshop.Tests
 
         private static object Field(object owner, string name) => GameFixture.Field(owner, name);
 
-        private void ToMainMenu(string save)
-        {
-            _game.StartAtTitle(save);
-            _game.Press(Keys.Enter);
-            _game.FocusOn<MainMenuScene>();
-        }
-
         [Fact]
         public void Job1_StartUpGoesThroughSplashesIntroAndLoadingToTitleWithAutomaticProfile()
         {
@@ -126,7 +119,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         [Fact]
         public void Job3_MainMenuHandSkipsTheDisabledEntryAndEnterOpensTheEntry()
         {
-            ToMainMenu(SaveXml(ProfileID.One, "Ann"));
+            _game.StartAtMainMenu(SaveXml(ProfileID.One, "Ann"));
             B2Object hand = (B2Object)Field(Menu, "_indicator");
             _game.Press(Keys.Down, Keys.Down, Keys.Down);
             Assert.Equal("Credits", Menu.HighlightedOption.Name);
@@ -142,7 +135,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         [Fact]
         public void Job4_ProfilesCreateInAnEmptySlotAndLogInAFilledOneSaving()
         {
-            ToMainMenu(SaveXml(ProfileID.One, "Ann", "Bob"));
+            _game.StartAtMainMenu(SaveXml(ProfileID.One, "Ann", "Bob"));
             _game.Press(Keys.Space);
             _game.FocusOn<ProfileScene>();
             _game.Press(Keys.Right, Keys.Right, Keys.Enter);
@@ -164,7 +157,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         [Fact]
         public void Job5_OptionsVolumesStepWithinZeroToTwoLanguageCyclesAndAllIsSaved()
         {
-            ToMainMenu(SaveXml(ProfileID.One, "Ann"));
+            _game.StartAtMainMenu(SaveXml(ProfileID.One, "Ann"));
             _game.Press(Keys.Down, Keys.Down, Keys.Enter);
             _game.FocusOn<OptionsScene>();
             SoundData sound = Config.LoggedProfile.soundData;
@@ -190,7 +183,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         [Fact]
         public void Job6_CreditsOpenOverTheMenuAndBClosesThem()
         {
-            ToMainMenu(SaveXml(ProfileID.One, "Ann"));
+            _game.StartAtMainMenu(SaveXml(ProfileID.One, "Ann"));
             object credits = Field(Scene<MainMenuScene>(), "_credits");
             _game.Press(Keys.Down, Keys.Down, Keys.Down, Keys.Enter);
             Assert.True((bool)Field(credits, "_visible"));
@@ -206,7 +199,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         [Fact]
         public void Job7_ExitEscapeGoesBackAndEnterClosesTheGame()
         {
-            ToMainMenu(SaveXml(ProfileID.One, "Ann"));
+            _game.StartAtMainMenu(SaveXml(ProfileID.One, "Ann"));
             _game.Press(Keys.Down, Keys.Down, Keys.Down, Keys.Down, Keys.Enter);
             _game.FocusOn<ExitScene>();
             _game.Press(Keys.Escape);
@@ -304,7 +297,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         [Fact]
         public void DeletingTheLoggedProfileLogsAnotherAndDeletingTheLastAsksForAName()
         {
-            ToMainMenu(SaveXml(ProfileID.Two, "Ann", "Bob"));
+            _game.StartAtMainMenu(SaveXml(ProfileID.Two, "Ann", "Bob"));
             _game.Press(Keys.Space);
             _game.FocusOn<ProfileScene>();
             _game.Press(Keys.Right, Keys.D, Keys.Escape);
