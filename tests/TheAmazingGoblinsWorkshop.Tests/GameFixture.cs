@@ -192,6 +192,28 @@ namespace TheAmazingGoblinsWorkshop.Tests
         }
 
         /// <summary>
+        /// Runs the steps while every save holds back the game's OnSaved handlers (as on a slow
+        /// disk), then lets them go. Gives how many of the game's handlers were waiting on OnSaved
+        /// when the steps ended.
+        /// </summary>
+        public int WhileSaving(Action steps)
+        {
+            System.Threading.ManualResetEventSlim saved = new System.Threading.ManualResetEventSlim();
+            SaveFinishedHandler wait = successful => saved.Wait();
+            GlobalConfig.Instance.OnSaved += wait;
+            try
+            {
+                steps();
+                return ((Delegate)Field(GlobalConfig.Instance, "OnSaved")).GetInvocationList().Length - 1;
+            }
+            finally
+            {
+                GlobalConfig.Instance.OnSaved -= wait;
+                saved.Set();
+            }
+        }
+
+        /// <summary>
         /// A save with the profile "Gobby" and its progress given as "Boss:number:score".
         /// </summary>
         public static string Save(bool tutorialPlayed, params string[] progress)

@@ -102,7 +102,13 @@ namespace TheAmazingGoblinsWorkshop.Tests
         public void Job2_FirstRunNameReplacesAutomaticProfileIsSavedAndGreeted()
         {
             _game.StartAtTitle();
+            // A save that fails (a folder stands where the file goes) asks for the name again.
+            Directory.CreateDirectory(_game.SaveFile);
             _game.Press(Keys.Enter);
+            _game.Type("Gobby");
+            _game.Press(Keys.Enter);
+            _game.FocusOn<TextEditor>();
+            Directory.Delete(_game.SaveFile);
             _game.Type("Gobby");
             _game.Press(Keys.Enter);
             _game.FocusOn<MainMenuScene>();
@@ -142,7 +148,8 @@ namespace TheAmazingGoblinsWorkshop.Tests
             _game.Type("Cid");
             _game.Press(Keys.Enter);
             Assert.Equal("Cid", Config.GetProfile(ProfileID.Three).name);
-            _game.Press(Keys.Escape);
+            // Escape again while the save runs starts no second save.
+            Assert.Equal(1, _game.WhileSaving(() => _game.Press(Keys.Escape, Keys.Escape)));
             _game.FocusOn<MainMenuScene>();
             Assert.Equal("Cid", ReadSave().profiles[2].name);
 

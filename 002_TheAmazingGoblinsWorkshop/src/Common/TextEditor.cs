@@ -114,7 +114,7 @@ namespace TheAmazingGoblinsWorkshop.Common
 
             // Deactivating discards the typed text, so read TypedText before calling this.
             _typedText = string.Empty;
-            _shownText.Text = string.Empty;
+            SetShownText(_typedText);
 
             _activated = false;
 

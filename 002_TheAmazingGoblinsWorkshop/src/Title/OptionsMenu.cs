@@ -77,7 +77,7 @@ namespace TheAmazingGoblinsWorkshop.Title
             // The ambient option starts highlighted, so its indicator is created pre-scaled to 1.2
             // in CreateBars to match.
             _ambientSoundOption.Status = OptionStatus.Highlighted;
-            _ambientSoundOption.SetScale(1.3f);
+            _ambientSoundOption.SetScale(1.2f);
             // Names are matched as strings in HighlightOption and EnableOption to pick the
             // matching indicator; renaming one here requires changing them there too.
             _ambientSoundOption.Name = "Ambient Sound";

@@ -74,6 +74,8 @@ namespace TheAmazingGoblinsWorkshop.Title {
             _blackPixel.SetPosition(Position);
             _blackPixel.SetColor(new Color(0, 0, 0, 177));
             _blackPixel.SetLayer(0.5f);
+            _blackPixel.Hide();
+            AddObject(_blackPixel);
 
             _savingWarning = new B2Object();
             _savingWarning.SetSize(300, 100);
@@ -134,6 +136,7 @@ namespace TheAmazingGoblinsWorkshop.Title {
         /// the scene was away.
         /// </summary>
         public override void ExecuteOnGainFocusRoutine() {
+            _modified = false;
             _optionMenu.UpdateLanguage();
             _optionMenu.UpdateBars();
             B2Engine.Instance.InputManager.AddKeyboardObserver(this);
@@ -173,6 +176,8 @@ namespace TheAmazingGoblinsWorkshop.Title {
                 _optionMenu.HighlightedOption.Interact(OptionInteraction.Upwards);
             if (releasedKeys.Contains(B2Keys.Left))
                 _optionMenu.HighlightedOption.Interact(OptionInteraction.Downwards);
+            if (releasedKeys.Contains(B2Keys.Right) || releasedKeys.Contains(B2Keys.Left))
+                _modified = true;
         }
         #endregion
 
@@ -181,6 +186,9 @@ namespace TheAmazingGoblinsWorkshop.Title {
             if (!_modified)
                 ProceedMoving();
             else {
+                // The scene stops listening at once, so no key pressed during the save starts
+                // another one.
+                B2Engine.Instance.InputManager.RemoveKeyboardObserver(this);
                 _blackPixel.Show();
                 _savingWarning.Show();
                 // Subscribing before the thread starts ensures the completion callback cannot be

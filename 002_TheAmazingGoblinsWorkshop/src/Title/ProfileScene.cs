@@ -103,6 +103,7 @@ namespace TheAmazingGoblinsWorkshop.Title
             _savingWarning.SetPosition(Position);
             _savingWarning.SetLayer(0.4f);
             _savingWarning.Hide();
+            AddObject(_savingWarning);
 
             _textEditor = new TextEditor();
             _textEditor.SetPosition(Position);
@@ -139,6 +140,7 @@ namespace TheAmazingGoblinsWorkshop.Title
             _deleteWarning.LoadTexture("Profile/" + abbreviation + "/deletewarning");
             _backWarning.LoadTexture("Profile/" + abbreviation + "/backwarning");
             _deleteBalloon.LoadTexture("Profile/" + abbreviation + "/deleteballoon");
+            _savingWarning.LoadTexture("Common/" + abbreviation + "/savingwarning");
 
             base.LoadDynamicTextures();
         }
@@ -164,6 +166,9 @@ namespace TheAmazingGoblinsWorkshop.Title
             if (!_modified) ProceedMoving();
             else
             {
+                // The scene stops listening at once, so no key pressed during the save starts
+                // another one.
+                B2Engine.Instance.InputManager.RemoveKeyboardObserver(this);
                 _blackPixel.Show();
                 _savingWarning.Show();
                 // This is subscribed before the thread starts, so a fast save cannot finish before
@@ -200,15 +205,18 @@ namespace TheAmazingGoblinsWorkshop.Title
         }
 
         /// <summary>
-        /// If nobody is logged in, LogProfile is called for every non-empty slot in enum order, not
-        /// only the first one.
+        /// If nobody is logged in, the first non-empty slot in enum order is logged.
         /// </summary>
         public override void ExecuteOnLoseFocusRoutine()
         {
             if (GlobalConfig.Instance.LoggedProfile == null)
                 foreach (ProfileID profile in Enum.GetValues(typeof(ProfileID)))
                 {
-                    if (!GlobalConfig.Instance.IsProfileSlotEmpty(profile)) GlobalConfig.Instance.LogProfile(profile);
+                    if (!GlobalConfig.Instance.IsProfileSlotEmpty(profile))
+                    {
+                        GlobalConfig.Instance.LogProfile(profile);
+                        break;
+                    }
                 }
             // Artwork is language-specific, so the title screen language is reapplied when
             // leaving.

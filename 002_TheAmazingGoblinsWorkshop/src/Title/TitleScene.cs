@@ -193,21 +193,22 @@ namespace TheAmazingGoblinsWorkshop.Title
             // anyone listens.
             GameConfig.GlobalConfig.Instance.OnSaved += FinishProfileCreation;
 
+            // The editor is put away before the save starts, so a failed save can open it again.
+            editor.Deactive();
+
             // The save runs on its own thread so the frame loop keeps drawing the saving warning;
             // the result comes back through OnSaved.
             System.Threading.Thread saveThread = new System.Threading.Thread(GameConfig.GlobalConfig.Instance.Save);
             saveThread.Start();
-
-            editor.Deactive();
         }
         private void FinishProfileCreation(bool sucessfull)
         {
+            // The handler is removed whatever the result; after a failure the name is asked for
+            // again, and Enter on it saves once more.
+            GameConfig.GlobalConfig.Instance.OnSaved -= FinishProfileCreation;
+            _savingWarning.Hide();
             if (sucessfull)
             {
-                // The handler is removed only on success; after a failure it stays attached and
-                // the overlay and warning stay visible.
-                GameConfig.GlobalConfig.Instance.OnSaved -= FinishProfileCreation;
-                _savingWarning.Hide();
                 _blackPixel.Hide();
                 TitleSounds.Instance.UpdateVolumes();
                 TitleScreen.MoveToScene(TitleScreen.SceneKind.MainMenu);
@@ -215,6 +216,7 @@ namespace TheAmazingGoblinsWorkshop.Title
             else
             {
                 Console.WriteLine("Nao foi possivel salvar");
+                RequestNewProfile();
             }
         }
     }
