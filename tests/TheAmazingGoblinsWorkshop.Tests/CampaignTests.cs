@@ -171,6 +171,29 @@ namespace TheAmazingGoblinsWorkshop.Tests
             Assert.Equal(GameMode.Campaign, GlobalConfig.Instance.GameMode);
         }
 
+        /// <summary>
+        /// A boss with six levels, four of them done, shows four rows a page: the screen opens, and
+        /// comes back from another boss, on the page of the first open level, with the stamps and
+        /// scores of the levels on each row.
+        /// </summary>
+        [Fact]
+        public void LevelSelectPagesABossWithMoreLevelsThanRows()
+        {
+            _game.StartAtMainMenu(GameFixture.Save(true, "Freelancer:0:10", "Freelancer:1:11", "Freelancer:2:12", "Freelancer:3:13"));
+            GlobalConfig.Instance.CurrentLevel = null;
+            _game.Press(Keys.Down, Keys.Enter);
+            _game.RunUntil(() => _game.CurrentScreen is Loading.LoadingScreen);
+            B2Engine.Instance.Content.Load<TAGWData.Bosses.ExistingBosses>("Boss/existingbosses").bosses[0].levels.AddRange(new[] { "freelancer4", "freelancer5" });
+            _game.FocusOn<LevelScreen>();
+            for (int visit = 0; visit < 2; visit++)
+            {
+                Assert.Equal(new[] { true, true, true, false }, ((B2Object[])F(Levels, "_stamps")).Select(Visible));
+                Assert.Equal(new[] { "11", "12", "13", "" }, ((B2Label[])F(Levels, "_scores")).Select(l => l.Text));
+                Assert.Equal(3, (int)F(Levels, "_highlighted"));
+                _game.Press(Keys.Right, Keys.Left);
+            }
+        }
+
         [Fact]
         public void Job9_TutorialHasSevenPagesTurnedWithArrowsAndEscapeReturns()
         {
@@ -228,9 +251,12 @@ namespace TheAmazingGoblinsWorkshop.Tests
             _game.Press(Keys.Down);
             Assert.Equal(RequestID.SandGlasses, ((RequestData)F(F(Orders, "_recipe"), "_currentRequest")).id);
             Counters[ComponentID.Screw].SetCounter(3);
+            Order mounted = (Order)((B2Menu)F(Orders, "_requestList")).HighlightedOption;
             _game.Press(Keys.Enter);
             Assert.Equal(1, Orders.Repository.GetComponentQuantity(ComponentID.Screw));
             Assert.Equal(new[] { RequestID.MechaFirefly }, Listed.Select(r => r.id));
+            _game.RunUntil(() => !Visible(mounted), 2);
+            Assert.False(Visible(F(mounted, "_background")));
             Assert.True((bool)F(F(Part<Boss>("_boss"), "_chronometer"), "_running"));
 
             _game.RunUntil(() => !(bool)F(Mode, "_focusLocked"));

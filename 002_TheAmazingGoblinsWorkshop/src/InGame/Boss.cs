@@ -145,9 +145,8 @@ namespace TheAmazingGoblinsWorkshop.InGame
         /// </summary>
         public void ChangeToNormal()
         {
-            // Only the stored status changes here. The picture updates at the next
-            // BackToMainStatus, which means after a reaction ends.
             _mainStatus = BossStatus.Normal;
+            SetNormalTexture();
         }
         /// <summary>
         /// Processa a confirmação da perda de componentes.
@@ -164,9 +163,8 @@ namespace TheAmazingGoblinsWorkshop.InGame
         /// </summary>
         public void ChangeToSweaty()
         {
-            // As with ChangeToNormal, the sweaty picture appears only after a reaction returns to
-            // the main status.
             _mainStatus = BossStatus.Sweaty;
+            SetSweatyTexture();
         }
         /// <summary>
         /// Retorna a textura para a expressão principal.

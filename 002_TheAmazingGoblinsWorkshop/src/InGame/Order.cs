@@ -14,7 +14,8 @@ using TAGWData.Request;
 namespace TheAmazingGoblinsWorkshop.InGame
 {
     /// <summary>
-    /// Name tag for one order. When it is disabled, it slides down and collapses before hiding.
+    /// Name tag for one order. When it is disabled, it slides down and collapses before hiding,
+    /// together with its background.
     /// </summary>
     public class Order : B2Option
     {
@@ -79,6 +80,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
             // The handler is removed first, so a later size animation will not hide the tag again.
             modifier.OnFinished -= HideName;
             Hide();
+            _background.Hide();
         }
         /// <summary>
         /// Executa ações, na base do motor, após a adição do objeto no motor.

@@ -170,9 +170,10 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
                 counter++;
             }
 
-            // Here the level index is used directly as a row, which assumes the first page is the
-            // one shown.
-            _highlighted = GetLastValidLevel();
+            // The highlighted boss's scroll pages to its last valid level, and the row is that
+            // level's place on the page.
+            _bossLevels[_bosses.GetHighlightedElement().id].SetHighlighted(GetLastValidLevel());
+            _highlighted = _bossLevels[_bosses.GetHighlightedElement().id].GetHighlightedIndexPosition();
         }
 
         private void CreateLevels() {
@@ -259,13 +260,15 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
         }
 
         /// <summary>
-        /// Repaints the visible page. Rows get stamps and scores by their page position, compared
-        /// against level numbers from the profile.
+        /// Repaints the visible page. Rows get stamps and scores by the level number they show (the
+        /// page's first level plus the row), compared against level numbers from the profile.
         /// </summary>
         private void AdjustLevelNames() {
             ClearLevels();
             
-            List<String> names = _bossLevels[_bosses.GetHighlightedElement().id].GetShownElements();
+            B2Scroll<String> levels = _bossLevels[_bosses.GetHighlightedElement().id];
+            List<String> names = levels.GetShownElements();
+            int first = levels.GetHighlightedIndex() - levels.GetHighlightedIndexPosition();
             int counter = 0;
             String lang = GlobalConfig.Instance.CurrentLanguage.abbreviation;
             int lastValid = GetLastValidLevel();
@@ -276,14 +279,14 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
                 _levelNames[counter].Show();
                 _stampSpaces[counter].Show();
                 // lastCompleted is -1 when nothing is recorded, so no stamps show.
-                if (counter <= lastCompleted) {
+                if (first + counter <= lastCompleted) {
                     _stamps[counter].Show();
                     _scores[counter].Show();
-                    _scores[counter].Text = GetScoreFromLevel(counter).ToString();
+                    _scores[counter].Text = GetScoreFromLevel(first + counter).ToString();
                 }
                 // Playable levels get full opacity. Locked ones stay at alpha 177 from
                 // ClearLevels.
-                if(counter <= lastValid)
+                if(first + counter <= lastValid)
                     _levelNames[counter].SetColor(255, 255, 255, 255);
                 counter++;
             }
@@ -367,12 +370,11 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
                 _lock.Show();
             }
             else {
-                // Highlights the first locked level, or the last level, on each boss change. The
-                // scroll's own page position then overrides the row.
-                _highlighted = GetLastValidLevel();
-                AdjustLevelNames();
+                // Highlights the first locked level, or the last level, on each boss change; the row
+                // is that level's place on the scroll's page, and the page is painted after it.
                 _bossLevels[_bosses.GetHighlightedElement().id].SetHighlighted(GetLastValidLevel());
                 _highlighted = _bossLevels[_bosses.GetHighlightedElement().id].GetHighlightedIndexPosition();
+                AdjustLevelNames();
                 // Stops any running glide first so the new target takes effect from the current
                 // position.
                 if (_featherModifier.IsEnabled())
