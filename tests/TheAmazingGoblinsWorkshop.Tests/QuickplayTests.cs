@@ -241,6 +241,15 @@ namespace TheAmazingGoblinsWorkshop.Tests
             Assert.Equal(2, Scoreboard.GetBestCombo());
             Assert.Equal(4000, Scoreboard.GetHighestScoreObtained());
             Assert.Equal(20, Scoreboard.GetHighestUnzippedComponents());
+
+            // A combo while the plate closes plays it open again, and it ends closed.
+            B2AnimationBehavior plate = (B2AnimationBehavior)F(F(Scoreboard, "_comboPlate"), "_animationBehavior");
+            Scoreboard.AddScore(10);
+            Scoreboard.AddScore(10);
+            _game.RunUntil(() => plate.Player.GetAnimation().inverted, 5);
+            Scoreboard.AddScore(10);
+            _game.RunUntil(() => !plate.IsEnabled(), 5);
+            Assert.False(plate.Player.GetAnimation().inverted);
         }
 
         // ---- job 12: pause ----
@@ -325,9 +334,12 @@ namespace TheAmazingGoblinsWorkshop.Tests
             Assert.Equal(new[] { "5000", "x2", "20", "4000" },
                 new[] { "_finalScoreValue", "_bestComboValue", "_unzippedComponentsValue", "_scoreObtainedValue" }.Select(n => ((B2Label)F(result, n)).Text));
 
+            Assert.Equal(Vector2.Zero, result.GetPointCoordinates(DrawingOrigin.TopLeft));
+
+            // Enter right after Escape, while its save runs, starts no second save.
             B2Screen game = _game.CurrentScreen;
             File.Delete(_game.SaveFile);
-            _game.Press(Keys.Escape);
+            Assert.Equal(1, _game.WhileSaving(() => _game.Press(Keys.Escape, Keys.Enter)));
             _game.RunUntil(() => File.Exists(_game.SaveFile) && _game.CurrentScreen is InGameScreen && _game.CurrentScreen != game && _game.Observers.OfType<Pause>().Any());
 
             // A next piece with no room ends the game at once.

@@ -71,9 +71,9 @@ namespace TheAmazingGoblinsWorkshop.Common
         }
 
         /// <summary>
-        /// Detaches only the handler tied to the current state, so a restart mid-animation leaves
-        /// no stale handler. Before the first Start, _state defaults to RotateIn; removing a
-        /// handler that was never added does nothing.
+        /// Detaches only the handlers tied to the current state, so a restart mid-animation leaves
+        /// no stale handler; RotateIn has either handler, by IsToComeback. Before the first Start,
+        /// _state defaults to RotateIn; removing a handler that was never added does nothing.
         /// </summary>
         private void SetInitialConfiguration()
         {
@@ -81,6 +81,7 @@ namespace TheAmazingGoblinsWorkshop.Common
             {
                 case WheelState.RotateIn:
                     _modifier.OnFinished -= new ModifierFinishedHandler(WaitToRotateOut);
+                    _modifier.OnFinished -= new ModifierFinishedHandler(FinishWheelBehavior);
                     break;
 
                 case WheelState.RotateOut:
@@ -139,12 +140,12 @@ namespace TheAmazingGoblinsWorkshop.Common
 
             modifier.Stop();
 
+            // As in Stop(), the state is set before the event, so OnStop handlers see IsStopped as
+            // true and one of them may start the wheel again.
+            _state = WheelState.Stopped;
+
             if (OnStop != null)
                 OnStop(this);
-
-            // OnStop handlers here still see IsStopped as false. In Stop() the state is set before
-            // the event.
-            _state = WheelState.Stopped;
         }
 
         /// <summary>

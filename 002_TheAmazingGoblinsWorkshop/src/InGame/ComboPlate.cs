@@ -57,11 +57,14 @@ namespace TheAmazingGoblinsWorkshop.InGame
         }
 
         /// <summary>
-        /// Each call adds a handler. PlayReverseAnimation removes it after the forward pass
-        /// finishes.
+        /// Each call starts the forward pass over, dropping the handlers of a pass still playing,
+        /// and adds one handler. PlayReverseAnimation removes it after the forward pass finishes.
         /// </summary>
         public void PlayPlateAnimation()
         {
+            _animationBehavior.Player.OnAnimationFinished -= PlayReverseAnimation;
+            _animationBehavior.Player.OnAnimationFinished -= StopAnimation;
+            _animationBehavior.Player.GetAnimation().inverted = false;
             _animationBehavior.Enable();
             _animationBehavior.Player.Play();
             _animationBehavior.Player.OnAnimationFinished += PlayReverseAnimation;

@@ -80,6 +80,7 @@ namespace TheAmazingGoblinsWorkshop.InGame {
         }
 
         public override void ExecuteAfterRemovalRoutine() {
+            B2Engine.Instance.InputManager.RemoveKeyboardObserver(this);
             B2Engine.Instance.GameWorld.Remove(_medalsWall);
             B2Engine.Instance.GameWorld.Remove(_goalsLabel);
             B2Engine.Instance.GameWorld.Remove(_medal);

@@ -35,7 +35,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
         {
             // The texture follows the language current at Load time. A later language change needs
             // a reload.
-            LoadTexture(string.Format("Pause/{0}/confirmexit", GlobalConfig.Instance.CurrentLanguage.abbreviation));
+            LoadTexture(string.Format("Pause/{0}/confirmrestart", GlobalConfig.Instance.CurrentLanguage.abbreviation));
             SetSize(600, 300);
             SetPosition(640, 360);
             SetLayer(0.25f);

@@ -63,9 +63,9 @@ namespace TheAmazingGoblinsWorkshop.InGame
             _positionModifier.SetOwner(this);
             LoadTexture(@"Result/machineplate");
             SetSize(1280, 720);
-            SetDrawingOrigin(DrawingOrigin.Center);
-            // The plate is centred at Y = -10 with a height of 720, so it starts almost entirely
-            // above the visible area until Active moves it to Y = 720.
+            SetDrawingOrigin(DrawingOrigin.Bottom);
+            // The plate's bottom edge is at Y = -10 with a height of 720, so it starts entirely
+            // above the visible area until Active moves its bottom to Y = 720, filling the screen.
             SetPosition(640, -10);
             SetLayer(0.20f);
 

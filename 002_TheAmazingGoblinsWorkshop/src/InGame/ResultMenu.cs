@@ -99,13 +99,16 @@ namespace TheAmazingGoblinsWorkshop.InGame
         {
             var releasedKeys = keyboard.GetReleasedKeys();
             if (releasedKeys.Contains(B2Keys.Escape)) SaveAndTryAgain();
-            if (releasedKeys.Contains(B2Keys.Enter)) SaveAndBack();
+            else if (releasedKeys.Contains(B2Keys.Enter)) SaveAndBack();
         }
 
         private void SaveAndTryAgain()
         {
-            // The handler unsubscribes itself on the first save notification, so each press adds
-            // exactly one pending transition.
+            // Keyboard observation is dropped at once, so no further key release on this panel
+            // starts another save.
+            B2Engine.Instance.InputManager.RemoveKeyboardObserver(this);
+            // The handler unsubscribes itself on the save notification, so the press adds exactly
+            // one pending transition.
             GlobalConfig.Instance.OnSaved += ReloadGame;
 
             _savingWarning.Show();
@@ -126,14 +129,13 @@ namespace TheAmazingGoblinsWorkshop.InGame
 
             _savingWarning.Hide();
             _blackPixel.Hide();
-            // Keyboard observation is dropped after the load is requested, so further key releases
-            // on this panel cannot start another save.
             B2Engine.Instance.ScreenLoader.LoadScreen(new InGameScreen(), new Loading.LoadingScreen());
             B2Engine.Instance.InputManager.RemoveKeyboardObserver(this);
         }
 
         private void SaveAndBack()
         {
+            B2Engine.Instance.InputManager.RemoveKeyboardObserver(this);
             // Quickplay returns to the title screen's main menu; every other mode returns to level
             // selection.
             if (GlobalConfig.Instance.GameMode == GameMode.Quickplay)
@@ -162,6 +164,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
         {
             GlobalConfig.Instance.OnSaved -= BackLevelScreen;
 
+            _savingWarning.Hide();
             _blackPixel.Hide();
             B2Engine.Instance.ScreenLoader.LoadScreen(new LevelSelect.LevelScreen(), new Loading.LoadingScreen());
             B2Engine.Instance.InputManager.RemoveKeyboardObserver(this);
