@@ -55,12 +55,13 @@ namespace TheAmazingGoblinsWorkshop.InGame
 
         public void Unload()
         {
-            _audioEngine.Dispose();
+            // The banks depend on the engine, so they are disposed before it.
             _ambientSB.Dispose();
             _ambientWB.Dispose();
 
             _fxWB.Dispose();
             _fxSB.Dispose();
+            _audioEngine.Dispose();
         }
 
         public void UpdateVolumes()

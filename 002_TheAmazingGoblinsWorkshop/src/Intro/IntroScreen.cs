@@ -65,9 +65,10 @@ namespace TheAmazingGoblinsWorkshop.Intro
 
         private void CloseIntro()
         {
-            // The observer is removed first, so further key releases cannot request the title
-            // screen again.
+            // The observer is removed and the chronometer stopped first, so neither further key
+            // releases nor the mark can request the title screen again.
             B2Engine.Instance.InputManager.RemoveKeyboardObserver(this);
+            _chronometer.Stop();
 
             B2Engine.Instance.ScreenLoader.LoadScreen(new TitleScreen(), new LoadingScreen());
         }

@@ -43,9 +43,10 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect
 
         public void Unload()
         {
-            _audioEngine.Dispose();
+            // The banks depend on the engine, so they are disposed before it.
             _soundBank.Dispose();
             _waveBank.Dispose();
+            _audioEngine.Dispose();
         }
     }
 }

@@ -60,13 +60,13 @@ namespace TheAmazingGoblinsWorkshop.Title
 
         public void Unload()
         {
-            _audioEngine.Dispose();
-
+            // The banks depend on the engine, so they are disposed before it.
             _themesWB.Dispose();
             _themesSB.Dispose();
 
             _fxWB.Dispose();
             _fxSB.Dispose();
+            _audioEngine.Dispose();
         }
 
         public void ActiveStream()
