@@ -130,7 +130,6 @@ namespace TheAmazingGoblinsWorkshop.InGame
             _savingWarning.Hide();
             _blackPixel.Hide();
             B2Engine.Instance.ScreenLoader.LoadScreen(new InGameScreen(), new Loading.LoadingScreen());
-            B2Engine.Instance.InputManager.RemoveKeyboardObserver(this);
         }
 
         private void SaveAndBack()
@@ -157,7 +156,6 @@ namespace TheAmazingGoblinsWorkshop.InGame
             _blackPixel.Hide();
 
             B2Engine.Instance.ScreenLoader.LoadScreen(Title.TitleScreen.CreateTitleScreenWithScene(Title.TitleScreen.SceneKind.MainMenu), new Loading.LoadingScreen());
-            B2Engine.Instance.InputManager.RemoveKeyboardObserver(this);
         }
 
         private void BackLevelScreen(bool sucessfull)
@@ -167,7 +165,6 @@ namespace TheAmazingGoblinsWorkshop.InGame
             _savingWarning.Hide();
             _blackPixel.Hide();
             B2Engine.Instance.ScreenLoader.LoadScreen(new LevelSelect.LevelScreen(), new Loading.LoadingScreen());
-            B2Engine.Instance.InputManager.RemoveKeyboardObserver(this);
         }
 
         public void Active()

@@ -170,8 +170,14 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
                 counter++;
             }
 
-            // The highlighted boss's scroll pages to its last valid level, and the row is that
-            // level's place on the page.
+            HighlightLastValidLevel();
+        }
+
+        /// <summary>
+        /// The highlighted boss's scroll pages to its last valid level, and the row is that level's
+        /// place on the page.
+        /// </summary>
+        private void HighlightLastValidLevel() {
             _bossLevels[_bosses.GetHighlightedElement().id].SetHighlighted(GetLastValidLevel());
             _highlighted = _bossLevels[_bosses.GetHighlightedElement().id].GetHighlightedIndexPosition();
         }
@@ -370,10 +376,9 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
                 _lock.Show();
             }
             else {
-                // Highlights the first locked level, or the last level, on each boss change; the row
-                // is that level's place on the scroll's page, and the page is painted after it.
-                _bossLevels[_bosses.GetHighlightedElement().id].SetHighlighted(GetLastValidLevel());
-                _highlighted = _bossLevels[_bosses.GetHighlightedElement().id].GetHighlightedIndexPosition();
+                // Highlights the first locked level, or the last level, on each boss change, then
+                // paints its page.
+                HighlightLastValidLevel();
                 AdjustLevelNames();
                 // Stops any running glide first so the new target takes effect from the current
                 // position.
