@@ -189,7 +189,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
             {
                 Assert.Equal(new[] { true, true, true, false }, ((B2Object[])F(Levels, "_stamps")).Select(Visible));
                 Assert.Equal(new[] { "11", "12", "13", "" }, ((B2Label[])F(Levels, "_scores")).Select(l => l.Text));
-                Assert.Equal(3, (int)F(Levels, "_highlighted"));
+                Assert.Equal(3, (int)F(Levels, "_highlightedRow"));
                 _game.Press(Keys.Right, Keys.Left);
             }
         }

@@ -75,7 +75,7 @@ namespace TheAmazingGoblinsWorkshop.Common
         /// no stale handler; RotateIn has either handler, by IsToComeback. Before the first Start,
         /// _state defaults to RotateIn; removing a handler that was never added does nothing.
         /// </summary>
-        private void SetInitialConfiguration()
+        private void DetachStateHandlers()
         {
             switch (_state)
             {
@@ -99,7 +99,7 @@ namespace TheAmazingGoblinsWorkshop.Common
 
         public void Start()
         {
-            SetInitialConfiguration();
+            DetachStateHandlers();
 
             // A restart always jumps back to the initial position, even mid-slide.
             _modifier.Start(_initialPosition, _finalPosition, _movementTime);
@@ -114,7 +114,7 @@ namespace TheAmazingGoblinsWorkshop.Common
 
         private void WaitToRotateOut(B2Modifier modifier)
         {
-            SetInitialConfiguration();
+            DetachStateHandlers();
 
             _chronometer.Start(_waitTime);
             _chronometer.OnMarkReached += new MarkReachedHandler(RotateOut);
@@ -124,7 +124,7 @@ namespace TheAmazingGoblinsWorkshop.Common
 
         private void RotateOut(B2Chronometer chronometer)
         {
-            SetInitialConfiguration();
+            DetachStateHandlers();
 
             _modifier.Start(_finalPosition, _initialPosition, _movementTime);
             _modifier.OnFinished += new ModifierFinishedHandler(FinishWheelBehavior);
@@ -135,7 +135,7 @@ namespace TheAmazingGoblinsWorkshop.Common
         private void FinishWheelBehavior(B2Modifier modifier)
         {
             // Self-removal leaves no handler attached in the Stopped state, which is why
-            // SetInitialConfiguration does nothing for Stopped.
+            // DetachStateHandlers does nothing for Stopped.
             modifier.OnFinished -= new ModifierFinishedHandler(FinishWheelBehavior);
 
             modifier.Stop();
@@ -154,7 +154,7 @@ namespace TheAmazingGoblinsWorkshop.Common
         /// </summary>
         public void Stop()
         {
-            SetInitialConfiguration();
+            DetachStateHandlers();
             _modifier.Stop();
             _chronometer.Stop();
 

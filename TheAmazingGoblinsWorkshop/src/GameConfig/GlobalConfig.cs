@@ -72,7 +72,7 @@ namespace TheAmazingGoblinsWorkshop.GameConfig {
                     "config.sav",
                     container);
             } catch (Exception) {
-                CreateNewConfigFile();
+                CreateNewConfigData();
             }
             finally {
                 // Runs in finally so a profile is chosen and OnLoaded fires whether the file
@@ -165,7 +165,7 @@ namespace TheAmazingGoblinsWorkshop.GameConfig {
         ///<summary>
         ///Creates a new config file
         ///</summary>
-        private void CreateNewConfigFile() {
+        private void CreateNewConfigData() {
             GlobalConfigData config = new GlobalConfigData();
             // Exactly three slots; ProfileID values are used directly as indexes into this array.
             config.profiles = new ProfileData[3];

@@ -190,7 +190,7 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 					Component component = _grid[column, row];
 
 					_grid[column, row] = null;
-					component.OnUzipFinished += ProcessUnzipFinished;
+					component.OnUnzipFinished += ProcessUnzipFinished;
 					// The column seeds the part's sideways drift as it falls off.
 					component.Unzip(column);
 					unzipped.Add(component);
@@ -210,7 +210,7 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 		}
 
 		private void ProcessUnzipFinished(Component component) {
-			component.OnUzipFinished -= ProcessUnzipFinished;
+			component.OnUnzipFinished -= ProcessUnzipFinished;
 
 			if (--_unzipping == 0)
 				ApplyGravity();

@@ -190,22 +190,22 @@ namespace TheAmazingGoblinsWorkshop.InGame
         /// <param name="keyboard">Keyboard of a player</param>
         public void ProcessKeyboardUpdates(B2Keyboard keyboard)
         {
-            List<B2Keys> keysVerified = keyboard.GetReleasedKeys();
+            List<B2Keys> releasedKeys = keyboard.GetReleasedKeys();
 
             // While help is open, only Enter is read; Escape and H are ignored.
             if (!_showHelp)
             {
                 // Escape leaves for the level screen through the loading screen.
-                if (keysVerified.Contains(B2Keys.Escape))
+                if (releasedKeys.Contains(B2Keys.Escape))
                     B2Engine.Instance.ScreenLoader.LoadScreen(new LevelScreen(), new LoadingScreen());
 
-                if (keysVerified.Contains(B2Keys.Enter))
+                if (releasedKeys.Contains(B2Keys.Enter))
                 {
                     if (OnSelectStart != null)
                         OnSelectStart();
                 }
 
-                if (keysVerified.Contains(B2Keys.H))
+                if (releasedKeys.Contains(B2Keys.H))
                 {
                     // The flag changes the mode only from the next update, so an Enter released in
                     // the same frame does not close the help it just opened.
@@ -216,7 +216,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
             }
             else
             {
-                if (keysVerified.Contains(B2Keys.Enter))
+                if (releasedKeys.Contains(B2Keys.Enter))
                 {
                     _showHelp = false;
                     _help.Hide();

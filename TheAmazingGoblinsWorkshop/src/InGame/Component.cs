@@ -12,7 +12,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
     /// </summary>
     public class Component : B2Object
     {
-        public event UnzipFinishHandler OnUzipFinished;
+        public event UnzipFinishHandler OnUnzipFinished;
 
         private static readonly string _animationBehaviorName = "ComponentAnimationBehavior";
         private static readonly string _animationPath = "Components/unzipanimation";
@@ -133,8 +133,8 @@ namespace TheAmazingGoblinsWorkshop.InGame
         {
             // Listeners are told before the animation is torn down and before the sparks and fall
             // begin.
-            if (OnUzipFinished != null)
-                OnUzipFinished(this);
+            if (OnUnzipFinished != null)
+                OnUnzipFinished(this);
 
             B2Engine.Instance.UnregisterUpdate(_animationBehavior);
             _animationBehavior.Disable();
@@ -147,12 +147,12 @@ namespace TheAmazingGoblinsWorkshop.InGame
             // Next(-5, 5) returns -5..4, and the division is integer division truncating toward
             // zero. Example: a roll of 3 with number 4 gives 3*4/2 = 6. A roll of -3 with number 1
             // gives -1. Number 0 always gives 0, a straight drop.
-            int sparkVelocity = r.Next(-5, 5) * _componentNumber / 2;
+            int driftVelocity = r.Next(-5, 5) * _componentNumber / 2;
             B2GravityBehavior gravity = new B2GravityBehavior();
             // A 100 px strip just below the 720 px screen bottom; reaching it removes the
             // component.
             gravity.Bounds = new Rectangle(0, 720, 1280, 100);
-            gravity.Impulse = sparkVelocity * Vector2.UnitX;
+            gravity.Impulse = driftVelocity * Vector2.UnitX;
             gravity.OnBoundsReached += RemoveFromScene;
             gravity.SetOwner(this);
             B2Engine.Instance.RegisterUpdate(gravity);

@@ -20,8 +20,8 @@ namespace TheAmazingGoblinsWorkshop.InGame {
         #endregion
 
         #region Graphics attibutes
-        private B2Object _x;
-        private B2Label _count;
+        private B2Object _xSign;
+        private B2Label _countLabel;
         private B2PositionModifier _positionModifier;
         #endregion
 
@@ -31,22 +31,22 @@ namespace TheAmazingGoblinsWorkshop.InGame {
             SetSize(45, 30);
             SetLayer(0.98f);
 
-            _x = new B2Object();
-            _x.SetSize(35, 30);
+            _xSign = new B2Object();
+            _xSign.SetSize(35, 30);
             // The "x" sits 40 units left of the wheel, using the counter's position at load time;
             // it does not follow later moves.
-            _x.SetPosition(GetPosition() - 40 * Vector2.UnitX);
-            _x.SetLayer(0.98f);
-            _x.LoadTexture("Repository/x");
+            _xSign.SetPosition(GetPosition() - 40 * Vector2.UnitX);
+            _xSign.SetLayer(0.98f);
+            _xSign.LoadTexture("Repository/x");
 
-            _count = new B2Label();
-            _count.SetLayer(0.97f);
-            _count.SetPosition(GetPosition() + 3 * Vector2.UnitY);
-            _count.LoadFont("Repository/componentcounterfont");
-            _count.SetColor(90, 30, 5);
-            _count.Text = "0";
+            _countLabel = new B2Label();
+            _countLabel.SetLayer(0.97f);
+            _countLabel.SetPosition(GetPosition() + 3 * Vector2.UnitY);
+            _countLabel.LoadFont("Repository/componentcounterfont");
+            _countLabel.SetColor(90, 30, 5);
+            _countLabel.Text = "0";
             _positionModifier = new B2PositionModifier(EaseType.CubicEaseOut);
-            _positionModifier.SetOwner(_count);
+            _positionModifier.SetOwner(_countLabel);
             base.Load();
         }
         #endregion
@@ -70,7 +70,7 @@ namespace TheAmazingGoblinsWorkshop.InGame {
             if (counter > 99) return; //Hard limit
 
             _counter = counter;
-            _count.Text = _counter.ToString();
+            _countLabel.Text = _counter.ToString();
             // The number starts 15 units left of the counter and eases back to it over 0.3 s as
             // feedback for each change.
             _positionModifier.Start(GetPosition() - 15 * Vector2.UnitX, GetPosition(), TimeSpan.FromSeconds(0.3f));
@@ -79,14 +79,14 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 
         #region Addition and removal methods
         public override void ExecuteAfterAdditionRoutine() {
-            B2Engine.Instance.GameWorld.Add(_x);
-            B2Engine.Instance.GameWorld.Add(_count);
+            B2Engine.Instance.GameWorld.Add(_xSign);
+            B2Engine.Instance.GameWorld.Add(_countLabel);
             base.ExecuteAfterAdditionRoutine();
         }
 
         public override void ExecuteAfterRemovalRoutine() {
-            B2Engine.Instance.GameWorld.Remove(_x);
-            B2Engine.Instance.GameWorld.Remove(_count);
+            B2Engine.Instance.GameWorld.Remove(_xSign);
+            B2Engine.Instance.GameWorld.Remove(_countLabel);
             base.ExecuteAfterRemovalRoutine();
         }
         #endregion

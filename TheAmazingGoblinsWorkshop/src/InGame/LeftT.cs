@@ -37,41 +37,41 @@ namespace TheAmazingGoblinsWorkshop.InGame
         /// </summary>
         protected override Vector2[] GetUpDirectionCoordinates(Vector2 coordinates)
         {
-            var temp = new Vector2[4];
-            temp[0] = coordinates - Vector2.One;
-            temp[1] = coordinates - Vector2.UnitY;
-            temp[2] = coordinates;
-            temp[3] = coordinates + Vector2.UnitY;
-            return temp;
+            var coords = new Vector2[4];
+            coords[0] = coordinates - Vector2.One;
+            coords[1] = coordinates - Vector2.UnitY;
+            coords[2] = coordinates;
+            coords[3] = coordinates + Vector2.UnitY;
+            return coords;
         }
         protected override Vector2[] GetRightDirectionCoordinates(Vector2 coordinates)
         {
-            var temp = new Vector2[4];
+            var coords = new Vector2[4];
             // The orientations follow a quarter-turn each: Up's extra cell at (-1,-1) becomes
             // (1,-1) here, (1,1) in Down and (-1,1) in Left.
-            temp[0] = coordinates + new Vector2(1, -1);
-            temp[1] = coordinates + Vector2.UnitX;
-            temp[2] = coordinates;
-            temp[3] = coordinates - Vector2.UnitX;
-            return temp;
+            coords[0] = coordinates + new Vector2(1, -1);
+            coords[1] = coordinates + Vector2.UnitX;
+            coords[2] = coordinates;
+            coords[3] = coordinates - Vector2.UnitX;
+            return coords;
         }
         protected override Vector2[] GetDownDirectionCoordinates(Vector2 coordinates)
         {
-            var temp = new Vector2[4];
-            temp[0] = coordinates + Vector2.One;
-            temp[1] = coordinates + Vector2.UnitY;
-            temp[2] = coordinates;
-            temp[3] = coordinates - Vector2.UnitY;
-            return temp;
+            var coords = new Vector2[4];
+            coords[0] = coordinates + Vector2.One;
+            coords[1] = coordinates + Vector2.UnitY;
+            coords[2] = coordinates;
+            coords[3] = coordinates - Vector2.UnitY;
+            return coords;
         }
         protected override Vector2[] GetLeftDirectionCoordinates(Vector2 coordinates)
         {
-            var temp = new Vector2[4];
-            temp[0] = coordinates + new Vector2(-1, 1);
-            temp[1] = coordinates - Vector2.UnitX;
-            temp[2] = coordinates;
-            temp[3] = coordinates + Vector2.UnitX;
-            return temp;
+            var coords = new Vector2[4];
+            coords[0] = coordinates + new Vector2(-1, 1);
+            coords[1] = coordinates - Vector2.UnitX;
+            coords[2] = coordinates;
+            coords[3] = coordinates + Vector2.UnitX;
+            return coords;
         }
         #endregion
     }

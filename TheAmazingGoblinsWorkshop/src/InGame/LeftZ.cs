@@ -33,14 +33,14 @@ namespace TheAmazingGoblinsWorkshop.InGame {
         /// other three move around it.
         /// </summary>
         protected override Vector2[] GetUpDirectionCoordinates(Vector2 coordinates) {
-            Vector2[] directions = new Vector2[4];
+            Vector2[] coords = new Vector2[4];
 
-            directions[0] = coordinates - Vector2.UnitX;
-            directions[1] = coordinates;
-            directions[2] = coordinates + Vector2.UnitY;
-            directions[3] = coordinates + Vector2.One;
+            coords[0] = coordinates - Vector2.UnitX;
+            coords[1] = coordinates;
+            coords[2] = coordinates + Vector2.UnitY;
+            coords[3] = coordinates + Vector2.One;
 
-            return directions;
+            return coords;
         }
 
         /// <summary>
@@ -48,14 +48,14 @@ namespace TheAmazingGoblinsWorkshop.InGame {
         /// right of the pivot.
         /// </summary>
         protected override Vector2[] GetRightDirectionCoordinates(Vector2 coordinates) {
-            Vector2[] directions = new Vector2[4];
+            Vector2[] coords = new Vector2[4];
 
-            directions[0] = coordinates + new Vector2(1, -1);
-            directions[1] = coordinates + Vector2.UnitX;
-            directions[2] = coordinates;
-            directions[3] = coordinates + Vector2.UnitY;
+            coords[0] = coordinates + new Vector2(1, -1);
+            coords[1] = coordinates + Vector2.UnitX;
+            coords[2] = coordinates;
+            coords[3] = coordinates + Vector2.UnitY;
 
-            return directions;
+            return coords;
         }
 
         /// <summary>
@@ -63,28 +63,28 @@ namespace TheAmazingGoblinsWorkshop.InGame {
         /// coordinates.
         /// </summary>
         protected override Vector2[] GetDownDirectionCoordinates(Vector2 coordinates) {
-            Vector2[] directions = new Vector2[4];
+            Vector2[] coords = new Vector2[4];
 
-            directions[0] = coordinates + Vector2.One;
-            directions[1] = coordinates + Vector2.UnitY;
-            directions[2] = coordinates;
-            directions[3] = coordinates - Vector2.UnitX;
+            coords[0] = coordinates + Vector2.One;
+            coords[1] = coordinates + Vector2.UnitY;
+            coords[2] = coordinates;
+            coords[3] = coordinates - Vector2.UnitX;
 
-            return directions;
+            return coords;
         }
 
         /// <summary>
         /// The right layout's cells shifted, with the block order reversed.
         /// </summary>
         protected override Vector2[] GetLeftDirectionCoordinates(Vector2 coordinates) {
-            Vector2[] directions = new Vector2[4];
+            Vector2[] coords = new Vector2[4];
 
-            directions[0] = coordinates + Vector2.UnitY;
-            directions[1] = coordinates;
-            directions[2] = coordinates + Vector2.UnitX;
-            directions[3] = coordinates + new Vector2(1, -1);
+            coords[0] = coordinates + Vector2.UnitY;
+            coords[1] = coordinates;
+            coords[2] = coordinates + Vector2.UnitX;
+            coords[3] = coordinates + new Vector2(1, -1);
 
-            return directions;
+            return coords;
         }
 
     }

@@ -154,24 +154,24 @@ namespace TheAmazingGoblinsWorkshop.InGame
         {
             // Only released keys are read, so each press acts once, on key up, no matter how long
             // the key is held.
-            var keysVerified = keyboard.GetReleasedKeys();
+            var releasedKeys = keyboard.GetReleasedKeys();
 
             // Down and Up are tested separately, so releasing both in one frame runs both moves
             // and plays the cue twice.
-            if (keysVerified.Contains(B2Keys.Down))
+            if (releasedKeys.Contains(B2Keys.Down))
             {
                 InGameSounds.Instance.FXSoundBank.PlayCue("optionchange");
                 MoveUpwards();
             }
 
-            if (keysVerified.Contains(B2Keys.Up))
+            if (releasedKeys.Contains(B2Keys.Up))
             {
                 InGameSounds.Instance.FXSoundBank.PlayCue("optionchange");
                 MoveDownwards();
             }
 
             // Enter does not call a handler directly; it marks the highlighted option as Selected.
-            if (keysVerified.Contains(B2Keys.Enter))
+            if (releasedKeys.Contains(B2Keys.Enter))
                 HighlightedOption.SetStatus(OptionStatus.Selected);
         }
 

@@ -51,14 +51,14 @@ namespace TheAmazingGoblinsWorkshop.InGame
         {
             // Only the four scoreboard values are filled. The remaining fields keep their
             // defaults.
-            ResultData _data = new ResultData();
+            ResultData resultData = new ResultData();
 
-            _data.bestCombo = _scoreboard.GetBestCombo();
-            _data.scoreObtained = _scoreboard.GetHighestScoreObtained();
-            _data.unzippedComponents = _scoreboard.GetHighestUnzippedComponents();
-            _data.finalScore = _scoreboard.GetScore();
+            resultData.bestCombo = _scoreboard.GetBestCombo();
+            resultData.scoreObtained = _scoreboard.GetHighestScoreObtained();
+            resultData.unzippedComponents = _scoreboard.GetHighestUnzippedComponents();
+            resultData.finalScore = _scoreboard.GetScore();
 
-            _quickResult.Active(_data);
+            _quickResult.Active(resultData);
         }
 
         private void ConnectGameComponents()
@@ -149,8 +149,8 @@ namespace TheAmazingGoblinsWorkshop.InGame
 
             while (i < 5)
             {
-                int get = rand.Next(0, total);
-                ComponentData newComponent = comps.components[get];
+                int index = rand.Next(0, total);
+                ComponentData newComponent = comps.components[index];
 
                 if (!readyToUse.Contains(newComponent))
                     readyToUse.Add(newComponent);
@@ -166,9 +166,9 @@ namespace TheAmazingGoblinsWorkshop.InGame
 
         private void CreateBoard()
         {
-            Vector2 factor = new Vector2(10, 20);
+            Vector2 matrixSize = new Vector2(10, 20);
 
-            _board = new Board(factor, _factory, this);
+            _board = new Board(matrixSize, _factory, this);
             _board.SetPosition(640, 380);
             _board.SetLayer(0.99f);
             _board.Load();

@@ -70,18 +70,18 @@ namespace TheAmazingGoblinsWorkshop.InGame
                 // Slots 0 to 4 form the first column. From slot 5 on, the second column starts at
                 // remainder 1. For example, i = 5 is placed at (1150, 585) and i = 6 at (1150,
                 // 620).
-                int rowNumber = 0;
-                int remainder = i;
+                int column = 0;
+                int row = i;
 
                 if (i > 4)
                 {
-                    rowNumber = 1;
-                    remainder -= 4;
+                    column = 1;
+                    row -= 4;
                 }
 
                 Vector2 position = Vector2.Zero;
-                position.X = initialPos.X + rowNumber * distance.X;
-                position.Y = initialPos.Y + remainder * distance.Y;
+                position.X = initialPos.X + column * distance.X;
+                position.Y = initialPos.Y + row * distance.Y;
 
                 _components[i] = new B2Object();
                 _components[i].SetSize(30, 30);

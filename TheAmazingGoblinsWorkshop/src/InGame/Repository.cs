@@ -64,18 +64,18 @@ namespace TheAmazingGoblinsWorkshop.InGame
             // 140).
             foreach (TAGWData.Components.ComponentData component in components)
             {
-                int columnMultipler = 0;
-                int reference = componentIndex;
+                int column = 0;
+                int row = componentIndex;
 
                 if(componentIndex > 4)
                 {
-                    columnMultipler++;
-                    reference -= 5;
+                    column++;
+                    row -= 5;
                 }
 
                 Vector2 location = Vector2.Zero;
-                location.X = firstComponentPosition.X + (columnMultipler * offset.X);
-                location.Y = firstComponentPosition.Y + (reference * offset.Y);
+                location.X = firstComponentPosition.X + (column * offset.X);
+                location.Y = firstComponentPosition.Y + (row * offset.Y);
                 
                 _components[componentIndex] = new B2Object();
                 _components[componentIndex].SetSize(30, 30);

@@ -147,8 +147,8 @@ namespace TheAmazingGoblinsWorkshop.InGame
             if (changed)
             {
                 _steelIndicator.Move(_requestList.HighlightedOption.GetPosition().Y);
-                Order highligted = _requestList.HighlightedOption as Order;
-                _recipe.ShowRecipeForOrder(highligted.RequestData);
+                Order highlightedOrder = _requestList.HighlightedOption as Order;
+                _recipe.ShowRecipeForOrder(highlightedOrder.RequestData);
                 InGameSounds.Instance.FXSoundBank.PlayCue("orderchange");
             }
         }
@@ -314,10 +314,10 @@ namespace TheAmazingGoblinsWorkshop.InGame
         /// </summary>
         public void InitializeRecipe()
         {
-            Order highligted = _requestList.HighlightedOption as Order;
-            _recipe.ShowRecipeForOrder(highligted.RequestData);
+            Order highlightedOrder = _requestList.HighlightedOption as Order;
+            _recipe.ShowRecipeForOrder(highlightedOrder.RequestData);
             _repository.OnCollect += _recipe.UpdateQuantity;
-            _steelIndicator.SetPosition(_steelIndicator.GetPosition().X, highligted.GetPosition().Y);
+            _steelIndicator.SetPosition(_steelIndicator.GetPosition().X, highlightedOrder.GetPosition().Y);
         }
 
         public override void ExecuteAfterAdditionRoutine()

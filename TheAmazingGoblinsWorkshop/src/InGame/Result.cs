@@ -330,17 +330,17 @@ namespace TheAmazingGoblinsWorkshop.InGame
             // other code.
             List<TAGWData.Levels.LevelProgress> levels = GlobalConfig.Instance.LoggedProfile.campaignLevels;
             bool foundLevel = false;
-            foreach (TAGWData.Levels.LevelProgress lp in levels)
+            foreach (TAGWData.Levels.LevelProgress levelProgress in levels)
             {
                 // A level is identified by the pair of boss and level number. The loop does not
                 // stop at the first match, so duplicate entries would all be raised.
-                if (lp.boss == GlobalConfig.Instance.CurrentLevel.boss && lp.number == GlobalConfig.Instance.CurrentLevel.levelNumber)
+                if (levelProgress.boss == GlobalConfig.Instance.CurrentLevel.boss && levelProgress.number == GlobalConfig.Instance.CurrentLevel.levelNumber)
                 {
                     foundLevel = true;
                     // Only a higher final score replaces the stored one. Equal or lower scores
                     // leave the best score unchanged.
-                    if (lp.score < resultData.finalScore)
-                        lp.score = resultData.finalScore;
+                    if (levelProgress.score < resultData.finalScore)
+                        levelProgress.score = resultData.finalScore;
                 }
             }
 

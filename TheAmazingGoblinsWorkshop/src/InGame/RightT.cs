@@ -36,56 +36,56 @@ namespace TheAmazingGoblinsWorkshop.InGame
 
         protected override Vector2[] GetUpDirectionCoordinates(Vector2 coordinates)
         {
-            Vector2[] array = new Vector2[4];
+            Vector2[] coords = new Vector2[4];
 
             // Up: a column through the pivot with an extra cell at (+1,-1); for a pivot at (4,5)
             // the cells are (5,4),(4,4),(4,5),(4,6).
-            array[0] = coordinates + new Vector2(1, -1);
-            array[1] = coordinates - Vector2.UnitY;
-            array[2] = coordinates;
-            array[3] = coordinates + Vector2.UnitY;
+            coords[0] = coordinates + new Vector2(1, -1);
+            coords[1] = coordinates - Vector2.UnitY;
+            coords[2] = coordinates;
+            coords[3] = coordinates + Vector2.UnitY;
 
-            return array;
+            return coords;
         }
 
         protected override Vector2[] GetRightDirectionCoordinates(Vector2 coordinates)
         {
-            Vector2[] array = new Vector2[4];
+            Vector2[] coords = new Vector2[4];
 
             // Right: the up layout turned a quarter, giving a row through the pivot with the nub
             // at (+1,+1).
-            array[0] = coordinates + Vector2.One;
-            array[1] = coordinates + Vector2.UnitX;
-            array[2] = coordinates;
-            array[3] = coordinates - Vector2.UnitX;
+            coords[0] = coordinates + Vector2.One;
+            coords[1] = coordinates + Vector2.UnitX;
+            coords[2] = coordinates;
+            coords[3] = coordinates - Vector2.UnitX;
 
-            return array;
+            return coords;
         }
 
         protected override Vector2[] GetDownDirectionCoordinates(Vector2 coordinates)
         {
-            Vector2[] array = new Vector2[4];
+            Vector2[] coords = new Vector2[4];
 
             // Down: the mirror of up, with the nub at (-1,+1).
-            array[0] = coordinates + new Vector2(-1, 1);
-            array[1] = coordinates + Vector2.UnitY;
-            array[2] = coordinates;
-            array[3] = coordinates - Vector2.UnitY;
+            coords[0] = coordinates + new Vector2(-1, 1);
+            coords[1] = coordinates + Vector2.UnitY;
+            coords[2] = coordinates;
+            coords[3] = coordinates - Vector2.UnitY;
 
-            return array;
+            return coords;
         }
 
         protected override Vector2[] GetLeftDirectionCoordinates(Vector2 coordinates)
         {
-            Vector2[] array = new Vector2[4];
+            Vector2[] coords = new Vector2[4];
 
             // Left: the mirror of right, with the nub at (-1,-1).
-            array[0] = coordinates - Vector2.One;
-            array[1] = coordinates - Vector2.UnitX;
-            array[2] = coordinates;
-            array[3] = coordinates + Vector2.UnitX;
+            coords[0] = coordinates - Vector2.One;
+            coords[1] = coordinates - Vector2.UnitX;
+            coords[2] = coordinates;
+            coords[3] = coordinates + Vector2.UnitX;
 
-            return array;
+            return coords;
         }
     }
 }

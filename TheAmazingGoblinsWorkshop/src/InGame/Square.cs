@@ -28,14 +28,14 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 		}
 
 		protected override Vector2[] GetUpDirectionCoordinates(Vector2 coordinates) {
-			Vector2[] vec = new Vector2[4];
+			Vector2[] coords = new Vector2[4];
 
-			vec[0] = coordinates;
-			vec[1] = coordinates + Vector2.UnitX;
-			vec[2] = coordinates + Vector2.UnitY;
-			vec[3] = coordinates + Vector2.One;
+			coords[0] = coordinates;
+			coords[1] = coordinates + Vector2.UnitX;
+			coords[2] = coordinates + Vector2.UnitY;
+			coords[3] = coordinates + Vector2.One;
 
-			return vec;
+			return coords;
 		}
 
 		/// <summary>
@@ -43,36 +43,36 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 		/// top-right, and part 1 from top-right to bottom-right.
 		/// </summary>
 		protected override Vector2[] GetRightDirectionCoordinates(Vector2 coordinates) {
-			Vector2[] vec = new Vector2[4];
+			Vector2[] coords = new Vector2[4];
 
-			vec[0] = coordinates + Vector2.UnitX;
-			vec[1] = coordinates + Vector2.One;
-			vec[2] = coordinates;
-			vec[3] = coordinates + Vector2.UnitY;
+			coords[0] = coordinates + Vector2.UnitX;
+			coords[1] = coordinates + Vector2.One;
+			coords[2] = coordinates;
+			coords[3] = coordinates + Vector2.UnitY;
 
-			return vec;
+			return coords;
 		}
 
 		protected override Vector2[] GetDownDirectionCoordinates(Vector2 coordinates) {
-			Vector2[] vec = new Vector2[4];
+			Vector2[] coords = new Vector2[4];
 
-			vec[0] = coordinates + Vector2.One;
-			vec[1] = coordinates + Vector2.UnitY;
-			vec[2] = coordinates + Vector2.UnitX;
-			vec[3] = coordinates;
+			coords[0] = coordinates + Vector2.One;
+			coords[1] = coordinates + Vector2.UnitY;
+			coords[2] = coordinates + Vector2.UnitX;
+			coords[3] = coordinates;
 
-			return vec;
+			return coords;
 		}
 
 		protected override Vector2[] GetLeftDirectionCoordinates(Vector2 coordinates) {
-			Vector2[] vec = new Vector2[4];
+			Vector2[] coords = new Vector2[4];
 
-			vec[0] = coordinates + Vector2.UnitY;
-			vec[1] = coordinates;
-			vec[2] = coordinates + Vector2.One;
-			vec[3] = coordinates + Vector2.UnitX;
+			coords[0] = coordinates + Vector2.UnitY;
+			coords[1] = coordinates;
+			coords[2] = coordinates + Vector2.One;
+			coords[3] = coordinates + Vector2.UnitX;
 
-			return vec;
+			return coords;
 		}
 
 		#endregion Methods

@@ -321,14 +321,14 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 		/// blocked turn changes nothing and plays no sound.
 		/// </summary>
 		internal void TurnLeft() {
-			int newCoordinate = (int)_direction;
+			int directionIndex = (int)_direction;
 
-			newCoordinate--;
+			directionIndex--;
 
-			if (newCoordinate <= -1)
-				newCoordinate = 3;
+			if (directionIndex <= -1)
+				directionIndex = 3;
 
-			TetraminoeDirection newDirection = (TetraminoeDirection)newCoordinate;
+			TetraminoeDirection newDirection = (TetraminoeDirection)directionIndex;
 
 			Vector2[] nextCoordinates = GetCoordinates(_coordinate, newDirection);
 			bool canMove = CanMoveToCoordinates(nextCoordinates);
@@ -345,14 +345,14 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 		/// Turning right from 3 wraps to 0.
 		/// </summary>
 		internal void TurnRight() {
-			int newCoordinate = (int)_direction;
+			int directionIndex = (int)_direction;
 
-			newCoordinate++;
+			directionIndex++;
 
-			if (newCoordinate >= 4)
-				newCoordinate = 0;
+			if (directionIndex >= 4)
+				directionIndex = 0;
 
-			TetraminoeDirection newDirection = (TetraminoeDirection)newCoordinate;
+			TetraminoeDirection newDirection = (TetraminoeDirection)directionIndex;
 
 			Vector2[] nextCoordinates = GetCoordinates(_coordinate, newDirection);
 			bool canMove = CanMoveToCoordinates(nextCoordinates);

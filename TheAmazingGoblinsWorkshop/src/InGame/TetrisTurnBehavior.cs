@@ -23,9 +23,9 @@ namespace TheAmazingGoblinsWorkshop.InGame
         {
             // While locked, releases are dropped entirely, not queued.
             if (_keyboardLocked) return;
-            var realsedKeys = keyboard.GetReleasedKeys();
+            var releasedKeys = keyboard.GetReleasedKeys();
 
-            if (realsedKeys.Contains(B2Keys.A))
+            if (releasedKeys.Contains(B2Keys.A))
             {
                 _tetraminoe.TurnLeft();
                 _keyboardLocked = true;
@@ -34,7 +34,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
                 // attached only once per lock.
                 _chronometer.OnMarkReached += UnlockKeyboard;
             }
-            else if (realsedKeys.Contains(B2Keys.S))
+            else if (releasedKeys.Contains(B2Keys.S))
             {
                 _tetraminoe.TurnRight();
                 _keyboardLocked = true;

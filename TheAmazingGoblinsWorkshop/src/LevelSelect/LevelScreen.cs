@@ -31,7 +31,7 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
         /// arrays are indexed by shown position, so the two must agree.
         /// </summary>
         private const int LevelsPerPage = 4;
-        private const float AnimationSpeed = 0.2f;
+        private const float AnimationDuration = 0.2f;
 
         private B2Scroll<BossData> _bosses;
         private B2Object _bossInfo;
@@ -51,7 +51,7 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
         /// Row of the visible page (0..LevelsPerPage-1) the feather points at, not the index into
         /// the boss's full level list.
         /// </summary>
-        private int _highlighted = 0;
+        private int _highlightedRow = 0;
 
         protected B2Scroll<String> ActiveLevelScroll {
             get { return _bossLevels[_bosses.GetHighlightedElement().id]; }
@@ -62,12 +62,12 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
             LevelSounds.Instance.Load();
 
             //Background
-            B2Object title = new B2Object();
-            title.LoadTexture("LevelScreen/background");
-            title.SetSize(1280, 720);
-            title.SetPosition(640, 360);
-            title.SetLayer(0.99f);
-            AddObject(title);
+            B2Object background = new B2Object();
+            background.LoadTexture("LevelScreen/background");
+            background.SetSize(1280, 720);
+            background.SetPosition(640, 360);
+            background.SetLayer(0.99f);
+            AddObject(background);
 
             //Arrows
             B2Object leftArrow = new B2Object();
@@ -160,13 +160,13 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
                     if (bossData.id == GlobalConfig.Instance.CurrentLevel.boss)
                         _bosses.SetHighlighted(counter);
 
-                B2Scroll<String> buffer = new B2Scroll<string>();
-                buffer.Lenght = 4;
+                B2Scroll<String> levelScroll = new B2Scroll<string>();
+                levelScroll.Lenght = 4;
                 foreach(String name in bossData.levels) {
-                    buffer.AddElement(name);
+                    levelScroll.AddElement(name);
                 }
 
-                _bossLevels.Add(bossData.id, buffer);
+                _bossLevels.Add(bossData.id, levelScroll);
                 counter++;
             }
 
@@ -179,7 +179,7 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
         /// </summary>
         private void HighlightLastValidLevel() {
             _bossLevels[_bosses.GetHighlightedElement().id].SetHighlighted(GetLastValidLevel());
-            _highlighted = _bossLevels[_bosses.GetHighlightedElement().id].GetHighlightedIndexPosition();
+            _highlightedRow = _bossLevels[_bosses.GetHighlightedElement().id].GetHighlightedIndexPosition();
         }
 
         private void CreateLevels() {
@@ -252,17 +252,17 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
         /// page and when a boss has no levels.
         /// </summary>
         private void ClearLevels() {
-            foreach (B2Object g in _levelNames) {
-                g.Hide();
-                g.Texture = null;
-                g.SetColor(255, 255, 255, 177);
+            foreach (B2Object levelName in _levelNames) {
+                levelName.Hide();
+                levelName.Texture = null;
+                levelName.SetColor(255, 255, 255, 177);
             }
-            foreach (B2Object g in _stampSpaces)
-                g.Hide();
-            foreach (B2Object g in _stamps)
-                g.Hide();
-            foreach (B2Label g in _scores)
-                g.Text = String.Empty;
+            foreach (B2Object stampSpace in _stampSpaces)
+                stampSpace.Hide();
+            foreach (B2Object stamp in _stamps)
+                stamp.Hide();
+            foreach (B2Label score in _scores)
+                score.Text = String.Empty;
         }
 
         /// <summary>
@@ -298,7 +298,7 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
             }
 
             // Moves the feather 180px left of the highlighted row's name.
-            _featherModifier.Start(_levelNames[_highlighted].GetPosition() - 180 * Vector2.UnitX, TimeSpan.FromSeconds(AnimationSpeed));
+            _featherModifier.Start(_levelNames[_highlightedRow].GetPosition() - 180 * Vector2.UnitX, TimeSpan.FromSeconds(AnimationDuration));
         }
 
         #region Movements
@@ -342,7 +342,7 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
         }
 
         private void ChangeInfoDownwards() {
-            _leftScaleModifier.Start(1.4f, TimeSpan.FromSeconds(AnimationSpeed));
+            _leftScaleModifier.Start(1.4f, TimeSpan.FromSeconds(AnimationDuration));
             // The handler removes itself in BackNormalScale, so each press attaches exactly one
             // handler.
             _leftScaleModifier.OnFinished += BackNormalScale;
@@ -351,7 +351,7 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
         }
 
         private void ChangeInfoUpwards() {
-            _rightScaleModifier.Start(1.4f, TimeSpan.FromSeconds(AnimationSpeed));
+            _rightScaleModifier.Start(1.4f, TimeSpan.FromSeconds(AnimationDuration));
             _rightScaleModifier.OnFinished += BackNormalScale;
             _bosses.MoveUpwards();
             ChangeContent();
@@ -364,7 +364,7 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
         private void BackNormalScale(B2Modifier modifier) {
             modifier.OnFinished -= BackNormalScale;
             B2ScaleModifier scale = modifier as B2ScaleModifier;
-            scale.Start(1f, TimeSpan.FromSeconds(AnimationSpeed));
+            scale.Start(1f, TimeSpan.FromSeconds(AnimationDuration));
         }
 
         private void ChangeContent() {
@@ -386,7 +386,7 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
                     _featherModifier.Stop();
 
                 _featherModifier.Owner.Show();
-                _featherModifier.Start(_levelNames[_highlighted].GetPosition() - 180 * Vector2.UnitX, TimeSpan.FromSeconds(AnimationSpeed));
+                _featherModifier.Start(_levelNames[_highlightedRow].GetPosition() - 180 * Vector2.UnitX, TimeSpan.FromSeconds(AnimationDuration));
                 _lock.Hide();
             }
         }
@@ -399,8 +399,8 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
         /// </summary>
         private int GetLastValidLevel() {
             ProfileData profile = GlobalConfig.Instance.LoggedProfile;
-            BossID currentBossScrollID = _bosses.GetHighlightedElement().id;
-            BossData currentBossID = GlobalConfig.Instance.GetBossData(currentBossScrollID);
+            BossID bossID = _bosses.GetHighlightedElement().id;
+            BossData bossData = GlobalConfig.Instance.GetBossData(bossID);
             // Groups the profile's progress by boss, though only the current boss's group is read.
             Dictionary<BossID, List<TAGWData.Levels.LevelProgress>> progress = new Dictionary<BossID, List<TAGWData.Levels.LevelProgress>>();
 
@@ -412,15 +412,15 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
 
             int last = 0;
 
-            if (!progress.ContainsKey(currentBossScrollID))
+            if (!progress.ContainsKey(bossID))
                 return last;
             else {
-                foreach (TAGWData.Levels.LevelProgress levelProgress in progress[currentBossScrollID]) {
+                foreach (TAGWData.Levels.LevelProgress levelProgress in progress[bossID]) {
                     if (levelProgress.number > last)
                         last = levelProgress.number;
                 }
 
-                if (last < currentBossID.levels.Count - 1)
+                if (last < bossData.levels.Count - 1)
                     last++;
 
                 return last;
@@ -465,10 +465,10 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
             _bossLevels[bossID].MoveUpwards();
             // Clamped to the shown row count, so at the page end the highlight stays on the last
             // row.
-            _highlighted++;
+            _highlightedRow++;
             int count = _bossLevels[bossID].GetShownElements().Count;
-            if (_highlighted >= count)
-                _highlighted = count - 1;
+            if (_highlightedRow >= count)
+                _highlightedRow = count - 1;
             AdjustLevelNames();
         }
 
@@ -477,9 +477,9 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
             BossID bossID = _bosses.GetHighlightedElement().id;
 
             _bossLevels[bossID].MoveDownwards();
-            _highlighted--;
-            if (_highlighted < 0)
-                _highlighted = 0;
+            _highlightedRow--;
+            if (_highlightedRow < 0)
+                _highlightedRow = 0;
             AdjustLevelNames();
         }
 

@@ -33,8 +33,8 @@ namespace TheAmazingGoblinsWorkshop.Splash
         protected override void ExecuteAfterOpeningRoutine(B2Transition transition)
         {
             // The next screen loads 1 s before the video ends, for example 6 s into a 7 s video.
-            TimeSpan duration = _fanSplash.Video.Duration.Subtract(TimeSpan.FromSeconds(1));
-            _chronometer.Start(duration);
+            TimeSpan markTime = _fanSplash.Video.Duration.Subtract(TimeSpan.FromSeconds(1));
+            _chronometer.Start(markTime);
             _chronometer.OnMarkReached += CloseSplash;
             base.ExecuteAfterOpeningRoutine(transition);
         }

@@ -40,7 +40,7 @@ namespace TheAmazingGoblinsWorkshop.Title
         public event OptionSelectedHandler OnSelectQuickplay;
         public event OptionSelectedHandler OnSelectExit;
         public event OptionSelectedHandler OnSelectCredits;
-        public event OptionSelectedHandler OnSelectOption;
+        public event OptionSelectedHandler OnSelectOptions;
         public event OptionSelectedHandler OnSelectCampaign;
         
         //Components
@@ -189,8 +189,8 @@ namespace TheAmazingGoblinsWorkshop.Title
 
         private void ShowOptions(B2Option option)
         {
-            if (OnSelectOption != null)
-                OnSelectOption();
+            if (OnSelectOptions != null)
+                OnSelectOptions();
         }
 
         private void ExitGame(B2Option option)

@@ -42,14 +42,14 @@ namespace TheAmazingGoblinsWorkshop.Title
 
         public override void Load()
         {
-            B2Object obj = new B2Object();
-            obj.LoadTexture("MainMenuScene/background");
-            obj.SetSize(1280f, 720f);
-            obj.SetPosition(Position);
+            B2Object background = new B2Object();
+            background.LoadTexture("MainMenuScene/background");
+            background.SetSize(1280f, 720f);
+            background.SetPosition(Position);
             // Layers fall by 0.01 from background to name, which keeps a fixed stacking order
             // among these objects.
-            obj.SetLayer(0.99f);
-            AddObject(obj);
+            background.SetLayer(0.99f);
+            AddObject(background);
 
             B2Object grandmother = new B2Object();
             grandmother.LoadTexture("MainMenuScene/grandmother");
@@ -78,9 +78,9 @@ namespace TheAmazingGoblinsWorkshop.Title
 
             _mainMenu = new MainMenu();
             _mainMenu.OnSelectQuickplay += new OptionSelectedHandler(StartQuickplay);
-            _mainMenu.OnSelectExit += new OptionSelectedHandler(ExitGame);
+            _mainMenu.OnSelectExit += new OptionSelectedHandler(ShowExitScene);
             _mainMenu.OnSelectCredits += new OptionSelectedHandler(ShowCredits);
-            _mainMenu.OnSelectOption += new OptionSelectedHandler(ShowOptions);
+            _mainMenu.OnSelectOptions += new OptionSelectedHandler(ShowOptions);
             _mainMenu.OnSelectCampaign += new OptionSelectedHandler(StartCampaign);
             AddObject(_mainMenu);
 
@@ -150,7 +150,7 @@ namespace TheAmazingGoblinsWorkshop.Title
             B2Engine.Instance.InputManager.AddKeyboardObserver(this);
         }
 
-        private void ExitGame()
+        private void ShowExitScene()
         {
             TitleScreen.MoveToScene(TitleScreen.SceneKind.Exit);
         }

@@ -245,7 +245,7 @@ namespace TheAmazingGoblinsWorkshop.Title
 
             // Deletion is only offered for an occupied slot.
             if ((releasedKeys.Contains(B2Keys.D) && !GlobalConfig.Instance.IsProfileSlotEmpty(_highlightedProfile)))
-                DeleteProfile();
+                ShowDeleteBalloon();
         }
 
         /// <summary>
@@ -255,7 +255,7 @@ namespace TheAmazingGoblinsWorkshop.Title
         void ProcessChoice()
         {
             if (GlobalConfig.Instance.IsProfileSlotEmpty(_highlightedProfile))
-                CreateNewProfile();
+                RequestNewProfile();
             else
             {
                 _modified = true;
@@ -269,7 +269,7 @@ namespace TheAmazingGoblinsWorkshop.Title
             _highlightedProfile = profileID;
         }
 
-        void DeleteProfile()
+        void ShowDeleteBalloon()
         {
             // The scene stops listening to keys while the balloon is open, so its key handling
             // cannot act underneath. ReactiveScene restores this.
@@ -295,11 +295,11 @@ namespace TheAmazingGoblinsWorkshop.Title
             // When the last profile is removed, the player goes straight to creating one in the
             // slot that was just emptied.
             if (profiles != 0) ReactiveScene();
-            else CreateNewProfile();
+            else RequestNewProfile();
         }
 
         /// <summary>
-        /// This undoes the modal state from DeleteProfile and CreateNewProfile: it removes the
+        /// This undoes the modal state from ShowDeleteBalloon and RequestNewProfile: it removes the
         /// dimming, refreshes the labels and resumes key input.
         /// </summary>
         void ReactiveScene()
@@ -309,7 +309,7 @@ namespace TheAmazingGoblinsWorkshop.Title
             B2Engine.Instance.InputManager.AddKeyboardObserver(this);
         }
 
-        void CreateNewProfile()
+        void RequestNewProfile()
         {
             B2Engine.Instance.InputManager.RemoveKeyboardObserver(this);
             _blackPixel.Show();

@@ -22,7 +22,7 @@ namespace TheAmazingGoblinsWorkshop.Title
             Options
         }
 
-        SceneKind _currentScene;
+        SceneKind _currentSceneKind;
 
         CameraOperator _cameraOperator;
         B2PositionModifier _positionModifier;
@@ -31,7 +31,7 @@ namespace TheAmazingGoblinsWorkshop.Title
 
         public TitleScreen()
         {                                    
-            _currentScene = SceneKind.Title;
+            _currentSceneKind = SceneKind.Title;
         }
 
         /// <summary>
@@ -46,8 +46,8 @@ namespace TheAmazingGoblinsWorkshop.Title
 
         public SceneKind CurrentSceneKind
         {
-            get { return _currentScene; }
-            protected set { _currentScene = value; }
+            get { return _currentSceneKind; }
+            protected set { _currentSceneKind = value; }
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace TheAmazingGoblinsWorkshop.Title
         /// </summary>
         protected Scene CurrentScene
         {
-            get { return _scenes[_currentScene]; }
+            get { return _scenes[_currentSceneKind]; }
         }
 
         public override void AddObjectsToGameWorld()
