@@ -80,16 +80,16 @@ namespace TheAmazingGoblinsWorkshop.Common
             switch (_state)
             {
                 case WheelState.RotateIn:
-                    _modifier.OnFinished -= new ModifierFinishedHandler(WaitToRotateOut);
-                    _modifier.OnFinished -= new ModifierFinishedHandler(FinishWheelBehavior);
+                    _modifier.OnFinished -= WaitToRotateOut;
+                    _modifier.OnFinished -= FinishWheelBehavior;
                     break;
 
                 case WheelState.RotateOut:
-                    _modifier.OnFinished -= new ModifierFinishedHandler(FinishWheelBehavior);
+                    _modifier.OnFinished -= FinishWheelBehavior;
                     break;
 
                 case WheelState.Waiting:
-                    _chronometer.OnMarkReached -= new MarkReachedHandler(RotateOut);
+                    _chronometer.OnMarkReached -= RotateOut;
                     break;
 
                 case WheelState.Stopped:
@@ -105,9 +105,9 @@ namespace TheAmazingGoblinsWorkshop.Common
             _modifier.Start(_initialPosition, _finalPosition, _movementTime);
 
             if (_comeback)
-                _modifier.OnFinished += new ModifierFinishedHandler(WaitToRotateOut);
+                _modifier.OnFinished += WaitToRotateOut;
             else
-                _modifier.OnFinished += new ModifierFinishedHandler(FinishWheelBehavior);
+                _modifier.OnFinished += FinishWheelBehavior;
 
             _state = WheelState.RotateIn;
         }
@@ -117,7 +117,7 @@ namespace TheAmazingGoblinsWorkshop.Common
             DetachStateHandlers();
 
             _chronometer.Start(_waitTime);
-            _chronometer.OnMarkReached += new MarkReachedHandler(RotateOut);
+            _chronometer.OnMarkReached += RotateOut;
 
             _state = WheelState.Waiting;
         }
@@ -127,7 +127,7 @@ namespace TheAmazingGoblinsWorkshop.Common
             DetachStateHandlers();
 
             _modifier.Start(_finalPosition, _initialPosition, _movementTime);
-            _modifier.OnFinished += new ModifierFinishedHandler(FinishWheelBehavior);
+            _modifier.OnFinished += FinishWheelBehavior;
 
             _state = WheelState.RotateOut;
         }
@@ -136,7 +136,7 @@ namespace TheAmazingGoblinsWorkshop.Common
         {
             // Self-removal leaves no handler attached in the Stopped state, which is why
             // DetachStateHandlers does nothing for Stopped.
-            modifier.OnFinished -= new ModifierFinishedHandler(FinishWheelBehavior);
+            modifier.OnFinished -= FinishWheelBehavior;
 
             modifier.Stop();
 

@@ -100,23 +100,22 @@ namespace TheAmazingGoblinsWorkshop.InGame
             {
                 // Fraction of time remaining. For example, with a 60 s level at 45 s elapsed, 1 -
                 // 45/60 = 0.25, which gives a 80.5 px bar and "25%".
-                float percentagePassed = (float)(_elapsedTime.TotalSeconds / GlobalConfig.Instance.CurrentLevel.time);
-                percentagePassed = 1 - percentagePassed;
+                float remainingFraction = 1 - (float)(_elapsedTime.TotalSeconds / GlobalConfig.Instance.CurrentLevel.time);
 
-                float barSize = 322 * percentagePassed;
+                float barSize = 322 * remainingFraction;
 
                 // The cast truncates rather than rounds, so 0.999 shows as "99%".
-                _percentage.Text = ((int)(percentagePassed * 100)).ToString() + "%";
+                _percentage.Text = ((int)(remainingFraction * 100)).ToString() + "%";
 
                 _batteryBar.SetSize(barSize, _batteryBar.GetSize().Y);
 
                 // Thresholds apply to time remaining: above 70% the bar is green, above 20% it is
                 // yellow, and otherwise it is red with the warning.
-                if(percentagePassed > 0.7f)
+                if(remainingFraction > 0.7f)
                 {
                     _batteryBar.SetColor(Color.Green);
                 }
-                else if(percentagePassed > 0.2f)
+                else if(remainingFraction > 0.2f)
                 {
                     _batteryBar.SetColor(new Microsoft.Xna.Framework.Color(190, 190, 0));
                 }
@@ -148,9 +147,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
         /// </summary>
         public int GetBatteryConsumptionPercentage()
         {
-            int percentagePassed = (int)(((double)_elapsedTime.TotalSeconds / GlobalConfig.Instance.CurrentLevel.time) * 100);
-
-            return percentagePassed;
+            return (int)((_elapsedTime.TotalSeconds / GlobalConfig.Instance.CurrentLevel.time) * 100);
         }
 
 
@@ -166,7 +163,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
             result += ((int)_elapsedTime.TotalSeconds).ToString() + 's';
 
             // Adds Percentage
-            int percentagePassed = (int)(((double)_elapsedTime.TotalSeconds / GlobalConfig.Instance.CurrentLevel.time) * 100);
+            int percentagePassed = (int)((_elapsedTime.TotalSeconds / GlobalConfig.Instance.CurrentLevel.time) * 100);
             result += " (" + percentagePassed.ToString() + "%)";
 
             return result;

@@ -43,7 +43,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
             Stop();
 
             // Subscribed on every Finish call; a second Finish would queue ShowResults twice.
-            _board.OnClosed += new BoardClosedHandler(ShowResults);
+            _board.OnClosed += ShowResults;
             _board.StartClose();
         }
 
@@ -63,8 +63,8 @@ namespace TheAmazingGoblinsWorkshop.InGame
 
         private void ConnectGameComponents()
         {
-            _board.OnUnzip += new UnzipHandler(_scoreboard.AddScore);
-            _board.OnWaitingUnpin += new WaitingUnpinHandler(_scoreboard.FinishCounter);
+            _board.OnUnzip += _scoreboard.AddScore;
+            _board.OnWaitingUnpin += _scoreboard.FinishCounter;
 
             _pause.OnPause += new Pause.GameStatusChangedHandler(Pause);
             _pause.OnResume += new Pause.GameStatusChangedHandler(Resume);
@@ -76,8 +76,8 @@ namespace TheAmazingGoblinsWorkshop.InGame
         /// </summary>
         private void DisconnectGameComponents()
         {
-            _board.OnUnzip -= new UnzipHandler(_scoreboard.AddScore);
-            _board.OnWaitingUnpin -= new WaitingUnpinHandler(_scoreboard.FinishCounter);
+            _board.OnUnzip -= _scoreboard.AddScore;
+            _board.OnWaitingUnpin -= _scoreboard.FinishCounter;
 
             _pause.OnPause -= new Pause.GameStatusChangedHandler(Pause);
             _pause.OnResume -= new Pause.GameStatusChangedHandler(Resume);

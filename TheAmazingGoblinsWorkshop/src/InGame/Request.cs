@@ -116,8 +116,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
         /// </summary>
         public string GetMountCount()
         {
-            int tamLista = GlobalConfig.Instance.CurrentLevel.requests.Count;
-            return _mountedOrderCount.ToString() + "/" + tamLista.ToString();
+            return _mountedOrderCount.ToString() + "/" + GlobalConfig.Instance.CurrentLevel.requests.Count.ToString();
         }
         #endregion
 
@@ -162,7 +161,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
         {
             Order highlightedOrder = _requestList.HighlightedOption as Order;
             foreach (var componentQuantity in highlightedOrder.RequestData.components)
-                if (!(componentQuantity.quantity <= _repository.GetComponentQuantity(componentQuantity.component)))
+                if (componentQuantity.quantity > _repository.GetComponentQuantity(componentQuantity.component))
                     return false;
 
             _repository.ConsumeComponents(highlightedOrder.RequestData.components);

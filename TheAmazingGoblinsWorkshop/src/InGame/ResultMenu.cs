@@ -115,8 +115,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
             _blackPixel.Show();
             // Saving runs on a separate thread so the warning and dimming stay drawn while it
             // works; the screen change happens in the OnSaved handler.
-            System.Threading.Thread t = new System.Threading.Thread(GlobalConfig.Instance.Save);
-            t.Start();
+            new System.Threading.Thread(GlobalConfig.Instance.Save).Start();
         }
 
         /// <summary>
@@ -144,8 +143,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
 
             _savingWarning.Show();
             _blackPixel.Show();
-            System.Threading.Thread t = new System.Threading.Thread(GlobalConfig.Instance.Save);
-            t.Start();
+            new System.Threading.Thread(GlobalConfig.Instance.Save).Start();
         }
 
         private void BackMainMenu(bool sucessfull)

@@ -27,8 +27,8 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 
 			// Example: draws 8 and 6 with modifier 1 and impulse (1, 1) give an impulse of (2,
 			// -1.5).
-			initialImpulse.X = (float)initialImpulse.X / 4;
-			initialImpulse.Y = (float)initialImpulse.Y / 4;
+			initialImpulse.X = initialImpulse.X / 4;
+			initialImpulse.Y = initialImpulse.Y / 4;
 
 			Spark spark = new Spark();
 

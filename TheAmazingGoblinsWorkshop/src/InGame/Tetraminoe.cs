@@ -253,9 +253,7 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 		internal void MoveDown() {
 			Vector2[] nextCoordinates = GetCoordinates(Coordinate + Vector2.UnitY);
 
-			bool canMove = CanMoveToCoordinates(nextCoordinates);
-
-			if (canMove) {
+			if (CanMoveToCoordinates(nextCoordinates)) {
 				_coordinate += Vector2.UnitY;
 
 				ConfigureComponentsPosition();
@@ -277,9 +275,7 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 		internal void MoveLeft() {
 			Vector2[] nextCoordinates = GetCoordinates(Coordinate - Vector2.UnitX);
 
-			bool canMove = CanMoveToCoordinates(nextCoordinates);
-
-			if (canMove) {
+			if (CanMoveToCoordinates(nextCoordinates)) {
 				_coordinate -= Vector2.UnitX;
 
 				ConfigureComponentsPosition();
@@ -290,9 +286,7 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 		internal void MoveRight() {
 			Vector2[] nextCoordinates = GetCoordinates(Coordinate + Vector2.UnitX);
 
-			bool canMove = CanMoveToCoordinates(nextCoordinates);
-
-			if (canMove) {
+			if (CanMoveToCoordinates(nextCoordinates)) {
 				_coordinate += Vector2.UnitX;
 
 				ConfigureComponentsPosition();
@@ -305,9 +299,7 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 		/// </summary>
 		private bool CanMoveToCoordinates(Vector2[] coordinates) {
 			foreach (Vector2 coordinate in coordinates) {
-				bool possibleRight = _board.IsPossibleMoveToSlot(coordinate);
-				
-				if (!possibleRight) {
+				if (!_board.IsPossibleMoveToSlot(coordinate)) {
 					return false;
 
 				}
@@ -331,9 +323,7 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 			TetraminoeDirection newDirection = (TetraminoeDirection)directionIndex;
 
 			Vector2[] nextCoordinates = GetCoordinates(_coordinate, newDirection);
-			bool canMove = CanMoveToCoordinates(nextCoordinates);
-
-			if (canMove) {
+			if (CanMoveToCoordinates(nextCoordinates)) {
 				InGameSounds.Instance.FXSoundBank.PlayCue("tetraminoeturn");
 				_direction = newDirection;
 
@@ -355,9 +345,7 @@ namespace TheAmazingGoblinsWorkshop.InGame {
 			TetraminoeDirection newDirection = (TetraminoeDirection)directionIndex;
 
 			Vector2[] nextCoordinates = GetCoordinates(_coordinate, newDirection);
-			bool canMove = CanMoveToCoordinates(nextCoordinates);
-			
-			if (canMove) {
+			if (CanMoveToCoordinates(nextCoordinates)) {
 				InGameSounds.Instance.FXSoundBank.PlayCue("tetraminoeturn");
 				_direction = newDirection;
 

@@ -65,8 +65,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
             // Requires TetraminoeType values to be 0 to n-1, because the random index is cast
             // directly to the enum.
             int numberOfTypes = Enum.GetValues(typeof(TetraminoeType)).Length;
-            int nextInt = rand.Next(0, numberOfTypes);
-            TetraminoeType type = (TetraminoeType)nextInt;
+            TetraminoeType type = (TetraminoeType)rand.Next(0, numberOfTypes);
             _tetraminoe = Tetraminoe.CreateTetraminoe(type, _enabledComponents);
             // Every new piece is laid out at the factory preview spot.
             _tetraminoe.ConfigureComponentsFactoryPosition(new Vector2(374, 250));

@@ -75,9 +75,7 @@ namespace TheAmazingGoblinsWorkshop.Intro
 
         public void ProcessKeyboardUpdates(B2Keyboard keyboard)
         {
-            var keys = keyboard.GetReleasedKeys();
-
-            if (keys.Count > 0) 
+            if (keyboard.GetReleasedKeys().Count > 0) 
                 CloseIntro();
         }
     }

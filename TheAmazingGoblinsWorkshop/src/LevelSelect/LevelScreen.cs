@@ -27,8 +27,8 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
     public class LevelScreen : B2Screen, IB2KeyboardObserver {
 
         /// <summary>
-        /// Matches the Lenght given to each boss's level scroll in CreateScrolls; the per-row
-        /// arrays are indexed by shown position, so the two must agree.
+        /// The Lenght given to each boss's level scroll in CreateScrolls; the per-row arrays are
+        /// indexed by shown position, so they are this long too.
         /// </summary>
         private const int LevelsPerPage = 4;
         private const float AnimationDuration = 0.2f;
@@ -161,7 +161,7 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
                         _bosses.SetHighlighted(counter);
 
                 B2Scroll<String> levelScroll = new B2Scroll<string>();
-                levelScroll.Lenght = 4;
+                levelScroll.Lenght = LevelsPerPage;
                 foreach(String name in bossData.levels) {
                     levelScroll.AddElement(name);
                 }

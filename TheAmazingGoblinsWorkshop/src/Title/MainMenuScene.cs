@@ -77,11 +77,11 @@ namespace TheAmazingGoblinsWorkshop.Title
             AddObject(_profileName);
 
             _mainMenu = new MainMenu();
-            _mainMenu.OnSelectQuickplay += new OptionSelectedHandler(StartQuickplay);
-            _mainMenu.OnSelectExit += new OptionSelectedHandler(ShowExitScene);
-            _mainMenu.OnSelectCredits += new OptionSelectedHandler(ShowCredits);
-            _mainMenu.OnSelectOptions += new OptionSelectedHandler(ShowOptions);
-            _mainMenu.OnSelectCampaign += new OptionSelectedHandler(StartCampaign);
+            _mainMenu.OnSelectQuickplay += StartQuickplay;
+            _mainMenu.OnSelectExit += ShowExitScene;
+            _mainMenu.OnSelectCredits += ShowCredits;
+            _mainMenu.OnSelectOptions += ShowOptions;
+            _mainMenu.OnSelectCampaign += StartCampaign;
             AddObject(_mainMenu);
 
             _credits = new Credits();
@@ -90,7 +90,7 @@ namespace TheAmazingGoblinsWorkshop.Title
             _credits.SetLayer(0.96f);
             // While the credits are open they hold keyboard input. OnHide gives input back to the
             // menu.
-            _credits.OnHide += new OptionSelectedHandler(ReactiveMenu);
+            _credits.OnHide += ReactiveMenu;
             AddObject(_credits);
 
             _scaleModifier = new B2ScaleModifier(EaseType.BackOut);
@@ -212,7 +212,7 @@ namespace TheAmazingGoblinsWorkshop.Title
             _scaleModifier.Start(0, 1, TimeSpan.FromSeconds(1));
             // ShowProfileName removes itself when it runs, so a completed animation leaves no
             // handler behind for the next focus gain.
-            _scaleModifier.OnFinished += new ModifierFinishedHandler(ShowProfileName);
+            _scaleModifier.OnFinished += ShowProfileName;
 
             B2Engine.Instance.InputManager.AddKeyboardObserver(this);
 
@@ -225,7 +225,7 @@ namespace TheAmazingGoblinsWorkshop.Title
            // name is not shown while the scene is away (the logged slot may be empty then), and the
            // next focus gain starts the fade from nothing instead of briefly showing the old name.
            _scaleModifier.Stop();
-           _scaleModifier.OnFinished -= new ModifierFinishedHandler(ShowProfileName);
+           _scaleModifier.OnFinished -= ShowProfileName;
            _colorModifier.Stop();
            _profileName.Hide();
            _profileName.SetColor(Color.Transparent);
@@ -244,7 +244,7 @@ namespace TheAmazingGoblinsWorkshop.Title
 
             // A new delegate with the same target and method compares equal, so this removes the
             // instance added in ExecuteOnGainFocusRoutine.
-            modifier.OnFinished -= new ModifierFinishedHandler(ShowProfileName);
+            modifier.OnFinished -= ShowProfileName;
 
             // Brown fade over 0.5 s, so the name is fully visible about 1.5 s after focus is
             // gained (1 s scale plus 0.5 s fade).

@@ -81,10 +81,10 @@ namespace TheAmazingGoblinsWorkshop.Title
             // Names are matched as strings in HighlightOption and EnableOption to pick the
             // matching indicator; renaming one here requires changing them there too.
             _ambientSoundOption.Name = "Ambient Sound";
-            _ambientSoundOption.OnInteractUpwards += new OptionInteractHandler(IncreaseAmbientSound);
-            _ambientSoundOption.OnInteractDownwards += new OptionInteractHandler(DecreaseAmbientSound);
-            _ambientSoundOption.OnHighlight += new OptionChangedStatusHandler(HighlightOption);
-            _ambientSoundOption.OnEnable += new OptionChangedStatusHandler(EnableOption);
+            _ambientSoundOption.OnInteractUpwards += IncreaseAmbientSound;
+            _ambientSoundOption.OnInteractDownwards += DecreaseAmbientSound;
+            _ambientSoundOption.OnHighlight += HighlightOption;
+            _ambientSoundOption.OnEnable += EnableOption;
             base.AddOption(_ambientSoundOption);
 
             _soundEffectsOption = new B2Option();
@@ -92,10 +92,10 @@ namespace TheAmazingGoblinsWorkshop.Title
             _soundEffectsOption.SetPosition(3253, 1110);
             _soundEffectsOption.SetLayer(0.91f);
             _soundEffectsOption.Name = "Sound Effects";
-            _soundEffectsOption.OnInteractUpwards += new OptionInteractHandler(IncreaseSoundEffects);
-            _soundEffectsOption.OnInteractDownwards += new OptionInteractHandler(DecreaseSoundEffects);
-            _soundEffectsOption.OnHighlight += new OptionChangedStatusHandler(HighlightOption);
-            _soundEffectsOption.OnEnable += new OptionChangedStatusHandler(EnableOption);
+            _soundEffectsOption.OnInteractUpwards += IncreaseSoundEffects;
+            _soundEffectsOption.OnInteractDownwards += DecreaseSoundEffects;
+            _soundEffectsOption.OnHighlight += HighlightOption;
+            _soundEffectsOption.OnEnable += EnableOption;
             base.AddOption(_soundEffectsOption);
 
             _languageOption = new B2Option();
@@ -103,10 +103,10 @@ namespace TheAmazingGoblinsWorkshop.Title
             _languageOption.SetPosition(3253, 1300);
             _languageOption.SetLayer(0.91f);
             _languageOption.Name = "Language";
-            _languageOption.OnInteractUpwards += new OptionInteractHandler(MoveLanguageUpwards);
-            _languageOption.OnInteractDownwards += new OptionInteractHandler(MoveLanguageDownwards);
-            _languageOption.OnHighlight += new OptionChangedStatusHandler(HighlightOption);
-            _languageOption.OnEnable += new OptionChangedStatusHandler(EnableOption);
+            _languageOption.OnInteractUpwards += MoveLanguageUpwards;
+            _languageOption.OnInteractDownwards += MoveLanguageDownwards;
+            _languageOption.OnHighlight += HighlightOption;
+            _languageOption.OnEnable += EnableOption;
             base.AddOption(_languageOption);
         }
 
@@ -290,7 +290,7 @@ namespace TheAmazingGoblinsWorkshop.Title
             _rightScaleModifier.Start(1.2f, TimeSpan.FromSeconds(0.2f));
             // Handler is subscribed on every press and removed in BackNormalScale once it fires,
             // so it does not accumulate across presses.
-            _rightScaleModifier.OnFinished += new ModifierFinishedHandler(BackNormalScale);
+            _rightScaleModifier.OnFinished += BackNormalScale;
             
             _languages.MoveUpwards();
             _flag.Texture = B2Engine.Instance.Content.Load<Texture2D>("Languages/" + _languages.GetHighlightedElement().abbreviation);
@@ -305,7 +305,7 @@ namespace TheAmazingGoblinsWorkshop.Title
         private void MoveLanguageDownwards(B2Option option)
         {
             _leftScaleModifier.Start(1.2f, TimeSpan.FromSeconds(0.2f));
-            _leftScaleModifier.OnFinished += new ModifierFinishedHandler(BackNormalScale);
+            _leftScaleModifier.OnFinished += BackNormalScale;
 
             _languages.MoveDownwards();
             _flag.Texture = B2Engine.Instance.Content.Load<Texture2D>("Languages/" + _languages.GetHighlightedElement().abbreviation);

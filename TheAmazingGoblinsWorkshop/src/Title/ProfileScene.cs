@@ -244,7 +244,7 @@ namespace TheAmazingGoblinsWorkshop.Title
                 ProcessChoice();
 
             // Deletion is only offered for an occupied slot.
-            if ((releasedKeys.Contains(B2Keys.D) && !GlobalConfig.Instance.IsProfileSlotEmpty(_highlightedProfile)))
+            if (releasedKeys.Contains(B2Keys.D) && !GlobalConfig.Instance.IsProfileSlotEmpty(_highlightedProfile))
                 ShowDeleteBalloon();
         }
 
@@ -291,10 +291,9 @@ namespace TheAmazingGoblinsWorkshop.Title
         {
             _modified = true;
             GlobalConfig.Instance.DeleteProfile(_highlightedProfile);
-            int profiles = GlobalConfig.Instance.CountProfiles();
             // When the last profile is removed, the player goes straight to creating one in the
             // slot that was just emptied.
-            if (profiles != 0) ReactiveScene();
+            if (GlobalConfig.Instance.CountProfiles() != 0) ReactiveScene();
             else RequestNewProfile();
         }
 

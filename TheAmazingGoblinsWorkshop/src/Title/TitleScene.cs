@@ -66,14 +66,14 @@ namespace TheAmazingGoblinsWorkshop.Title
             AddObject( _pressStart);
 
             _textEditor = new TextEditor();
-            _textEditor.SetPosition(640, 360);
+            _textEditor.SetPosition(Position);
             _textEditor.Load();
             _textEditor.Hide();
             AddObject(_textEditor);
 
             _blackPixel = new B2Object();
             _blackPixel.LoadTexture("Common/blackpixel");
-            _blackPixel.SetPosition( 640, 360);
+            _blackPixel.SetPosition(Position);
             _blackPixel.SetSize(1280, 720);
             _blackPixel.SetLayer(0.5f);
             _blackPixel.Hide();
@@ -83,7 +83,7 @@ namespace TheAmazingGoblinsWorkshop.Title
             AddObject(_blackPixel);
 
             _savingWarning = new B2Object();
-            _savingWarning.SetPosition(640, 360);
+            _savingWarning.SetPosition(Position);
             _savingWarning.SetLayer(0.49f);
             _savingWarning.SetSize(414, 145);
             _savingWarning.Hide();
@@ -150,8 +150,7 @@ namespace TheAmazingGoblinsWorkshop.Title
         }
         public void ProcessKeyboardUpdates(B2Keyboard keyboard)
         {
-            List<B2Keys> releasedKeys;
-            releasedKeys = keyboard.GetReleasedKeys();
+            List<B2Keys> releasedKeys = keyboard.GetReleasedKeys();
             // Reacts to the key's release, not its press, so one press is handled once.
             if (releasedKeys.Contains(B2Keys.Enter))
             {

@@ -123,8 +123,7 @@ namespace TheAmazingGoblinsWorkshop.Title
             else if (volume > 2)
                 volume = 2;
 
-            AudioCategory volumePreviewCategory = _audioEngine.GetCategory("VolumePreview");
-            volumePreviewCategory.SetVolume(volume);
+            _audioEngine.GetCategory("VolumePreview").SetVolume(volume);
         }
     }
 }
