@@ -22,8 +22,8 @@ using Pages = ElsaLio.UI.B2Scroll<Microsoft.Xna.Framework.Graphics.Texture2D>;
 namespace TheAmazingGoblinsWorkshop.Tests
 {
     /// <summary>
-    /// Jobs 8, 9, 10 and the campaign side of 13, played from the title with a prepared save, and
-    /// the rules they rest on.
+    /// The level select, the tutorial, campaign levels and their results, played from the title
+    /// with a prepared save, and the rules they rest on.
     /// </summary>
     [Collection("Game")]
     public class CampaignTests
@@ -46,7 +46,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
                 .Select(l => l.Element("boss").Value + ":" + l.Element("number").Value + ":" + l.Element("score").Value).ToList();
         }
 
-        private static object F(object owner, string name) { return GameFixture.Field(owner, name); }
+        private static object Field(object owner, string name) { return GameFixture.Field(owner, name); }
 
         private static void Set(object owner, string name, object value)
         {
@@ -58,7 +58,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
             return owner.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, null);
         }
 
-        private static bool Visible(object obj) { return (bool)F(obj, "_visible"); }
+        private static bool Visible(object obj) { return (bool)Field(obj, "_visible"); }
 
         /// <summary>
         /// A fresh start (no level played yet) to the level select: main menu Down to Campaign,
@@ -73,24 +73,24 @@ namespace TheAmazingGoblinsWorkshop.Tests
         }
 
         private LevelScreen Levels { get { return (LevelScreen)_game.CurrentScreen; } }
-        private Campaign Mode { get { return (Campaign)F(_game.CurrentScreen, "_gameMode"); } }
-        private T Part<T>(string name) { return (T)F(Mode, name); }
+        private Campaign Mode { get { return (Campaign)Field(_game.CurrentScreen, "_gameMode"); } }
+        private T Part<T>(string name) { return (T)Field(Mode, name); }
         private Request Orders { get { return Part<Request>("_request"); } }
         private Battery Battery { get { return Part<Battery>("_battery"); } }
         private Result Plate { get { return Part<Result>("_quickResult"); } }
-        private Tetraminoe Falling { get { return (Tetraminoe)F(Part<Board>("_board"), "_tetraminoe"); } }
-        private List<RequestData> Listed { get { return ((B2Menu)F(Orders, "_requestList")).GetOptions().Select(o => ((Order)o).RequestData).ToList(); } }
+        private Tetraminoe Falling { get { return (Tetraminoe)Field(Part<Board>("_board"), "_tetraminoe"); } }
+        private List<RequestData> Listed { get { return ((B2Menu)Field(Orders, "_requestList")).GetOptions().Select(o => ((Order)o).RequestData).ToList(); } }
         private string Mounted { get { return Orders.GetMountCount(); } }
-        private string Face { get { return F(Part<Boss>("_boss"), "_mainStatus").ToString(); } }
+        private string Face { get { return Field(Part<Boss>("_boss"), "_mainStatus").ToString(); } }
 
         private Dictionary<ComponentID, ComponentCounter> Counters
         {
-            get { return (Dictionary<ComponentID, ComponentCounter>)F(Orders.Repository, "_counters"); }
+            get { return (Dictionary<ComponentID, ComponentCounter>)Field(Orders.Repository, "_counters"); }
         }
 
         private Pages Medals
         {
-            get { return (Pages)F(F(Plate, "_medalWall"), "_medalsTextures"); }
+            get { return (Pages)Field(Field(Plate, "_medalWall"), "_medalsTextures"); }
         }
 
         /// <summary>
@@ -122,7 +122,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
             foreach (ComponentCounter counter in Counters.Values)
                 counter.SetCounter(99);
             Set(Battery, "_elapsedTime", TimeSpan.FromSeconds(batterySeconds));
-            ((ScoreValue)F(Part<Scoreboard>("_scoreboard"), "_scoreValue")).Count(score);
+            ((ScoreValue)Field(Part<Scoreboard>("_scoreboard"), "_scoreValue")).Count(score);
             for (int i = Listed.Count; i > 0; i--)
                 _game.Press(Keys.Enter);
             _game.FocusOn<ResultMenu>();
@@ -131,14 +131,14 @@ namespace TheAmazingGoblinsWorkshop.Tests
         #endregion
 
         [Fact]
-        public void Job8_LevelSelectPromptsOnceShowsProgressLocksAndPlaysOpenLevels()
+        public void LevelSelectPromptsOnceShowsProgressLocksAndPlaysOpenLevels()
         {
             ToLevelSelect(GameFixture.Save(false, "Freelancer:0:1234"));
             _game.FocusOn<TutorialWarning>();
             Assert.Contains("<tutorialPlayed>true</tutorialPlayed>", File.ReadAllText(_game.SaveFile));
             _game.Press(Keys.Escape);
             _game.FocusOn<LevelScreen>();
-            Assert.False(Visible(F(Levels, "_tutorialWarning")));
+            Assert.False(Visible(Field(Levels, "_tutorialWarning")));
 
             // Escape goes back to the main menu; the next visit has no prompt.
             _game.Press(Keys.Escape);
@@ -147,12 +147,12 @@ namespace TheAmazingGoblinsWorkshop.Tests
             _game.RunUntil(() => _game.Observers.Any(o => o is LevelScreen || o is TutorialWarning));
             Assert.Empty(_game.Observers.OfType<TutorialWarning>());
 
-            B2Object[] stamps = (B2Object[])F(Levels, "_stamps");
+            B2Object[] stamps = (B2Object[])Field(Levels, "_stamps");
             Assert.True(Visible(stamps[0]));
             Assert.False(Visible(stamps[1]));
-            Assert.Equal("1234", ((B2Label[])F(Levels, "_scores"))[0].Text);
+            Assert.Equal("1234", ((B2Label[])Field(Levels, "_scores"))[0].Text);
 
-            B2Object padlock = (B2Object)F(Levels, "_lock");
+            B2Object padlock = (B2Object)Field(Levels, "_lock");
             _game.Press(Keys.Right, Keys.Right);
             Assert.True(Visible(padlock));
             _game.Press(Keys.Left, Keys.Left);
@@ -187,21 +187,21 @@ namespace TheAmazingGoblinsWorkshop.Tests
             _game.FocusOn<LevelScreen>();
             for (int visit = 0; visit < 2; visit++)
             {
-                Assert.Equal(new[] { true, true, true, false }, ((B2Object[])F(Levels, "_stamps")).Select(Visible));
-                Assert.Equal(new[] { "11", "12", "13", "" }, ((B2Label[])F(Levels, "_scores")).Select(l => l.Text));
-                Assert.Equal(3, (int)F(Levels, "_highlightedRow"));
+                Assert.Equal(new[] { true, true, true, false }, ((B2Object[])Field(Levels, "_stamps")).Select(Visible));
+                Assert.Equal(new[] { "11", "12", "13", "" }, ((B2Label[])Field(Levels, "_scores")).Select(l => l.Text));
+                Assert.Equal(3, (int)Field(Levels, "_highlightedRow"));
                 _game.Press(Keys.Right, Keys.Left);
             }
         }
 
         [Fact]
-        public void Job9_TutorialHasSevenPagesTurnedWithArrowsAndEscapeReturns()
+        public void TutorialHasSevenPagesTurnedWithArrowsAndEscapeReturns()
         {
             ToLevelSelect(GameFixture.Save(false));
             _game.FocusOn<TutorialWarning>();
             _game.Press(Keys.Enter);
             _game.FocusOn<Tutorial>();
-            Pages pages = (Pages)F(_game.Observers.OfType<Tutorial>().Single(), "_tutorialPages");
+            Pages pages = (Pages)Field(_game.Observers.OfType<Tutorial>().Single(), "_tutorialPages");
             Assert.Equal(7, pages.Count);
             Assert.True(Enumerable.Range(0, 7).All(i => _game.Loaded("Tutorial/en/tutorial" + i)));
 
@@ -218,16 +218,16 @@ namespace TheAmazingGoblinsWorkshop.Tests
         }
 
         [Fact]
-        public void Job10_LevelBriefsThenFocusedSideRunsAndChosenOrderMounts()
+        public void LevelBriefsThenFocusedSideRunsAndChosenOrderMounts()
         {
             ToLevelSelect(GameFixture.Save(true));
             Play();
             Client client = Part<Client>("_client");
-            Assert.True(Visible(F(client, "_text")));
+            Assert.True(Visible(Field(client, "_text")));
             _game.Press(Keys.H);
-            Assert.True(Visible(F(client, "_help")));
+            Assert.True(Visible(Field(client, "_help")));
             _game.Press(Keys.Enter);
-            Assert.False(Visible(F(client, "_help")));
+            Assert.False(Visible(Field(client, "_help")));
             Assert.Null(Falling);
 
             _game.Press(Keys.Escape);
@@ -235,7 +235,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
             Play();
             Begin();
             Assert.Equal(new[] { ComponentID.Lamp, ComponentID.Wire, ComponentID.Screw },
-                ((List<ComponentData>)F(Part<TetraminoeFactory>("_factory"), "_enabledComponents")).Select(c => c.id));
+                ((List<ComponentData>)Field(Part<TetraminoeFactory>("_factory"), "_enabledComponents")).Select(c => c.id));
             _game.Run(1);
             Assert.StartsWith("1s", Battery.GetBatteryConsumption());
 
@@ -249,17 +249,17 @@ namespace TheAmazingGoblinsWorkshop.Tests
             Assert.Equal(used, Battery.GetBatteryConsumption());
 
             _game.Press(Keys.Down);
-            Assert.Equal(RequestID.SandGlasses, ((RequestData)F(F(Orders, "_recipe"), "_currentRequest")).id);
+            Assert.Equal(RequestID.SandGlasses, ((RequestData)Field(Field(Orders, "_recipe"), "_currentRequest")).id);
             Counters[ComponentID.Screw].SetCounter(3);
-            Order mounted = (Order)((B2Menu)F(Orders, "_requestList")).HighlightedOption;
+            Order mounted = (Order)((B2Menu)Field(Orders, "_requestList")).HighlightedOption;
             _game.Press(Keys.Enter);
             Assert.Equal(1, Orders.Repository.GetComponentQuantity(ComponentID.Screw));
             Assert.Equal(new[] { RequestID.MechaFirefly }, Listed.Select(r => r.id));
             _game.RunUntil(() => !Visible(mounted), 2);
-            Assert.False(Visible(F(mounted, "_background")));
-            Assert.True((bool)F(F(Part<Boss>("_boss"), "_chronometer"), "_running"));
+            Assert.False(Visible(Field(mounted, "_background")));
+            Assert.True((bool)Field(Field(Part<Boss>("_boss"), "_chronometer"), "_running"));
 
-            _game.RunUntil(() => !(bool)F(Mode, "_focusLocked"));
+            _game.RunUntil(() => !(bool)Field(Mode, "_focusLocked"));
             _game.Press(Keys.Space);
             _game.Run(1.5);
             Assert.Empty(_game.Observers.OfType<Request>());
@@ -267,17 +267,17 @@ namespace TheAmazingGoblinsWorkshop.Tests
         }
 
         [Fact]
-        public void Job13_WinShowsCampaignResultsAndEnterSavesBackToOpenedNextLevel()
+        public void WinShowsCampaignResultsAndEnterSavesBackToOpenedNextLevel()
         {
             ToLevelSelect(GameFixture.Save(true));
             Play();
             Begin();
             Win(50000);
 
-            Assert.Equal("0s (0%)", ((B2Label)F(Plate, "_batteryConsumptionValue")).Text);
-            Assert.Equal("2/2", ((B2Label)F(Plate, "_mountedValue")).Text);
-            Assert.Same(F(Plate, "_requestDelivered"), F(Plate, "_requestState"));
-            Assert.True(Visible(F(Plate, "_requestDelivered")));
+            Assert.Equal("0s (0%)", ((B2Label)Field(Plate, "_batteryConsumptionValue")).Text);
+            Assert.Equal("2/2", ((B2Label)Field(Plate, "_mountedValue")).Text);
+            Assert.Same(Field(Plate, "_requestDelivered"), Field(Plate, "_requestState"));
+            Assert.True(Visible(Field(Plate, "_requestDelivered")));
             Assert.Equal("FuckYeah", Face);
             Assert.Equal(2, Medals.Count);
             _game.Press(Keys.Right);
@@ -288,7 +288,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
             _game.Press(Keys.Enter);
             _game.FocusOn<LevelScreen>();
             Assert.Equal(new[] { "Freelancer:0:50000" }, SavedProgress());
-            Assert.True(Visible(((B2Object[])F(Levels, "_stamps"))[0]));
+            Assert.True(Visible(((B2Object[])Field(Levels, "_stamps"))[0]));
             Assert.Equal(1, (int)Call(Levels, "GetLastValidLevel"));
         }
 
@@ -360,27 +360,27 @@ namespace TheAmazingGoblinsWorkshop.Tests
             ToLevelSelect(GameFixture.Save(true, "Freelancer:0:500"));
             Play();
             Begin();
-            B2Object bar = (B2Object)F(Battery, "_batteryBar");
+            B2Object bar = (B2Object)Field(Battery, "_batteryBar");
             Set(Battery, "_elapsedTime", TimeSpan.FromSeconds(45));
             Assert.Equal("45s (25%)", Battery.GetBatteryConsumption());
             Assert.Equal(25, Battery.GetBatteryConsumptionPercentage());
 
             Set(Battery, "_elapsedTime", TimeSpan.FromSeconds(100));
             _game.Run(1.0 / 60);
-            Assert.Equal(new Color(190, 190, 0), (Color)F(bar, "_color"));
-            Assert.False(Visible(F(Battery, "_batteryWarning")));
+            Assert.Equal(new Color(190, 190, 0), (Color)Field(bar, "_color"));
+            Assert.False(Visible(Field(Battery, "_batteryWarning")));
             Set(Battery, "_elapsedTime", TimeSpan.FromSeconds(150));
             _game.Run(1.0 / 60);
-            Assert.Equal(new Color(205, 38, 38), (Color)F(bar, "_color"));
-            Assert.True(Visible(F(Battery, "_batteryWarning")));
+            Assert.Equal(new Color(205, 38, 38), (Color)Field(bar, "_color"));
+            Assert.True(Visible(Field(Battery, "_batteryWarning")));
             Assert.Equal("Sweaty", Face);
 
             Set(Battery, "_elapsedTime", TimeSpan.FromSeconds(179.99));
             _game.Run(0.1);
             _game.FocusOn<ResultMenu>();
-            Assert.Equal("180s (100%)", ((B2Label)F(Plate, "_batteryConsumptionValue")).Text);
-            Assert.Equal("0/3", ((B2Label)F(Plate, "_mountedValue")).Text);
-            Assert.Same(F(Plate, "_requestNotDelivered"), F(Plate, "_requestState"));
+            Assert.Equal("180s (100%)", ((B2Label)Field(Plate, "_batteryConsumptionValue")).Text);
+            Assert.Equal("0/3", ((B2Label)Field(Plate, "_mountedValue")).Text);
+            Assert.Same(Field(Plate, "_requestNotDelivered"), Field(Plate, "_requestState"));
             Assert.Equal("Fuu", Face);
             Assert.Equal(0, Medals.Count);
 

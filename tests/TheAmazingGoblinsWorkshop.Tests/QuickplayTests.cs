@@ -15,8 +15,8 @@ using Xunit;
 namespace TheAmazingGoblinsWorkshop.Tests
 {
     /// <summary>
-    /// Jobs 11 to 13 (Quickplay, pause, results) played with the keyboard from the main menu, and
-    /// the rules they rest on: the board (issue 5), the falling piece, the factory and the
+    /// Quickplay, pause and results played with the keyboard from the main menu, and the rules
+    /// they rest on: the board, the falling piece, the factory and the
     /// scoreboard. Pieces are random, so where a shape matters the test sets it on the board itself.
     /// </summary>
     [Collection("Game")]
@@ -31,15 +31,15 @@ namespace TheAmazingGoblinsWorkshop.Tests
 
         // ---- helpers ----
 
-        private static object F(object owner, string name) { return GameFixture.Field(owner, name); }
+        private static object Field(object owner, string name) { return GameFixture.Field(owner, name); }
 
-        private Quickplay Mode { get { return (Quickplay)F(_game.CurrentScreen, "_gameMode"); } }
-        private Board Board { get { return (Board)F(Mode, "_board"); } }
-        private TetraminoeFactory Factory { get { return (TetraminoeFactory)F(Mode, "_factory"); } }
-        private Scoreboard Scoreboard { get { return (Scoreboard)F(Mode, "_scoreboard"); } }
-        private Tetraminoe Falling { get { return (Tetraminoe)F(Board, "_tetraminoe"); } }
-        private Component[,] Grid { get { return (Component[,])F(Board, "_grid"); } }
-        private List<ComponentData> Enabled { get { return (List<ComponentData>)F(Factory, "_enabledComponents"); } }
+        private Quickplay Mode { get { return (Quickplay)Field(_game.CurrentScreen, "_gameMode"); } }
+        private Board Board { get { return (Board)Field(Mode, "_board"); } }
+        private TetraminoeFactory Factory { get { return (TetraminoeFactory)Field(Mode, "_factory"); } }
+        private Scoreboard Scoreboard { get { return (Scoreboard)Field(Mode, "_scoreboard"); } }
+        private Tetraminoe Falling { get { return (Tetraminoe)Field(Board, "_tetraminoe"); } }
+        private Component[,] Grid { get { return (Component[,])Field(Board, "_grid"); } }
+        private List<ComponentData> Enabled { get { return (List<ComponentData>)Field(Factory, "_enabledComponents"); } }
 
         /// <summary>
         /// From the title, with a named profile saved: Enter, then Enter on Quickplay.
@@ -56,14 +56,14 @@ namespace TheAmazingGoblinsWorkshop.Tests
         /// </summary>
         private List<Vector2> Cells(Tetraminoe piece)
         {
-            return ((Component[])F(piece, "_components"))
+            return ((Component[])Field(piece, "_components"))
                 .Select(c => (c.GetPosition() - Board.GetSlotPosition(Vector2.Zero)) / 30)
                 .Select(v => new Vector2((float)System.Math.Round(v.X), (float)System.Math.Round(v.Y))).ToList();
         }
 
         private static TetraminoeDirection Direction(Tetraminoe piece)
         {
-            return (TetraminoeDirection)F(piece, "_direction");
+            return (TetraminoeDirection)Field(piece, "_direction");
         }
 
         /// <summary>
@@ -95,9 +95,9 @@ namespace TheAmazingGoblinsWorkshop.Tests
         private Tetraminoe Spawn(TetraminoeType type)
         {
             Tetraminoe current = Falling;
-            Tetraminoe next = (Tetraminoe)F(Factory, "_tetraminoe");
+            Tetraminoe next = (Tetraminoe)Field(Factory, "_tetraminoe");
             current.Pause();
-            foreach (Component part in ((Component[])F(current, "_components")).Concat((Component[])F(next, "_components")))
+            foreach (Component part in ((Component[])Field(current, "_components")).Concat((Component[])Field(next, "_components")))
                 B2Engine.Instance.GameWorld.Remove(part);
 
             Tetraminoe piece = Tetraminoe.CreateTetraminoe(type, Enabled);
@@ -122,15 +122,15 @@ namespace TheAmazingGoblinsWorkshop.Tests
             _game.Press(Keys.Enter);
         }
 
-        // ---- job 11: Quickplay ----
+        // ---- Quickplay ----
 
         [Fact]
         public void QuickplayPieceFallsMovesTurnsAndDropsFast()
         {
             StartQuickplay();
             Tetraminoe piece = Falling;
-            Tetraminoe next = (Tetraminoe)F(Factory, "_tetraminoe");
-            Assert.All((Component[])F(piece, "_components"), part => Assert.Contains(part.ID, Enabled.Select(c => c.id)));
+            Tetraminoe next = (Tetraminoe)Field(Factory, "_tetraminoe");
+            Assert.All((Component[])Field(piece, "_components"), part => Assert.Contains(part.ID, Enabled.Select(c => c.id)));
 
             _game.RunUntil(() => piece.Coordinate.Y >= 3, 5);
             float column = piece.Coordinate.X;
@@ -164,7 +164,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
             {
                 Quickplay quickplay = new Quickplay();
                 createFactory.Invoke(quickplay, null);
-                List<ComponentData> picked = (List<ComponentData>)F(F(quickplay, "_factory"), "_enabledComponents");
+                List<ComponentData> picked = (List<ComponentData>)Field(Field(quickplay, "_factory"), "_enabledComponents");
                 Assert.Equal(5, picked.Select(c => c.id).Distinct().Count());
                 System.Threading.Thread.Sleep(20);
             }
@@ -195,8 +195,8 @@ namespace TheAmazingGoblinsWorkshop.Tests
             Assert.Equal(TetraminoeDirection.Up, Direction(straight));
 
             // The first touch of the ground arms a grace step; the piece locks on the next one.
-            object fall = F(straight, "_tetrisDownBehavior");
-            _game.RunUntil(() => (bool)F(fall, "_touchedTheGround"));
+            object fall = Field(straight, "_tetrisDownBehavior");
+            _game.RunUntil(() => (bool)Field(fall, "_touchedTheGround"));
             Assert.Null(Grid[2, 19]);
             Assert.Same(straight, Falling);
             _game.Run(0.7);
@@ -205,7 +205,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         }
 
         /// <summary>
-        /// Issue 5: full rows unzip, one unzip each, so rows from one piece make a combo, and the
+        /// Full rows unzip, one unzip each, so rows from one piece make a combo, and the
         /// parts above fall into them. The scoreboard counts parts x combo*100 a move and adds the
         /// moves up, keeping the best combo, move score and parts.
         /// </summary>
@@ -221,9 +221,9 @@ namespace TheAmazingGoblinsWorkshop.Tests
 
             Drop(straight);
             Assert.Equal(new[] { 10, 10 }, unzips);
-            Assert.Equal("20 x 200", ((B2Label)F(F(Scoreboard, "_gainedScore"), "_label")).Text);
-            Assert.Equal("2", ((B2Label)F(F(Scoreboard, "_comboValue"), "_label")).Text);
-            Assert.True(((B2Behavior)F(F(Scoreboard, "_comboPlate"), "_animationBehavior")).IsEnabled());
+            Assert.Equal("20 x 200", ((B2Label)Field(Field(Scoreboard, "_gainedScore"), "_label")).Text);
+            Assert.Equal("2", ((B2Label)Field(Field(Scoreboard, "_comboValue"), "_label")).Text);
+            Assert.True(((B2Behavior)Field(Field(Scoreboard, "_comboPlate"), "_animationBehavior")).IsEnabled());
             _game.RunUntil(() => Scoreboard.GetScore() > 0, 5);
             Assert.Equal(4000, Scoreboard.GetScore());
             Assert.Same(above, Grid[0, 19]);
@@ -243,7 +243,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
             Assert.Equal(20, Scoreboard.GetHighestUnzippedComponents());
 
             // A combo while the plate closes plays it open again, and it ends closed.
-            B2AnimationBehavior plate = (B2AnimationBehavior)F(F(Scoreboard, "_comboPlate"), "_animationBehavior");
+            B2AnimationBehavior plate = (B2AnimationBehavior)Field(Field(Scoreboard, "_comboPlate"), "_animationBehavior");
             Scoreboard.AddScore(10);
             Scoreboard.AddScore(10);
             _game.RunUntil(() => plate.Player.GetAnimation().inverted, 5);
@@ -252,7 +252,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
             Assert.False(plate.Player.GetAnimation().inverted);
         }
 
-        // ---- job 12: pause ----
+        // ---- pause ----
 
         [Fact]
         public void PauseStopsPlayAndOffersResumeRestartOptionsHelpAndQuit()
@@ -291,14 +291,14 @@ namespace TheAmazingGoblinsWorkshop.Tests
             _game.Press(Keys.Escape);
             _game.FocusOn<PauseMainMenu>();
             _game.Press(Keys.Escape);
-            Assert.False(((Pause)F(Mode, "_pause")).IsPaused);
+            Assert.False(((Pause)Field(Mode, "_pause")).IsPaused);
 
-            B2Screen game = _game.CurrentScreen;
+            B2Screen oldScreen = _game.CurrentScreen;
             _game.Press(Keys.Escape);
             Choose(1);
             _game.FocusOn<PauseConfirmRestart>();
             _game.Press(Keys.Enter);
-            _game.RunUntil(() => _game.CurrentScreen is InGameScreen && _game.CurrentScreen != game && _game.Observers.OfType<Pause>().Any());
+            _game.RunUntil(() => _game.CurrentScreen is InGameScreen && _game.CurrentScreen != oldScreen && _game.Observers.OfType<Pause>().Any());
 
             _game.Press(Keys.Escape);
             Choose(4);
@@ -307,10 +307,10 @@ namespace TheAmazingGoblinsWorkshop.Tests
             _game.RunUntil(() => _game.CurrentScreen is TitleScreen && _game.Observers.OfType<MainMenuScene>().Any());
         }
 
-        // ---- job 13: results ----
+        // ---- results ----
 
         /// <summary>
-        /// A square that cannot leave the top row locks there (issue 5) and the game ends.
+        /// A square that cannot leave the top row locks there and the game ends.
         /// </summary>
         private void TopOut()
         {
@@ -330,22 +330,22 @@ namespace TheAmazingGoblinsWorkshop.Tests
             Scoreboard.FinishCounter();
             TopOut();
             Assert.False(_game.Observers.OfType<Pause>().Any());
-            Result result = (Result)F(Mode, "_quickResult");
+            Result result = (Result)Field(Mode, "_quickResult");
             Assert.Equal(new[] { "5000", "x2", "20", "4000" },
-                new[] { "_finalScoreValue", "_bestComboValue", "_unzippedComponentsValue", "_scoreObtainedValue" }.Select(n => ((B2Label)F(result, n)).Text));
+                new[] { "_finalScoreValue", "_bestComboValue", "_unzippedComponentsValue", "_scoreObtainedValue" }.Select(n => ((B2Label)Field(result, n)).Text));
 
             Assert.Equal(Vector2.Zero, result.GetPointCoordinates(DrawingOrigin.TopLeft));
 
             // Enter right after Escape, while its save runs, starts no second save.
-            B2Screen game = _game.CurrentScreen;
+            B2Screen oldScreen = _game.CurrentScreen;
             File.Delete(_game.SaveFile);
             Assert.Equal(1, _game.WhileSaving(() => _game.Press(Keys.Escape, Keys.Enter)));
-            _game.RunUntil(() => File.Exists(_game.SaveFile) && _game.CurrentScreen is InGameScreen && _game.CurrentScreen != game && _game.Observers.OfType<Pause>().Any());
+            _game.RunUntil(() => File.Exists(_game.SaveFile) && _game.CurrentScreen is InGameScreen && _game.CurrentScreen != oldScreen && _game.Observers.OfType<Pause>().Any());
 
             // A next piece with no room ends the game at once.
             Fill(Row(0).Concat(Row(1)));
             Spawn(TetraminoeType.Square);
-            Assert.True((bool)F(Board, "_closing"));
+            Assert.True((bool)Field(Board, "_closing"));
             _game.RunUntil(() => _game.Observers.OfType<ResultMenu>().Any(), 4);
             File.Delete(_game.SaveFile);
             _game.Press(Keys.Enter);

@@ -27,7 +27,7 @@ using Xunit;
 namespace TheAmazingGoblinsWorkshop.Tests
 {
     /// <summary>
-    /// Jobs 1 to 7 (start-up and title screen) played with the keyboard, and the rules they rest on.
+    /// Start-up and the title screen played with the keyboard, and the rules they rest on.
     /// </summary>
     [Collection("Game")]
     public class TitleTests
@@ -68,7 +68,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         private static object Field(object owner, string name) => GameFixture.Field(owner, name);
 
         [Fact]
-        public void Job1_StartUpGoesThroughSplashesIntroAndLoadingToTitleWithAutomaticProfile()
+        public void StartUpGoesThroughSplashesIntroAndLoadingToTitleWithAutomaticProfile()
         {
             if (File.Exists(_game.SaveFile))
                 File.Delete(_game.SaveFile);
@@ -99,7 +99,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         }
 
         [Fact]
-        public void Job2_FirstRunNameReplacesAutomaticProfileIsSavedAndGreeted()
+        public void FirstRunNameReplacesAutomaticProfileIsSavedAndGreeted()
         {
             _game.StartAtTitle();
             // A save that fails (a folder stands where the file goes) asks for the name again.
@@ -123,7 +123,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         }
 
         [Fact]
-        public void Job3_MainMenuHandSkipsTheDisabledEntryAndEnterOpensTheEntry()
+        public void MainMenuHandSkipsTheDisabledEntryAndEnterOpensTheEntry()
         {
             _game.StartAtMainMenu(SaveXml(ProfileID.One, "Ann"));
             B2Object hand = (B2Object)Field(Menu, "_indicator");
@@ -139,7 +139,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         }
 
         [Fact]
-        public void Job4_ProfilesCreateInAnEmptySlotAndLogInAFilledOneSaving()
+        public void ProfilesCreateInAnEmptySlotAndLogInAFilledOneSaving()
         {
             _game.StartAtMainMenu(SaveXml(ProfileID.One, "Ann", "Bob"));
             _game.Press(Keys.Space);
@@ -162,7 +162,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         }
 
         [Fact]
-        public void Job5_OptionsVolumesStepWithinZeroToTwoLanguageCyclesAndAllIsSaved()
+        public void OptionsVolumesStepWithinZeroToTwoLanguageCyclesAndAllIsSaved()
         {
             _game.StartAtMainMenu(SaveXml(ProfileID.One, "Ann"));
             _game.Press(Keys.Down, Keys.Down, Keys.Enter);
@@ -188,7 +188,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         }
 
         [Fact]
-        public void Job6_CreditsOpenOverTheMenuAndBClosesThem()
+        public void CreditsOpenOverTheMenuAndBClosesThem()
         {
             _game.StartAtMainMenu(SaveXml(ProfileID.One, "Ann"));
             object credits = Field(Scene<MainMenuScene>(), "_credits");
@@ -204,7 +204,7 @@ namespace TheAmazingGoblinsWorkshop.Tests
         }
 
         [Fact]
-        public void Job7_ExitEscapeGoesBackAndEnterClosesTheGame()
+        public void ExitEscapeGoesBackAndEnterClosesTheGame()
         {
             _game.StartAtMainMenu(SaveXml(ProfileID.One, "Ann"));
             _game.Press(Keys.Down, Keys.Down, Keys.Down, Keys.Down, Keys.Enter);
