@@ -223,8 +223,8 @@ namespace TheAmazingGoblinsWorkshop.GameConfig {
 
         #region Game Objects Methods
         /// <summary>
-        /// The lookups below reload the content list on each call and return null when no entry has
-        /// the given id.
+        /// The lookups below ask the content manager for the list on each call (it loads it once)
+        /// and return null when no entry has the given id.
         /// </summary>
         public ClientData GetClientData(ClientID clientID) {
             ExistingClients existingClients = B2Engine.Instance.Content.Load<ExistingClients>("Client/existingclients");

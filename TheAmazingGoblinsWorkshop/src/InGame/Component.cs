@@ -159,7 +159,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
         }
 
         /// <summary>
-        /// Crates a series of sparks for the current component
+        /// Creates a series of sparks for the current component
         /// </summary>
         private void CreateSparks()
         {
@@ -183,8 +183,8 @@ namespace TheAmazingGoblinsWorkshop.InGame
         private Spark CreateSpark(int sparkNumber)
         {
             Vector2 effectDirection = Vector2.One;
-            // Indexes 0..10 (11 sparks) get a negative X and 12..19... indexes 11..19 (9 sparks)
-            // keep a positive X, so the split is uneven.
+            // Indexes 0..10 (11 sparks) get a negative X and indexes 11..19 (9 sparks) keep a
+            // positive X, so the split is uneven.
             if (sparkNumber <= _numberOfSparks / 2)
                 effectDirection.X *= -1;
 

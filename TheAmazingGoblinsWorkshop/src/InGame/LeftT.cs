@@ -17,8 +17,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
         #region Tetraminoe 
         protected override Vector2 GetInitialPositionCorrection()
         {
-            // Shifts the spawn down one cell, presumably so the cell above the pivot stays on the
-            // grid.
+            // Shifts the spawn down one cell, so the cell above the pivot stays on the grid.
             return Vector2.UnitY;
         }
         public override void ConfigureComponentsFactoryPosition(Vector2 position)

@@ -74,7 +74,7 @@ namespace TheAmazingGoblinsWorkshop.InGame {
         }
 
         /// <summary>
-        /// The right layout's cells shifted, with the block order reversed.
+        /// The right layout's cells, with the block order reversed.
         /// </summary>
         protected override Vector2[] GetLeftDirectionCoordinates(Vector2 coordinates) {
             Vector2[] coords = new Vector2[4];

@@ -116,8 +116,8 @@ namespace TheAmazingGoblinsWorkshop.InGame
 
         internal void PauseGame()
         {
-            // While paused, this object stops listening to the keyboard, so Escape here no longer
-            // toggles. Resuming goes through ResumeGame, which can be called from this assembly.
+            // While the panel grows, this object stops listening to the keyboard; the menu manager
+            // adds it back once the menu shows, and Escape then resumes through ResumeGame.
             B2Engine.Instance.InputManager.RemoveKeyboardObserver(this);
 
             _background.Show();

@@ -44,7 +44,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
             base.Load();
         }
 
-        #region Boad options creation
+        #region Options creation
 
         /// <summary>
         /// Creates the menu options

@@ -35,8 +35,8 @@ namespace TheAmazingGoblinsWorkshop.InGame
         }
 
         /// <summary>
-        /// Handlers are disconnected first, so no score or pause events reach the scoreboard while
-        /// the board plays its closing animation. Results appear only once closing ends.
+        /// Handlers are disconnected first, so no unzip events reach the scoreboard and no pause
+        /// events reach the board while it plays its closing animation. Results appear only once closing ends.
         /// </summary>
         public void Finish(bool completed)
         {

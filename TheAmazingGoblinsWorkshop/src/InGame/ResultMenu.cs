@@ -22,8 +22,8 @@ namespace TheAmazingGoblinsWorkshop.InGame
     public class ResultMenu : B2Object, IB2KeyboardObserver
     {
         /// <summary>
-        /// Y 730 puts the bottom-anchored 115-pixel panel fully below the 720-pixel screen; 605
-        /// lifts its top edge to 490.
+        /// Y 730 puts the bottom edge of the bottom-anchored 115-pixel panel 10 pixels below the
+        /// 720-pixel screen; 605 lifts its top edge to 490.
         /// </summary>
         readonly private Vector2 _initialPosition = new Vector2(640, 730);
         readonly private Vector2 _finalPosition = new Vector2(640, 605);

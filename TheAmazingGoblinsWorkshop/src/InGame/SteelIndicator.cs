@@ -6,8 +6,8 @@ using System;
 namespace TheAmazingGoblinsWorkshop.InGame
 {
     /// <summary>
-    /// Moving level indicator: the icon slides vertically while a looping animation plays, and a
-    /// separate steel bar sprite is kept in the world alongside it.
+    /// Marker beside the order list: the icon slides vertically to the highlighted order while a
+    /// looping animation plays, and a separate steel bar sprite is kept in the world alongside it.
     /// </summary>
     public class SteelIndicator : B2Object
     {       

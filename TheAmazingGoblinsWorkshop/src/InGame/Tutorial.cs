@@ -121,7 +121,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
 			_tutorialPage.SetLayer (0.90f);
 
 			_tutorialPages = new B2Scroll<Texture2D> ();
-			// Page one is highlighted first, before the pages below are added.
+			// The scroll shows one page at a time.
 			_tutorialPages.Lenght = 1;
 
 			_rightArrow = new ElsaLio.Core.B2Object ();

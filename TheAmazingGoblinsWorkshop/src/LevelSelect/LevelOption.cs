@@ -6,7 +6,7 @@ using TheAmazingGoblinsWorkshop.GameConfig;
 
 namespace TheAmazingGoblinsWorkshop.LevelSelect {
 	/// <summary>
-	/// Raised when a level option is selected.
+	/// Raised when a tutorial prompt choice is made (close or play).
 	/// </summary>
 	public delegate void OptionSelectedHandler();
 }

@@ -376,8 +376,7 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect {
                 _lock.Show();
             }
             else {
-                // Highlights the first locked level, or the last level, on each boss change, then
-                // paints its page.
+                // Highlights the furthest unlocked level on each boss change, then paints its page.
                 HighlightLastValidLevel();
                 AdjustLevelNames();
                 // Stops any running glide first so the new target takes effect from the current

@@ -4,7 +4,7 @@ using TheAmazingGoblinsWorkshop.GameConfig;
 namespace TheAmazingGoblinsWorkshop.LevelSelect
 {
     /// <summary>
-    /// Process-wide holder of the XACT sound engine and banks used during levels. Load must be
+    /// Process-wide holder of the XACT sound engine and banks used on the level select. Load must be
     /// called before SoundBank is used.
     /// </summary>
     public class LevelSounds

@@ -29,7 +29,7 @@ namespace TheAmazingGoblinsWorkshop.LevelSelect
             _blackPixel.SetPosition(640, 360);
             _blackPixel.SetLayer(0.12f);
             _blackPixel.Hide();
-            // Black at alpha 177 of 255 dims the whole 1280x720 view behind the prompt to about
+            // Black at alpha 177 of 255 dims the whole 1280x720 view behind the prompt by about
             // 69%.
             _blackPixel.SetColor(0, 0, 0, 177);
 

@@ -14,8 +14,8 @@ namespace TheAmazingGoblinsWorkshop.Title {
 	public delegate void LanguageChangedHandler();
 
 	/// <summary>
-	/// Callback for an options-menu choice. It has the same name as the level-select handler but
-	/// lives in a separate namespace.
+	/// Callback for a title-screen choice (main menu entries, credits closing, delete balloon). It
+	/// has the same name as the level-select handler but lives in a separate namespace.
 	/// </summary>
 	public delegate void OptionSelectedHandler();
 }

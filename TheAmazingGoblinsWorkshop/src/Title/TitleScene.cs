@@ -77,7 +77,7 @@ namespace TheAmazingGoblinsWorkshop.Title
             _blackPixel.SetSize(1280, 720);
             _blackPixel.SetLayer(0.5f);
             _blackPixel.Hide();
-            // An alpha of 177 out of 255 darkens whatever lies below the overlay to about 69
+            // An alpha of 177 out of 255 darkens whatever lies below the overlay by about 69
             // percent.
             _blackPixel.SetColor(0, 0, 0, 177);
             AddObject(_blackPixel);

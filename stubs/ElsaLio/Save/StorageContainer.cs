@@ -1,4 +1,4 @@
-// Stands in for XNA's StorageContainer (missing from MonoGame) for the ElsaLio engine stand-in, which is not available.
+// Stands in for XNA's StorageContainer, which MonoGame lacks; the ElsaLio engine stand-in (B2Storage) uses it.
 namespace Microsoft.Xna.Framework.Storage
 {
     /// <summary>
