@@ -20,7 +20,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
         private B2Label[] _amounts;
         private Dictionary<ComponentID, Texture2D> _componentTextures;
         private Dictionary<RequestID, Texture2D> _orderTextures;
-        private B2Object _orderTexture;
+        private B2Object _orderPicture;
         private RequestData _currentRequest;
 
         public Recipe(Request request)
@@ -36,10 +36,10 @@ namespace TheAmazingGoblinsWorkshop.InGame
             SetPosition(1160, 465);
             SetLayer(0.49f);
 
-            _orderTexture = new B2Object();
-            _orderTexture.SetSize(230, 250);
-            _orderTexture.SetPosition(1175, 390);
-            _orderTexture.SetLayer(0.48f);
+            _orderPicture = new B2Object();
+            _orderPicture.SetSize(230, 250);
+            _orderPicture.SetPosition(1175, 390);
+            _orderPicture.SetLayer(0.48f);
 
             // Slots are created first, then textures are loaded. Both are keyed off the same
             // request data, so every component or order shown later must already have a texture
@@ -149,7 +149,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
                 i++;
             }
 
-            _orderTexture.Texture = _orderTextures[requestData.id];
+            _orderPicture.Texture = _orderTextures[requestData.id];
         }
 
         /// <summary>
@@ -196,7 +196,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
         /// </summary>
         public override void ExecuteAfterAdditionRoutine()
         {
-            B2Engine.Instance.GameWorld.Add(_orderTexture);
+            B2Engine.Instance.GameWorld.Add(_orderPicture);
 
             foreach (B2Object component in _components)
             {
@@ -213,7 +213,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
 
         public override void ExecuteAfterRemovalRoutine()
         {
-            B2Engine.Instance.GameWorld.Remove(_orderTexture);
+            B2Engine.Instance.GameWorld.Remove(_orderPicture);
             
             foreach (B2Object component in _components)
             {
@@ -243,7 +243,7 @@ namespace TheAmazingGoblinsWorkshop.InGame
                 amount.Hide();
             }
 
-            _orderTexture.Hide();
+            _orderPicture.Hide();
         }
     }
 }
